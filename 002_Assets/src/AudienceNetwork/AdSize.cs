@@ -1,0 +1,11 @@
+namespace AudienceNetwork
+{
+    public enum AdSize
+    {
+        BANNER_HEIGHT_50,
+
+        BANNER_HEIGHT_90,
+
+        RECTANGLE_HEIGHT_250,
+    }
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+namespace Assets.BrareNia.Helpers
+{
+    public static class RandomHelpers
+    {
+        public static bool Get5050()
+        {
+            // The integer Range excludes 100, so 49 of the 100 values (51 to 99) give true.
+            return Random.Range(0, 100) > 50;
+        }
+    }
+}

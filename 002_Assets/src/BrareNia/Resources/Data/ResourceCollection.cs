@@ -1,0 +1,6 @@
+namespace Assets.BrareNia.Resources.Data
+{
+    public class ResourceCollection<T> : System.Collections.Generic.Dictionary<string, T>
+    {
+    }
+}

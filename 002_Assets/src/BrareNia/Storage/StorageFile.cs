@@ -1,0 +1,6 @@
+namespace Assets.BrareNia.Storage
+{
+    public class StorageFile : StorageItem
+    {
+    }
+}

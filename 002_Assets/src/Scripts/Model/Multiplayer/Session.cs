@@ -1,0 +1,9 @@
+namespace Assets.Scripts.Model.Multiplayer
+{
+    public class Session
+    {        
+        public Session()
+        {
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Assets.Scripts.Pages
+{
+    public class GamePage : PageBase
+    {
+        protected override void Start()
+        {
+            base.Start();
+            Hide();
+        }
+    }
+}

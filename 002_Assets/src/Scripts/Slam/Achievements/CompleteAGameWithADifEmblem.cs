@@ -1,0 +1,15 @@
+namespace Assets.Scripts.Slam.Achievements
+{
+    public class CompleteAGameWithADifEmblem : OnGameCompletedAchievementBase
+    {
+        public CompleteAGameWithADifEmblem()
+        {
+        }
+
+        protected override void GameCompleted()
+        {
+            if (Metrics.CurrentEmblem != Sudoku.Sudoku.Validator.BoardEmblem.None)
+                IsCompleted = true;
+        }
+    }
+}

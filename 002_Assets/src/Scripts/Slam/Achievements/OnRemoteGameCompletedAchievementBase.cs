@@ -1,0 +1,20 @@
+using Assets.BrareNia.Slam.Milestones;
+using Assets.Scripts.Slam.Data;
+
+namespace Assets.Scripts.Slam.Achievements
+{
+    public abstract class OnRemoteGameCompletedAchievementBase : AchievementBase
+	{
+        protected abstract void GameCompleted();
+
+        protected OnRemoteGameCompletedAchievementBase(params object[] ids)
+            : base(ids)
+        {
+        }
+
+        public override void  SetupMilestone()
+		{
+            Configure(Metrics, (_, __) => GameCompleted(), "RemoteGamesCompleted");
+		}
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+using VoxelBusters.Utility;
+
+namespace VoxelBusters.NativePlugins.Demo
+{
+	/// <summary>
+	/// Disabled placeholder that adds no members to NPDisabledFeatureDemo.
+	/// </summary>
+	public class CloudServicesDemo : NPDisabledFeatureDemo
+	{		
+	}
+}
