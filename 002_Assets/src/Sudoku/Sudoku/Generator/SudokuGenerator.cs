@@ -55,7 +55,7 @@ namespace Assets.Sudoku.Sudoku.Generator {
                 ResetStates();
                 var generatedPuzzle = new SudokuResult(minimalBoard, filledBoard, grading, Seed);
 
-                if (grading == Grading.Trivial) {
+                if (grading == Grading.VeryEasy) {
                     ShowMoreCellFromPuzzle(generatedPuzzle, 9);
                 }
                 if(grading == Grading.Easy) {
@@ -80,8 +80,8 @@ namespace Assets.Sudoku.Sudoku.Generator {
             var rng = new IoRandom(puzzle.Seed);
             var rows = Enumerable.Range(0, 9).ToList();
             for(var i = 0; i < numberOfRows; ++i) {
-                var chosenCellX = rng.Next(0, rows.Count);
-                rows.RemoveAt(chosenCellX);
+                var chosenCellX = rows.ElementAt(rng.Next(0, rows.Count));
+                rows.Remove(chosenCellX);
                 var startPosition = chosenCellX * 9;
                 var list = Enumerable.Range(startPosition, 9).ToList();
                 while(list.Count > 0) {
@@ -209,7 +209,7 @@ namespace Assets.Sudoku.Sudoku.Generator {
                 if (minimalBoard[_boardPositions[it]] == 0 && !isProcessedPosition[_boardPositions[it]]) {
                     int[] positions = EditClues(symmetry, minimalBoard, _boardPositions[it], false);
                     for (int j = 0; j < positions.Length; j++) {
-                        isProcessedPosition[_boardPositions[positions[j]]] = true;
+                        isProcessedPosition[positions[j]] = true;
                     }
                     board1 = Algorithms.FromIntArrayBoard(minimalBoard, Unit);
 

@@ -1,10 +1,8 @@
 namespace Assets.Sudoku.Sudoku.Classic.Data {
     using Assets.Sudoku.Sudoku.Solver.Data;
     using Newtonsoft.Json;
-    using Assets.BrareNia.ThirdParty.FullSerializer;
     using Assets.BrareNia.Core;
     using UnityEngine;
-    using GameSparks.Core;
 
     /// <summary>
     /// A SuDoKu puzzle is a 9x9 grid with numbers

@@ -17,11 +17,11 @@ namespace Assets.Sudoku.Sudoku.Solver.Strategy
 		}
 
 		/// <summary>
-		/// Naked strategy gives a naked pair. Any other value gives a hidden pair.
+		/// Naked strategy gives a naked triple. Any other value gives a hidden triple.
 		/// </summary>
 		protected override Subset GetSubset(int strategy)
 		{
-			var ret = strategy == Algorithms.NakedSubsetStrategy ? (Subset) new NakedSubset(Dimension, 2) : new HiddenSubset(Dimension, 2);
+			var ret = strategy == Algorithms.NakedSubsetStrategy ? (Subset) new NakedSubset(Dimension, 3) : new HiddenSubset(Dimension, 3);
 			return ret;
 		}
 

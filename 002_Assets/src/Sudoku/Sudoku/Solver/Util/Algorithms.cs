@@ -32,11 +32,13 @@ namespace Assets.Sudoku.Sudoku.Solver.Util
 		}
 
 		/// <summary>
-		/// Returns the next value from the shared generator and leaves the generator in place.
+		/// Draws a new seed from the shared generator and reseeds the generator with it, so the seed remakes what follows.
 		/// </summary>
 		public static int GenerateNewSeedAndResetRandom()
         {
-			return _randomInstance.Next();
+			var seed = _randomInstance.Next();
+			ChangeRandom(seed);
+			return seed;
 		}
 
 		/// <summary>
