@@ -19,5 +19,25 @@ namespace UnityEngine
         {
             Console.Error.WriteLine("Error: " + message);
         }
+
+        public static void LogFormat(string format, params object[] args)
+        {
+            Console.Error.WriteLine(format, args);
+        }
+
+        public static void LogWarningFormat(string format, params object[] args)
+        {
+            Console.Error.WriteLine("Warning: " + format, args);
+        }
+
+        public static void LogErrorFormat(string format, params object[] args)
+        {
+            Console.Error.WriteLine("Error: " + format, args);
+        }
+
+        public static void LogException(Exception exception)
+        {
+            Console.Error.WriteLine("Exception: " + exception);
+        }
     }
 }

@@ -7,16 +7,16 @@ namespace Assets.BrareNia.Core
     /// </summary>
     public class IoRandom
     {
-        private readonly Random _random;
+        private readonly System.Random _random;
 
         public IoRandom()
         {
-            _random = new Random();
+            _random = new System.Random();
         }
 
         public IoRandom(int seed)
         {
-            _random = new Random(seed);
+            _random = new System.Random(seed);
         }
 
         public int Next()

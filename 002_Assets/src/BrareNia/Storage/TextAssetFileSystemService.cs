@@ -14,7 +14,7 @@ namespace Assets.BrareNia.Storage
 
         public ICollection<StorageFile> GetFilesFromPath(string path)
         {
-            return Resources.
+            return UnityEngine.Resources.
                 LoadAll<TextAsset>(path)
                 .Select(ta => new StorageFile()
                 {
@@ -27,7 +27,7 @@ namespace Assets.BrareNia.Storage
 
         public string ReadFile(string filePath)
         {
-            return Resources.Load<TextAsset>(filePath).text;
+            return UnityEngine.Resources.Load<TextAsset>(filePath).text;
         }
 
         public void WriteFile(string content, string filePath)

@@ -19,13 +19,13 @@ namespace Assets.BrareNia.Storage
 
         public string Load()
         {
-            TextAsset data = Resources.Load<TextAsset>(Path);
+            TextAsset data = UnityEngine.Resources.Load<TextAsset>(Path);
             return data.text;
         }
 
         public IEnumerable<string> LoadAll()
         {
-            IEnumerable<TextAsset> assets = Resources.LoadAll<TextAsset>(Path);
+            IEnumerable<TextAsset> assets = UnityEngine.Resources.LoadAll<TextAsset>(Path);
             return assets.Select(t => t.text);
         }
 

@@ -1,0 +1,9 @@
+namespace Assets.BrareNia.Storage
+{
+    /// <summary>
+    /// A storage whose files are encrypted.
+    /// </summary>
+    public interface ICryptoStorage : IStorage
+    {
+    }
+}
