@@ -35,11 +35,6 @@ namespace Assets.BrareNia.Ioc
             Add(typeof(T), () => factory());
         }
 
-        public bool IsRegistered<T>()
-        {
-            return _factories.ContainsKey(typeof(T));
-        }
-
         public T GetInstance<T>()
         {
             return (T)GetInstance(typeof(T));
@@ -60,15 +55,6 @@ namespace Assets.BrareNia.Ioc
             instance = factory();
             _instances[type] = instance;
             return instance;
-        }
-
-        /// <summary>
-        /// Forgets every registration and instance.
-        /// </summary>
-        public void Reset()
-        {
-            _factories.Clear();
-            _instances.Clear();
         }
 
         private void Add(Type type, Func<object> factory)
