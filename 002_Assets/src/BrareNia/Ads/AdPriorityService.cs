@@ -32,7 +32,7 @@ namespace BrareNia.Ads
             {
                 try
                 {
-                    SendRequest<Dictionary<string, Dictionary<string, int>>>("https://sudokuzenkai.fenririo.com/ads.json", HttpMethod.Get, (priorities) =>
+                    SendRequest<Dictionary<string, Dictionary<string, int>>>(AdPriorityServiceContansts.ApiUrl, HttpMethod.Get, (priorities) =>
                     {
                         // The handler is read when the response arrives, so one assigned after the
                         // request started still gets the result.
@@ -47,25 +47,25 @@ namespace BrareNia.Ads
                                 // missing key means no callback.
                                 if(Application.platform == RuntimePlatform.IPhonePlayer)
                                 {
-                                    if(priorities.ContainsKey("ios") == true)
+                                    if(priorities.ContainsKey(AdPriorityServiceContansts.iOSPlatform) == true)
                                     {
-                                        var priority = priorities["ios"];
+                                        var priority = priorities[AdPriorityServiceContansts.iOSPlatform];
                                         AdPriorityDidChanged(priority);
                                     }
                                 }
                                 else if(Application.platform == RuntimePlatform.Android)
                                 {
-                                    if (priorities.ContainsKey("android") == true)
+                                    if (priorities.ContainsKey(AdPriorityServiceContansts.AndroidPlatform) == true)
                                     {
-                                        var priority = priorities["android"];
+                                        var priority = priorities[AdPriorityServiceContansts.AndroidPlatform];
                                         AdPriorityDidChanged(priority);
                                     }
                                 }
                                 else
                                 {
-                                    if (priorities.ContainsKey("multiplatform") == true)
+                                    if (priorities.ContainsKey(AdPriorityServiceContansts.MultiPlatform) == true)
                                     {
-                                        var priority = priorities["multiplatform"];
+                                        var priority = priorities[AdPriorityServiceContansts.MultiPlatform];
                                         AdPriorityDidChanged(priority);
                                     }
                                 }

@@ -88,9 +88,12 @@ namespace Assets.BrareNia.Analytics.GameAnalytics
                         if (initData != null)
                         {
                             _clientEnabled = initData.Enabled;
-                            // Offset between the server timestamp and local DateTime.Now ticks.
-                            // RefreshProps adds it back to local ticks to form client_ts.
-                            _timeOffset = initData.ServerTimestamp - DateTime.Now.Ticks;
+                            // Seconds between the server's Unix time and the local clock.
+                            // RefreshProps adds them to local Unix time to form client_ts.
+                            _timeOffset = initData.ServerTimestamp - DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+                            // A session started before this answer has no offset yet and has sent nothing.
+                            if (SharedAnotations != null)
+                                SharedAnotations.InitProps(_timeOffset, SharedAnotations.SessionNum, _gameVersion);
                             SendPendingEvents();
                         }
                         else
@@ -386,7 +389,7 @@ namespace Assets.BrareNia.Analytics.GameAnalytics.Model
         {
             SetConnectionType();
             // Recomputed on every merge, so each event carries its own send time.
-            ClientTimestamp = DateTime.Now.Ticks + _timestampOffset;
+            ClientTimestamp = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + _timestampOffset;
         }
 
         private void SetEngine()

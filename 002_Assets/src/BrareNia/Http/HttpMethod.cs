@@ -1,0 +1,8 @@
+namespace Assets.BrareNia.Http
+{
+    public enum HttpMethod
+    {
+        Get,
+        Post
+    }
+}

@@ -1,0 +1,141 @@
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Assets.BrareNia.Analytics.GameAnalytics;
+using Assets.BrareNia.Analytics.GameAnalytics.Model;
+using Assets.BrareNia.Http;
+using BrareNia.Ads;
+using GameAnalyticsCollector;
+using Xunit;
+
+namespace Assets.Tests.Http
+{
+    public class HttpTests
+    {
+        private const string Secret = "test-secret";
+        private static readonly TimeSpan Timeout = TimeSpan.FromSeconds(10);
+
+        [Fact]
+        public async Task PostsGzippedJsonAndReadsTheAnswer()
+        {
+            using (var proxied = new ProxiedCollector())
+            {
+                var cli = new HttpClient(proxied.Collector.Uri + "v2/gamekey/init", true) { EnableGZipRequest = true };
+                cli.Content("{\"platform\":\"linux\"}");
+                byte[] sent = null;
+                cli.OnBeforeSend = (c, body) =>
+                {
+                    sent = body;
+                    c.Header("Authorization", Convert.ToBase64String(HMACSHA256.HashData(Encoding.UTF8.GetBytes(Secret), body)));
+                };
+                InitResponse init = null;
+                await cli.SendAsync<InitResponse>(HttpMethod.Post, answer => init = answer, (code, text) => Assert.Fail(code + " " + text)).WaitAsync(Timeout);
+
+                Assert.True(init.Enabled);
+                Assert.InRange(init.ServerTimestamp, DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 60, DateTimeOffset.UtcNow.ToUnixTimeSeconds());
+                Assert.Equal(new byte[] { 0x1f, 0x8b }, new[] { sent[0], sent[1] });
+                Assert.Equal(1, proxied.Collector.Inits);
+            }
+        }
+
+        [Fact]
+        public void GameAnalyticsEventsReachTheCollectorSigned()
+        {
+            using (var proxied = new ProxiedCollector())
+            {
+                // The collector records only requests signed over the bytes it received.
+                var cli = new GameAnalyticsClient(false, "gamekey", Secret, "1.0");
+                cli.StartSession(1);
+                Assert.True(SpinWait.SpinUntil(() => proxied.Collector.Events.Count == 1, Timeout));
+                cli.SendEvent("Test:Design", 2);
+                Assert.True(SpinWait.SpinUntil(() => proxied.Collector.Events.Count == 2, Timeout));
+
+                var events = proxied.Collector.Events;
+                var now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+                Assert.Equal(1, proxied.Collector.Inits);
+                Assert.Equal("user", events[0].GetProperty("category").GetString());
+                Assert.Equal("design", events[1].GetProperty("category").GetString());
+                Assert.Equal("Test:Design", events[1].GetProperty("event_id").GetString());
+                foreach (var ev in events)
+                {
+                    Assert.InRange(ev.GetProperty("client_ts").GetInt64(), now - 60, now + 1);
+                }
+            }
+        }
+
+        [Fact]
+        public async Task AdPriorityHandsOnThisPlatformsEntry()
+        {
+            var url = new Uri(AdPriorityServiceContansts.ApiUrl);
+            using (var proxied = new ProxiedCollector(url.Host))
+            {
+                proxied.Collector.Serve(url.AbsolutePath, "{\"ios\":{\"vungle\":1},\"multiplatform\":{\"vungle\":3,\"admob\":2}}");
+                var priorities = new TaskCompletionSource<Dictionary<string, int>>();
+                var service = new AdPriorityService { AdPriorityDidChanged = priorities.SetResult };
+                service.GetAdPriorities();
+
+                var entry = await priorities.Task.WaitAsync(Timeout);
+                Assert.Equal(new Dictionary<string, int> { { "vungle", 3 }, { "admob", 2 } }, entry);
+            }
+        }
+
+        [Fact]
+        public async Task UnsignedRequestReachesOnErrorWithTheStatus()
+        {
+            using (var proxied = new ProxiedCollector())
+            {
+                var cli = new HttpClient("http://api.gameanalytics.com/v2/gamekey/events", true);
+                cli.Content("[]");
+                var status = 0;
+                await cli.SendAsync<object>(HttpMethod.Post, _ => status = 200, (code, text) => status = code).WaitAsync(Timeout);
+
+                Assert.Equal(401, status);
+            }
+        }
+
+        /// <summary>
+        /// A collector that this process's requests reach through the default proxy, for one test; the collector's
+        /// certificate is trusted by this user meanwhile when it serves HTTPS hosts.
+        /// </summary>
+        private sealed class ProxiedCollector : IDisposable
+        {
+            private readonly IWebProxy _savedProxy = System.Net.Http.HttpClient.DefaultProxy;
+
+            public ProxiedCollector(params string[] tlsHosts)
+            {
+                Collector = new Collector(Secret, tlsHosts);
+                System.Net.Http.HttpClient.DefaultProxy = new WebProxy(Collector.Uri);
+                if (Collector.Certificate != null)
+                {
+                    ChangeTrust(store => store.Add(Collector.Certificate));
+                }
+            }
+
+            public Collector Collector { get; private set; }
+
+            public void Dispose()
+            {
+                if (Collector.Certificate != null)
+                {
+                    ChangeTrust(store => store.Remove(Collector.Certificate));
+                }
+                System.Net.Http.HttpClient.DefaultProxy = _savedProxy;
+                Collector.Dispose();
+            }
+
+            private static void ChangeTrust(Action<X509Store> change)
+            {
+                using (var store = new X509Store(StoreName.Root, StoreLocation.CurrentUser))
+                {
+                    store.Open(OpenFlags.ReadWrite);
+                    change(store);
+                }
+            }
+        }
+    }
+}
