@@ -1,0 +1,63 @@
+using System;
+using System.IO;
+using Assets.BrareNia.Resources;
+using Assets.BrareNia.Resources.Data;
+using Assets.Sudoku.Sudoku.Solver.Data;
+using Xunit;
+
+namespace Assets.Tests.Framework
+{
+    public class StringResourceTests
+    {
+        public StringResourceTests()
+        {
+            // The manager loads the default language from the shipped Resources folder when first used.
+            UnityEngine.Resources.RootPath = Path.Combine(AppContext.BaseDirectory, "Resources");
+            ResourceManager.Instance.SetCurrentLanguage(Languages.English);
+        }
+
+        [Fact]
+        public void GetString_GivesShippedEnglishText()
+        {
+            Assert.Equal("Very Easy", ResourceManager.GetString("Grading_VeryEasy"));
+            foreach (Grading grading in Enum.GetValues(typeof(Grading)))
+            {
+                Assert.NotEqual("Grading_" + grading, ResourceManager.GetString("Grading_" + grading));
+            }
+        }
+
+        [Fact]
+        public void SetCurrentLanguage_RaisesLanguageChangedAndFallsBackToDefaultLanguage()
+        {
+            var root = Path.Combine(Path.GetTempPath(), "strings-" + Guid.NewGuid().ToString("N"));
+            var folder = Path.Combine(root, "Data", "Strings", Languages.French.Locale);
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "strings.txt"), "Grading_Easy=Facile\r\n");
+            var raised = 0;
+            EventHandler handler = (s, e) => raised++;
+            ResourceManager.Instance.LanguageChanged += handler;
+            try
+            {
+                UnityEngine.Resources.RootPath = root;
+                ResourceManager.Instance.SetCurrentLanguage(Languages.French);
+
+                Assert.Equal(1, raised);
+                Assert.Equal("Facile", ResourceManager.GetString("Grading_Easy"));
+                Assert.Equal("Very Easy", ResourceManager.GetString("Grading_VeryEasy"));
+            }
+            finally
+            {
+                ResourceManager.Instance.LanguageChanged -= handler;
+                UnityEngine.Resources.RootPath = Path.Combine(AppContext.BaseDirectory, "Resources");
+                ResourceManager.Instance.SetCurrentLanguage(Languages.English);
+                Directory.Delete(root, true);
+            }
+        }
+
+        [Fact]
+        public void GetString_MissingKey_GivesTheKey()
+        {
+            Assert.Equal("No_Such_Key", ResourceManager.GetString("No_Such_Key"));
+        }
+    }
+}
