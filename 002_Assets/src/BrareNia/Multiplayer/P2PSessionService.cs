@@ -1,4 +1,4 @@
-using Assets.BrareNia.Collections;
+using System.Collections.Concurrent;
 using Assets.BrareNia.Helpers;
 using GameSparks.Core;
 using Newtonsoft.Json;
