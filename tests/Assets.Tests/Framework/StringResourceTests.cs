@@ -36,6 +36,11 @@ namespace Assets.Tests.Framework
             var raised = 0;
             EventHandler handler = (s, e) => raised++;
             ResourceManager.Instance.LanguageChanged += handler;
+            UnityEngine.PlayerLoop.Reset();
+            var label = new UnityEngine.GameObject("label");
+            var text = label.AddComponent<UnityEngine.UI.Text>();
+            label.AddComponent<Assets.BrareNia.Behaviours.StringResourceSetter>().ResourceId = "Grading_Easy";
+            Assert.Equal("Easy", text.text);
             try
             {
                 UnityEngine.Resources.RootPath = root;
@@ -43,11 +48,13 @@ namespace Assets.Tests.Framework
 
                 Assert.Equal(1, raised);
                 Assert.Equal("Facile", ResourceManager.GetString("Grading_Easy"));
+                Assert.Equal("Facile", text.text);
                 Assert.Equal("Very Easy", ResourceManager.GetString("Grading_VeryEasy"));
             }
             finally
             {
                 ResourceManager.Instance.LanguageChanged -= handler;
+                UnityEngine.Object.DestroyImmediate(label);
                 UnityEngine.Resources.RootPath = Path.Combine(AppContext.BaseDirectory, "Resources");
                 ResourceManager.Instance.SetCurrentLanguage(Languages.English);
                 Directory.Delete(root, true);
