@@ -4,7 +4,7 @@ namespace Assets.BrareNia.Helpers
 {
     public static class EnumHelpers
     {
-        public static T GetValue<T>(string id)
+        public static T GetValue<T>(this string id)
         {
             // Case-sensitive. Throws for undefined names. Numeric strings are also accepted.
             return (T) Enum.Parse(typeof(T), id);
