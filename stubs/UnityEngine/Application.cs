@@ -69,16 +69,6 @@ namespace UnityEngine
             get { return RuntimePlatform.LinuxPlayer; }
         }
 
-        public static bool isEditor
-        {
-            get { return false; }
-        }
-
-        public static bool isMobilePlatform
-        {
-            get { return false; }
-        }
-
         public static string unityVersion
         {
             get { return "2019.4.0f1"; }
@@ -122,11 +112,6 @@ namespace UnityEngine
         public static string deviceName
         {
             get { return Environment.MachineName; }
-        }
-
-        public static string deviceModel
-        {
-            get { return "PC"; }
         }
 
         public static string graphicsDeviceVendor

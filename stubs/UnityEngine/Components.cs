@@ -14,43 +14,14 @@ namespace UnityEngine
             this.center = center;
             this.size = size;
         }
-
-        public Vector3 extents
-        {
-            get { return size * 0.5f; }
-        }
     }
 
     public class Sprite : Object
     {
-        public Rect rect { get; set; }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-        {
-            return new Sprite { rect = rect, name = texture == null ? "sprite" : texture.name };
-        }
-    }
-
-    public class Texture : Object
-    {
-        public int width { get; set; }
-
-        public int height { get; set; }
-    }
-
-    public class Texture2D : Texture
-    {
-        public Texture2D(int width, int height)
-        {
-            this.width = width;
-            this.height = height;
-        }
     }
 
     public class Renderer : Component
     {
-        public bool enabled { get; set; } = true;
-
         public int sortingOrder { get; set; }
 
         public Bounds bounds { get; set; } = new Bounds(Vector3.zero, Vector3.one);
@@ -59,8 +30,6 @@ namespace UnityEngine
     public class SpriteRenderer : Renderer
     {
         public Color color { get; set; } = Color.white;
-
-        public Sprite sprite { get; set; }
     }
 
     public class Collider2D : Behaviour
@@ -79,8 +48,6 @@ namespace UnityEngine
         public Vector2 velocity { get; set; }
 
         public bool freezeRotation { get; set; }
-
-        public float gravityScale { get; set; }
 
         /// <summary>
         /// Moves each live body's transform by its velocity.
@@ -128,10 +95,6 @@ namespace UnityEngine
         }
 
         public float orthographicSize { get; set; } = 5f;
-
-        public bool orthographic { get; set; } = true;
-
-        public Color backgroundColor { get; set; }
     }
 
     public static class Screen
@@ -149,7 +112,6 @@ namespace UnityEngine
 
     public class AudioClip : Object
     {
-        public float length { get; set; }
     }
 
     public class AudioSource : Behaviour
@@ -158,25 +120,12 @@ namespace UnityEngine
 
         public float volume { get; set; } = 1f;
 
-        public bool mute { get; set; }
-
-        public bool loop { get; set; }
-
-        public bool isPlaying { get; private set; }
-
         public void Play()
         {
-            isPlaying = clip != null;
         }
 
         public void Stop()
         {
-            isPlaying = false;
-        }
-
-        public void Pause()
-        {
-            isPlaying = false;
         }
 
         public void PlayOneShot(AudioClip oneShot)

@@ -10,11 +10,6 @@ namespace UnityEngine
             Console.Error.WriteLine(message);
         }
 
-        public static void LogWarning(object message)
-        {
-            Console.Error.WriteLine("Warning: " + message);
-        }
-
         public static void LogError(object message)
         {
             Console.Error.WriteLine("Error: " + message);
@@ -23,11 +18,6 @@ namespace UnityEngine
         public static void LogFormat(string format, params object[] args)
         {
             Console.Error.WriteLine(format, args);
-        }
-
-        public static void LogWarningFormat(string format, params object[] args)
-        {
-            Console.Error.WriteLine("Warning: " + format, args);
         }
 
         public static void LogErrorFormat(string format, params object[] args)

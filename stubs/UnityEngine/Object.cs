@@ -20,11 +20,6 @@ namespace UnityEngine
             set { _name = value; }
         }
 
-        public int GetInstanceID()
-        {
-            return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
-        }
-
         public override string ToString()
         {
             return name + " (" + GetType().Name + ")";
@@ -37,7 +32,7 @@ namespace UnityEngine
 
         public override int GetHashCode()
         {
-            return GetInstanceID();
+            return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
         }
 
         public static implicit operator bool(Object o)
@@ -61,64 +56,18 @@ namespace UnityEngine
             return !(a == b);
         }
 
+        /// <summary>
+        /// Destroys the object at the end of the frame.
+        /// </summary>
         public static void Destroy(Object o)
         {
-            Destroy(o, 0f);
-        }
-
-        public static void Destroy(Object o, float delay)
-        {
             if (o)
             {
-                PlayerLoop.QueueDestroy(o, Time.time + delay);
+                PlayerLoop.QueueDestroy(o);
             }
-        }
-
-        public static void DestroyImmediate(Object o)
-        {
-            if (o)
-            {
-                PlayerLoop.DestroyNow(o);
-            }
-        }
-
-        public static void DontDestroyOnLoad(Object o)
-        {
-        }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            return PlayerLoop.Roots.SelectMany(r => r.GetComponentsInChildren<Component>(true)).OfType<T>()
-                .FirstOrDefault(c => (c as Component).gameObject.activeInHierarchy);
-        }
-
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            return PlayerLoop.Roots.SelectMany(r => r.GetComponentsInChildren<Component>(true)).OfType<T>()
-                .Where(c => (c as Component).gameObject.activeInHierarchy).ToArray();
-        }
-
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return Instantiate(original, null, false);
         }
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return Instantiate(original, parent, false);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return Instantiate(original, null, false);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return Instantiate(original, parent, false);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object
         {
             var sourceObject = original as GameObject ?? ((Component)(Object)original).gameObject;
             var map = new Dictionary<Object, Object>();
@@ -128,16 +77,6 @@ namespace UnityEngine
             copy.transform.SetParent(parent, false);
             PlayerLoop.Attach(copy);
             return (T)map[original];
-        }
-
-        public static Object Instantiate(Object original)
-        {
-            return Instantiate<Object>(original);
-        }
-
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return Instantiate<Object>(original, parent);
         }
     }
 
@@ -152,7 +91,6 @@ namespace UnityEngine
             var copy = new GameObject(source.name, false);
             copy.ActiveSelfField = source.activeSelf;
             copy.layer = source.layer;
-            copy.tag = source.tag;
             map[source] = copy;
             foreach (var component in source.Components)
             {
@@ -236,26 +174,13 @@ namespace UnityEngine
         internal bool ActiveSelfField = true;
         private readonly Transform _transform;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, true)
         {
-        }
-
-        public GameObject(string name, params Type[] components) : this(name, true)
-        {
-            foreach (var type in components)
-            {
-                AddComponent(type);
-            }
         }
 
         internal GameObject(string name, bool attach)
         {
             this.name = name;
-            tag = "Untagged";
             _transform = new RectTransform();
             _transform.Attach(this);
             if (attach)
@@ -276,8 +201,6 @@ namespace UnityEngine
 
         public int layer { get; set; }
 
-        public string tag { get; set; }
-
         public bool activeSelf
         {
             get { return ActiveSelfField; }
@@ -289,11 +212,6 @@ namespace UnityEngine
             {
                 return ActiveSelfField && !IsDestroyed && (_transform.parent == null || _transform.parent.gameObject.activeInHierarchy);
             }
-        }
-
-        public bool CompareTag(string value)
-        {
-            return tag == value;
         }
 
         public void SetActive(bool value)
@@ -400,29 +318,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public T[] GetComponentsInParent<T>()
-        {
-            var found = new List<T>();
-            for (var t = transform; t != null; t = t.parent)
-            {
-                found.AddRange(t.gameObject.GetComponents<T>());
-            }
-            return found.ToArray();
-        }
-
-        public static GameObject Find(string name)
-        {
-            return PlayerLoop.Roots.SelectMany(r => r.GetComponentsInChildren<Transform>()).Select(t => t.gameObject)
-                .FirstOrDefault(g => g.name == name);
-        }
-
-        public void SendMessage(string methodName, object value = null)
-        {
-            foreach (var component in Components.ToList())
-            {
-                PlayerLoop.Send(component, methodName, value);
-            }
-        }
     }
 
     public class Component : Object
@@ -451,20 +346,9 @@ namespace UnityEngine
             set { _gameObject.name = value; }
         }
 
-        public string tag
-        {
-            get { return _gameObject.tag; }
-            set { _gameObject.tag = value; }
-        }
-
         public T GetComponent<T>()
         {
             return _gameObject.GetComponent<T>();
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return _gameObject.GetComponent(type);
         }
 
         public T[] GetComponents<T>()
@@ -497,20 +381,6 @@ namespace UnityEngine
             return _gameObject.GetComponentInParent<T>();
         }
 
-        public T[] GetComponentsInParent<T>()
-        {
-            return _gameObject.GetComponentsInParent<T>();
-        }
-
-        public bool CompareTag(string value)
-        {
-            return _gameObject.CompareTag(value);
-        }
-
-        public void SendMessage(string methodName, object value = null)
-        {
-            _gameObject.SendMessage(methodName, value);
-        }
     }
 
     public class Behaviour : Component

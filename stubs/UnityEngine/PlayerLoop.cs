@@ -15,7 +15,7 @@ namespace UnityEngine
         private static readonly List<MonoBehaviour> Behaviours = new List<MonoBehaviour>();
         private static readonly HashSet<MonoBehaviour> Registered = new HashSet<MonoBehaviour>();
         private static readonly List<Coroutine> Coroutines = new List<Coroutine>();
-        private static readonly List<KeyValuePair<Object, float>> DestroyQueue = new List<KeyValuePair<Object, float>>();
+        private static readonly List<Object> DestroyQueue = new List<Object>();
         private static readonly Dictionary<string, MethodInfo> MessageCache = new Dictionary<string, MethodInfo>();
         private static readonly Dictionary<Coroutine, int> SteppedAt = new Dictionary<Coroutine, int>();
 
@@ -56,10 +56,8 @@ namespace UnityEngine
             SteppedAt.Clear();
             Exceptions.Clear();
             Time.time = 0;
-            Time.unscaledTime = 0;
             Time.deltaTime = 0;
             Time.frameCount = 0;
-            Time.timeScale = 1f;
             Application.Quitting = false;
         }
 
@@ -94,10 +92,8 @@ namespace UnityEngine
         public static void Frame(float seconds)
         {
             Time.frameCount++;
-            Time.unscaledDeltaTime = seconds;
-            Time.deltaTime = seconds * Time.timeScale;
-            Time.unscaledTime += seconds;
-            Time.time += Time.deltaTime;
+            Time.deltaTime = seconds;
+            Time.time += seconds;
 
             foreach (var behaviour in Live())
             {
@@ -113,10 +109,10 @@ namespace UnityEngine
             StepCoroutines(false);
             Broadcast("LateUpdate");
             StepCoroutines(true);
-            foreach (var pending in DestroyQueue.Where(p => p.Value <= Time.time).ToList())
+            foreach (var pending in DestroyQueue.ToList())
             {
                 DestroyQueue.Remove(pending);
-                DestroyNow(pending.Key);
+                DestroyNow(pending);
             }
         }
 
@@ -154,14 +150,6 @@ namespace UnityEngine
             foreach (var behaviour in Live().Where(b => b.Awoken))
             {
                 Send(behaviour, "OnApplicationPause", paused);
-            }
-        }
-
-        public static void ApplicationFocus(bool focus)
-        {
-            foreach (var behaviour in Live().Where(b => b.Awoken))
-            {
-                Send(behaviour, "OnApplicationFocus", focus);
             }
         }
 
@@ -241,7 +229,7 @@ namespace UnityEngine
                 else if (behaviour.Awoken && behaviour.enabled)
                 {
                     Send(behaviour, "OnDisable", null);
-                    StopCoroutines(behaviour, null);
+                    StopCoroutines(behaviour);
                 }
             }
         }
@@ -262,23 +250,19 @@ namespace UnityEngine
         internal static void EnabledChanged(Behaviour behaviour, bool enabled)
         {
             var script = behaviour as MonoBehaviour;
-            if (script == null || !script.gameObject.activeInHierarchy || _loading)
-            {
-                return;
-            }
-            if (!script.Awoken)
+            if (script == null || !script.Awoken || !script.gameObject.activeInHierarchy || _loading)
             {
                 return;
             }
             Send(script, enabled ? "OnEnable" : "OnDisable", null);
         }
 
-        internal static void QueueDestroy(Object o, float at)
+        internal static void QueueDestroy(Object o)
         {
-            DestroyQueue.Add(new KeyValuePair<Object, float>(o, at));
+            DestroyQueue.Add(o);
         }
 
-        internal static void DestroyNow(Object o)
+        private static void DestroyNow(Object o)
         {
             if (o.IsDestroyed)
             {
@@ -329,7 +313,7 @@ namespace UnityEngine
                 }
                 Send(behaviour, "OnDestroy", null);
             }
-            StopCoroutines(behaviour, null);
+            StopCoroutines(behaviour);
             Behaviours.Remove(behaviour);
             Registered.Remove(behaviour);
         }
@@ -366,7 +350,7 @@ namespace UnityEngine
         /// <summary>
         /// Calls a script's message by name, public or not; a message that returns IEnumerator runs as a coroutine.
         /// </summary>
-        internal static void Send(Component component, string message, object argument)
+        private static void Send(Component component, string message, object argument)
         {
             var method = FindMessage(component.GetType(), message);
             if (method == null)
@@ -422,9 +406,9 @@ namespace UnityEngine
             Advance(coroutine);
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine)
+        private static void StopCoroutines(MonoBehaviour owner)
         {
-            foreach (var coroutine in Coroutines.Where(c => c.Owner == owner && (routine == null || c.Routine == routine)))
+            foreach (var coroutine in Coroutines.Where(c => c.Owner == owner))
             {
                 coroutine.Stopped = true;
             }

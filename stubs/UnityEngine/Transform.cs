@@ -16,11 +16,6 @@ namespace UnityEngine
             set { SetParent(value); }
         }
 
-        public Transform root
-        {
-            get { return _parent == null ? this : _parent.root; }
-        }
-
         public int childCount
         {
             get { return Children.Count; }
@@ -31,14 +26,6 @@ namespace UnityEngine
         public Vector3 localPosition { get; set; }
 
         public Vector3 localScale { get; set; } = Vector3.one;
-
-        public Vector3 eulerAngles { get; set; }
-
-        public Vector3 localEulerAngles { get; set; }
-
-        public Quaternion rotation { get; set; } = Quaternion.identity;
-
-        public Quaternion localRotation { get; set; } = Quaternion.identity;
 
         public void SetParent(Transform newParent)
         {
@@ -105,51 +92,6 @@ namespace UnityEngine
             SetSiblingIndex(0);
         }
 
-        public Transform Find(string path)
-        {
-            var current = this;
-            foreach (var part in path.Split('/'))
-            {
-                current = current.Children.FirstOrDefault(c => c.name == part);
-                if (current == null)
-                {
-                    return null;
-                }
-            }
-            return current;
-        }
-
-        public bool IsChildOf(Transform other)
-        {
-            for (var t = this; t != null; t = t._parent)
-            {
-                if (t == other)
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
-        public void DetachChildren()
-        {
-            foreach (var child in Children.ToList())
-            {
-                child.SetParent(null);
-            }
-        }
-
-        public void Translate(Vector3 translation)
-        {
-            position = position + translation;
-            localPosition = localPosition + translation;
-        }
-
-        public void Rotate(Vector3 eulers)
-        {
-            eulerAngles = eulerAngles + eulers;
-        }
-
         public IEnumerator GetEnumerator()
         {
             return Children.ToList().GetEnumerator();
@@ -168,20 +110,9 @@ namespace UnityEngine
 
         public Vector2 anchoredPosition { get; set; }
 
-        public Vector2 anchorMin { get; set; }
-
-        public Vector2 anchorMax { get; set; }
-
-        public Vector2 pivot { get; set; }
-
         public Vector2 offsetMin { get; set; }
 
         public Vector2 offsetMax { get; set; }
-
-        public Rect rect
-        {
-            get { return new Rect(0, 0, sizeDelta.x, sizeDelta.y); }
-        }
 
         public void SetSizeWithCurrentAnchors(Axis axis, float size)
         {

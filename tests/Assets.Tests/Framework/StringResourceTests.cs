@@ -54,7 +54,8 @@ namespace Assets.Tests.Framework
             finally
             {
                 ResourceManager.Instance.LanguageChanged -= handler;
-                UnityEngine.Object.DestroyImmediate(label);
+                UnityEngine.Object.Destroy(label);
+                UnityEngine.PlayerLoop.Frame();
                 UnityEngine.Resources.RootPath = Path.Combine(AppContext.BaseDirectory, "Resources");
                 ResourceManager.Instance.SetCurrentLanguage(Languages.English);
                 Directory.Delete(root, true);
