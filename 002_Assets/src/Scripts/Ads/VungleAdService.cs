@@ -16,7 +16,7 @@ namespace Assets.Scripts.Ads
             PlacementStates = AdServiceConstants.VunglePlacements;
             var placements = PlacementStates.Keys.ToArray();
             InitializeAdServiceEventsHandlers();
-            Vungle.init("VUNGLE_APP_ID", placements);
+            Vungle.init(AdServiceConstants.VungleAppID, placements);
             base.InicializeAdService();
         }
 

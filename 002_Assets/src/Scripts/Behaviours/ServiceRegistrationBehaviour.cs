@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Assets.BrareNia.Ads;
 using Assets.BrareNia.Behaviours;
 using Assets.BrareNia.Ioc;
 using Assets.BrareNia.Multiplayer;

@@ -1,4 +1,3 @@
-using Assets.BrareNia.Attributes;
 using Assets.Scripts.Views;
 using UnityEngine;
 using UnityEngine.Serialization;

@@ -1,12 +1,9 @@
 using Assets.BrareNia.Helpers;
 using Assets.BrareNia.Views;
-using Assets.Scripts.Animators.Transitions;
 using Assets.Scripts.Helpers;
 using Assets.Scripts.Model;
 using Assets.Scripts.Services;
-using Assets.Scripts.Symbols;
 using Assets.Scripts.ViewModels;
-using Assets.Scripts.ViewModels.Contexts;
 using Assets.Scripts.Views;
 using DG.Tweening;
 using UnityEngine;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using Assets.BrareNia.ComponentModel;
-using Assets.BrareNia.Extensions;
 using Assets.BrareNia.Slam.Milestones;
 using Assets.Scripts.Model.Notifications;
 using Assets.Scripts.Services;
@@ -11,7 +10,6 @@ using Assets.Scripts.Services.GameServices;
 using Assets.Scripts.Slam;
 using Assets.Scripts.Slam.Achievements;
 using Assets.Scripts.Slam.Data;
-using Assets.Sudoku.Sudoku.Generation;
 using Assets.Sudoku.Sudoku.Solver.Data;
 
 namespace Assets.Scripts.Controllers
@@ -104,7 +102,6 @@ namespace Assets.Scripts.Controllers
             var firstOrDefault = Achievements.FirstOrDefault(a => a.Id == achId);
             if (firstOrDefault == null) return;
             firstOrDefault.IsCompleted = true;
-            CleanupAchievement(firstOrDefault);
         }
 
         private void CreateAchievements()

@@ -4,7 +4,6 @@ using Assets.BrareNia.Resources;
 using Assets.Scripts.Model.Notifications;
 using Assets.Scripts.Services;
 using Assets.Scripts.Storage;
-using Assets.Scripts.Extensions;
 
 namespace Assets.Scripts.Controllers
 {

@@ -100,7 +100,7 @@ namespace Assets.Scripts.Controllers
                 }
             }
             CachedSudoku = null;
-            Save();
+            _playerController.Save();
         }
 
         public void CheckForErrors(SudokuGame game, SudokuCell cell)

@@ -2,7 +2,6 @@ using System;
 using Assets.BrareNia.Resources;
 using Assets.BrareNia.Threading;
 using Assets.Scripts.Ads;
-using Assets.Scripts.Menu.Popups;
 using Assets.Scripts.Model;
 using Assets.Scripts.Services;
 

@@ -1,5 +1,4 @@
 using Assets.BrareNia.Threading;
-using Assets.BrareNiaHelper;
 using Assets.Sudoku.Sudoku.Classic.Data;
 using Assets.Sudoku.Sudoku.Solver.Data;
 using UnityEngine;

@@ -26,7 +26,7 @@ namespace Assets.Scripts.Managers
 
         public void InicializeManager()
         {
-            var dictionarys = _dailystorage.LoadAll();
+            var dictionarys = new[] { _dailystorage.Load() }.Where(d => d != null);
             if (dictionarys != null && dictionarys.Any())
             {
                 var diary = dictionarys.FirstOrDefault();
@@ -113,8 +113,6 @@ namespace Assets.Scripts.Managers
                     _numberOfPuzzlesRemoved = MaxPuzzleSize;
                 }
             }
-
-            _numberOfPuzzlesRemoved = MaxPuzzleSize;
         }
 
         public void GeneratePuzzleBatch(CancellationTokenSlim cancelToken)

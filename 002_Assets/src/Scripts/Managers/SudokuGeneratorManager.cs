@@ -29,7 +29,7 @@ namespace Assets.Scripts.Managers
 
         public void InicializeManager()
         {
-            var dictionarys = _generateStorage.LoadAll();
+            var dictionarys = new[] { _generateStorage.Load() }.Where(d => d != null);
             if (dictionarys != null && dictionarys.Any())
             {
                 var generatePuzzles = dictionarys.FirstOrDefault();

@@ -1,5 +1,6 @@
 using Assets.BrareNia.Behaviours;
 using Assets.BrareNia.Helpers;
+using Assets.BrareNia.Resources;
 using Assets.Scripts.Components;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Game.Components;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Assets.BrareNia.Analytics.GameAnalytics;
-using Assets.BrareNia.Analytics.UnityAnalytics;
 using Assets.BrareNia.Core;
 using Assets.Scripts.Helpers;
 using Assets.Scripts.Model;

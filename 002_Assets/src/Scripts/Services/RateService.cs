@@ -9,7 +9,7 @@ namespace Assets.Scripts.Services
     {
         public static void LaunchRate()
         {
-            SimpleIoc.Default.GetInstance<PlayerController>().PlayerData.Rated = true;
+            SimpleIoc.Default.GetInstance<PlayerController>().PlayerData.RateClicked = true;
             NPBinding.Utility.OpenStoreLink(NPSettings.Application.StoreIdentifier);
         }
     }

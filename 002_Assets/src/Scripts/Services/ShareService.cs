@@ -24,7 +24,7 @@ namespace Assets.Scripts.Services
                 string.Format(CoopUrl, GetEncriptedParam(CoopParamsFormat, code)));
         }
 
-        public static void ShareDaily(SudokuGame game, Texture2D screenshot)
+        public static void ShareDaily(SudokuGame game, Texture2D screenshot = null)
         {
             Share(string.Format(ResourceManager.GetString("ShareDailyFormat"), 
                 BoardHelper.TimeToPrettyString(game.Time)),
@@ -32,7 +32,7 @@ namespace Assets.Scripts.Services
                 screenshot);
         }
 
-        public static void ShareSeedFormat(SudokuGame game, Texture2D screenshot)
+        public static void ShareSeedFormat(SudokuGame game, Texture2D screenshot = null)
         {
             Share(string.Format(ResourceManager.GetString("ShareSeedFormat"),
                StringResources.GetLocalisedString(game.Puzzle.Difficulty),

@@ -7,7 +7,6 @@ using Assets.Scripts.Model;
 using Assets.Scripts.Services;
 using Assets.Scripts.Slam.Achievements;
 using Assets.Scripts.Slam.Data;
-using Assets.Scripts.UnityExtensions;
 using Assets.Sudoku.Sudoku.Solver.Data;
 
 namespace Assets.Scripts.Slam

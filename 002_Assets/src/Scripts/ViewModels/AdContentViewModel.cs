@@ -3,7 +3,6 @@ using Assets.Scripts.Ads;
 using Assets.Scripts.Model;
 using Assets.Scripts.Services;
 using Assets.Scripts.Storage;
-using Assets.Scripts.Util;
 using Assets.Sudoku.Sudoku.Solver.Data;
 using UnityEngine;
 

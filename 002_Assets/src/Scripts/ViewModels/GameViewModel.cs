@@ -306,7 +306,7 @@ namespace Assets.Scripts.ViewModels
             Action<IEnumerable<SudokuCell>> action = col =>
             {
                 var set = col.ToList();
-                var b = set.Count == set.Distinct().Count()
+                var b = set.Count == set.Select(c => c.Value).Distinct().Count()
                         && set.All(c => c.Value > 0);
                 allDifferent &= b;
             };
@@ -584,7 +584,7 @@ namespace Assets.Scripts.ViewModels
             var output = _navigationService.ShowGamePage();
             InitGame(_sudokuController.CachedSudoku);
             Log.Instance.ContinueGame(_sudokuController.CachedSudoku);
-            if (CurrentGame.IsComplete)
+            if (CurrentGame.IsFinished)
             {
                 TriggerGameCompleted();
             }

@@ -191,7 +191,7 @@ namespace Assets.Scripts.Game.ViewControllers
         private void ContextSelectCell(CellView c, bool isInSquare)
         {
             if (DataContext.Settings.HighlightBoard)
-                c.ContextSelect(isInSquare ? CellView.ContextSelectType.Square : CellView.ContextSelectType.Cross);
+                c.ContextSelect(isInSquare ? CellView.ContextSelectType.Square : CellView.ContextSelectType.RowOrColumn);
         }
 
         private void UnselectCurrentCellAdjacent()

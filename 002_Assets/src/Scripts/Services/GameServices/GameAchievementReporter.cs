@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using Assets.BrareNia.Controllers;
 using Assets.BrareNia.Core;
 using Assets.BrareNia.Slam.Milestones;
-using Assets.BrareNia.Tweens;
 using Assets.BrareNia.Views;
 using Assets.Scripts.Helpers;
 using Assets.Scripts.Slam.Achievements;

@@ -8,7 +8,7 @@ namespace Assets.Scripts.Slam.Achievements
 
         protected override void GameCompleted()
         {
-            if (Metrics.CurrentEmblem != Sudoku.Sudoku.Validator.BoardEmblem.None)
+            if (Metrics.CurrentEmblem != Model.SudokuEmblemsType.Numbers)
                 IsCompleted = true;
         }
     }

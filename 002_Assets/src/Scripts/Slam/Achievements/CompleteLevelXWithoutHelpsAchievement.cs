@@ -16,7 +16,7 @@ namespace Assets.Scripts.Slam.Achievements
         {
             if (Metrics.CurrentGameMetrics.PlaysPerGrading.ContainsKey(_grading.ToString()))
             {
-                IsCompleted = !Metrics.PlayData.Settings.IsUsingHelps;
+                IsCompleted = Metrics.PlayData.Settings.DisableHints;
             }
         }
     }
