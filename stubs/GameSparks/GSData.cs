@@ -1,4 +1,5 @@
-// Stand-in for the GameSparks client SDK's GSData: a JSON object read by key.
+// Stand-in for the GameSparks client SDK's GSData and GSRequestData: a JSON object read by key, and one built by
+// adding keys.
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -16,6 +17,11 @@ namespace GameSparks.Core
         internal GSData(JObject data)
         {
             _data = data ?? new JObject();
+        }
+
+        internal JObject JsonObject
+        {
+            get { return _data; }
         }
 
         public string JSON
@@ -37,6 +43,21 @@ namespace GameSparks.Core
         public override string ToString()
         {
             return JSON;
+        }
+    }
+
+    public class GSRequestData : GSData
+    {
+        public GSRequestData AddNumber(string key, long value)
+        {
+            JsonObject[key] = value;
+            return this;
+        }
+
+        public GSRequestData AddString(string key, string value)
+        {
+            JsonObject[key] = value;
+            return this;
         }
     }
 }
