@@ -5,6 +5,7 @@ using Assets.BrareNiaSparks.Responses.Auth;
 using GameSparks.Api.Requests;
 using GameSparks.Api.Responses;
 using UnityEngine;
+using RegistrationResponse = Assets.BrareNia.Multiplayer.Responses.RegistrationResponse;
 
 namespace Assets.BrareNiaSparks.Authentication
 {
@@ -64,12 +65,12 @@ namespace Assets.BrareNiaSparks.Authentication
             new RegistrationRequest()
               .SetUserName(username)
               .SetPassword(password)
-              .Send((RegistrationResponse responseSucess) =>
+              .Send((GameSparks.Api.Responses.RegistrationResponse responseSucess) =>
               {
                   var response = new SparksRegistrationResponse(responseSucess);
                   sucessCallback(response);
               },
-              (RegistrationResponse responseError) =>
+              (GameSparks.Api.Responses.RegistrationResponse responseError) =>
               {
                   var erroResponse = new SparksRegistrationErrorResponse(responseError);
                   errorCalback(erroResponse);

@@ -4,6 +4,7 @@ using Assets.BrareNia.Resources;
 using Assets.Scripts.Model.Notifications;
 using Assets.Scripts.Services;
 using Assets.Scripts.Storage;
+using VoxelBusters.NativePlugins;
 
 namespace Assets.Scripts.Controllers
 {
@@ -47,7 +48,12 @@ namespace Assets.Scripts.Controllers
             var interval = d - DateTime.Now;
             var totalSeconds = (long)interval.TotalSeconds;
             
-            string pendingNotification = null;
+            string pendingNotification = NPBinding.NotificationService.ScheduleLocalNotification(new CrossPlatformNotification
+            {
+                Title = title,
+                AlertBody = desc,
+                FireDate = DateTime.Now.AddSeconds(totalSeconds)
+            });
 
             if (!string.IsNullOrEmpty(pendingNotification))
             {
@@ -57,10 +63,12 @@ namespace Assets.Scripts.Controllers
 
         private void ClearNotification(string notId)
         {
+            NPBinding.NotificationService.CancelLocalNotification(notId);
         }
 
         private void RegisterForNotifications()
         {
+            NPBinding.NotificationService.RegisterNotificationTypes(NotificationType.Alert | NotificationType.Sound);
         }
     }
 }

@@ -47,7 +47,7 @@ namespace Assets.Scripts.Pages
 
         public void Buy()
         {
-            IapService.OpenStoreForSuperZenkai();
+            GetService<Purchaser>().BuyFullVersion();
         }
 
         protected override void ScreenChanged()
