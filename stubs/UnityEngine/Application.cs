@@ -1,5 +1,6 @@
-// Stand-in for Unity's UnityEngine.Application: the player's data folder comes from a setting, the platform is the
-// desktop player of this machine.
+// Stand-in for Unity's UnityEngine.Application, SystemInfo, GUIUtility's clipboard and WWW's URL unescaping: the
+// player's data folder comes from a setting, the platform is the desktop player of this machine, Debug's messages
+// reach the log handlers, the clipboard is kept in memory.
 using System;
 using System.IO;
 
@@ -25,8 +26,52 @@ namespace UnityEngine
         ReachableViaLocalAreaNetwork = 2
     }
 
+    public enum LogType
+    {
+        Error = 0,
+        Assert = 1,
+        Warning = 2,
+        Log = 3,
+        Exception = 4
+    }
+
+    public enum SystemLanguage
+    {
+        Chinese,
+        Czech,
+        English,
+        French,
+        Japanese,
+        Polish,
+        Portuguese,
+        Spanish,
+        ChineseSimplified,
+        ChineseTraditional
+    }
+
     public static class Application
     {
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+        /// <summary>
+        /// Raised for each message Debug logs.
+        /// </summary>
+        public static event LogCallback logMessageReceivedThreaded;
+
+        internal static void RaiseLogMessage(string condition, LogType type)
+        {
+            var handler = logMessageReceivedThreaded;
+            if (handler != null)
+            {
+                handler(condition, Environment.StackTrace, type);
+            }
+        }
+
+        internal static void ForgetLogHandlers()
+        {
+            logMessageReceivedThreaded = null;
+        }
+
         /// <summary>
         /// The setting that names the player's data folder.
         /// </summary>
@@ -86,6 +131,11 @@ namespace UnityEngine
 
         public static int targetFrameRate { get; set; }
 
+        /// <summary>
+        /// English unless the host sets another.
+        /// </summary>
+        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+
         public static void OpenURL(string url)
         {
             Console.Error.WriteLine("OpenURL: " + url);
@@ -129,6 +179,22 @@ namespace UnityEngine
                 var bytes = System.Security.Cryptography.SHA1.HashData(System.Text.Encoding.UTF8.GetBytes(Environment.MachineName + "/" + Environment.UserName));
                 return Convert.ToHexString(bytes).ToLowerInvariant();
             }
+        }
+    }
+
+    public static class GUIUtility
+    {
+        /// <summary>
+        /// The clipboard, kept in memory.
+        /// </summary>
+        public static string systemCopyBuffer { get; set; } = "";
+    }
+
+    public static class WWW
+    {
+        public static string UnEscapeURL(string s)
+        {
+            return Uri.UnescapeDataString(s);
         }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for Unity's plain engine components and values: renderers, 2D bodies (moved by their velocity each frame),
-// the camera, the screen and audio (sources hold their clip and volume; nothing is heard).
+// the camera (renders nothing; world points are screen points), the canvas, the screen (its size and mode as set)
+// and audio (sources hold their clip and volume; nothing is heard).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -95,6 +96,31 @@ namespace UnityEngine
         }
 
         public float orthographicSize { get; set; } = 5f;
+
+        public RenderTexture targetTexture { get; set; }
+
+        public void Render()
+        {
+        }
+
+        public Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            return position;
+        }
+    }
+
+    public class Canvas : Behaviour
+    {
+        public float scaleFactor { get; set; } = 1f;
+    }
+
+    public struct Resolution
+    {
+        public int width { get; set; }
+
+        public int height { get; set; }
+
+        public int refreshRate { get; set; }
     }
 
     public static class Screen
@@ -108,6 +134,24 @@ namespace UnityEngine
         public static bool fullScreen { get; set; }
 
         public static int sleepTimeout { get; set; }
+
+        /// <summary>
+        /// The display's resolution; the host may set another.
+        /// </summary>
+        public static Resolution currentResolution { get; set; } = new Resolution { width = 1080, height = 1920, refreshRate = 60 };
+
+        public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate)
+        {
+            Screen.width = width;
+            Screen.height = height;
+            fullScreen = fullscreen;
+        }
+    }
+
+    public static class SleepTimeout
+    {
+        public const int NeverSleep = -1;
+        public const int SystemSetting = -2;
     }
 
     public class AudioClip : Object

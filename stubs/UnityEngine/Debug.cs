@@ -1,4 +1,5 @@
-// Stand-in for Unity's UnityEngine.Debug: writes to standard error.
+// Stand-in for Unity's UnityEngine.Debug: writes to standard error and hands each message to Application's log
+// handlers.
 using System;
 
 namespace UnityEngine
@@ -7,27 +8,34 @@ namespace UnityEngine
     {
         public static void Log(object message)
         {
-            Console.Error.WriteLine(message);
+            Write(Convert.ToString(message), LogType.Log);
         }
 
         public static void LogError(object message)
         {
-            Console.Error.WriteLine("Error: " + message);
+            Write(Convert.ToString(message), LogType.Error);
         }
 
         public static void LogFormat(string format, params object[] args)
         {
-            Console.Error.WriteLine(format, args);
+            Write(string.Format(format, args), LogType.Log);
         }
 
         public static void LogErrorFormat(string format, params object[] args)
         {
-            Console.Error.WriteLine("Error: " + format, args);
+            Write(string.Format(format, args), LogType.Error);
         }
 
         public static void LogException(Exception exception)
         {
-            Console.Error.WriteLine("Exception: " + exception);
+            Write(Convert.ToString(exception), LogType.Exception);
+        }
+
+        private static void Write(string text, LogType type)
+        {
+            var prefix = type == LogType.Error ? "Error: " : type == LogType.Exception ? "Exception: " : "";
+            Console.Error.WriteLine(prefix + text);
+            Application.RaiseLogMessage(text, type);
         }
     }
 }

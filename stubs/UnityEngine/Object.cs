@@ -82,7 +82,7 @@ namespace UnityEngine
 
     /// <summary>
     /// The copy behind Instantiate: objects and components are made anew, fields copied, and references to
-    /// objects inside the copied tree pointed at their copies.
+    /// objects inside the copied tree pointed at their copies; a UnityEvent is copied as its own Copy says.
     /// </summary>
     internal static class Cloner
     {
@@ -139,6 +139,11 @@ namespace UnityEngine
             if (!ReferenceEquals(unityObject, null))
             {
                 return map.TryGetValue(unityObject, out mapped) ? mapped : value;
+            }
+            var unityEvent = value as Events.UnityEventBase;
+            if (unityEvent != null)
+            {
+                return unityEvent.Copy(map);
             }
             var list = value as IList;
             if (list != null && value.GetType().IsGenericType)

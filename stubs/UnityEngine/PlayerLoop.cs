@@ -1,5 +1,6 @@
 // Stand-in for Unity's player loop: the host (or a test) builds the scene, wakes it and steps frames. Each frame:
-// Start for new scripts, FixedUpdate, Update, coroutines, LateUpdate, end-of-frame coroutines, then pending Destroys.
+// the keys pressed for it, Start for new scripts, FixedUpdate, Update, coroutines, LateUpdate, end-of-frame
+// coroutines, then pending Destroys.
 // Messages are found by name, public or not; an exception in a message is logged and kept, and the loop goes on.
 using System;
 using System.Collections;
@@ -59,6 +60,8 @@ namespace UnityEngine
             Time.deltaTime = 0;
             Time.frameCount = 0;
             Application.Quitting = false;
+            Application.ForgetLogHandlers();
+            Input.Reset();
         }
 
         /// <summary>
@@ -94,6 +97,7 @@ namespace UnityEngine
             Time.frameCount++;
             Time.deltaTime = seconds;
             Time.time += seconds;
+            Input.BeginFrame();
 
             foreach (var behaviour in Live())
             {

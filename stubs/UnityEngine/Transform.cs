@@ -1,4 +1,5 @@
-// Stand-in for Unity's UnityEngine.Transform and RectTransform: parent, children in sibling order, plain positions.
+// Stand-in for Unity's UnityEngine.Transform and RectTransform: parent, children in sibling order, plain positions;
+// a rect is its size centred on its position.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -113,6 +114,23 @@ namespace UnityEngine
         public Vector2 offsetMin { get; set; }
 
         public Vector2 offsetMax { get; set; }
+
+        public Rect rect
+        {
+            get { return new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y); }
+        }
+
+        /// <summary>
+        /// Bottom left, top left, top right and bottom right of the rect around the position.
+        /// </summary>
+        public void GetWorldCorners(Vector3[] fourCornersArray)
+        {
+            var r = rect;
+            fourCornersArray[0] = position + new Vector3(r.x, r.y);
+            fourCornersArray[1] = position + new Vector3(r.x, r.y + r.height);
+            fourCornersArray[2] = position + new Vector3(r.x + r.width, r.y + r.height);
+            fourCornersArray[3] = position + new Vector3(r.x + r.width, r.y);
+        }
 
         public void SetSizeWithCurrentAnchors(Axis axis, float size)
         {

@@ -1,4 +1,4 @@
-// Stand-in for Unity's plain value types: vectors, colours, Mathf and Random.
+// Stand-in for Unity's plain value types: vectors, colours, rectangles, Mathf and Random.
 using System;
 
 namespace UnityEngine
@@ -24,9 +24,17 @@ namespace UnityEngine
 
         public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
 
+        public static bool operator ==(Vector2 a, Vector2 b) { return a.x == b.x && a.y == b.y; }
+
+        public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }
+
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
 
         public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
+
+        public override bool Equals(object other) { return other is Vector2 && this == (Vector2)other; }
+
+        public override int GetHashCode() { return HashCode.Combine(x, y); }
 
         public override string ToString() { return "(" + x + ", " + y + ")"; }
     }
@@ -93,6 +101,25 @@ namespace UnityEngine
         public override string ToString() { return "RGBA(" + r + ", " + g + ", " + b + ", " + a + ")"; }
     }
 
+    public struct Rect
+    {
+        public Rect(float x, float y, float width, float height)
+        {
+            this.x = x;
+            this.y = y;
+            this.width = width;
+            this.height = height;
+        }
+
+        public float x { get; set; }
+
+        public float y { get; set; }
+
+        public float width { get; set; }
+
+        public float height { get; set; }
+    }
+
     public static class Mathf
     {
         public const float PI = (float)Math.PI;
@@ -102,6 +129,16 @@ namespace UnityEngine
         public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
 
         public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
+
+        /// <summary>
+        /// t bounced between 0 and length.
+        /// </summary>
+        public static float PingPong(float t, float length)
+        {
+            var period = length * 2;
+            var phase = t - (float)Math.Floor(t / period) * period;
+            return length - Math.Abs(phase - length);
+        }
     }
 
     public static class Random

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.UI: components hold their values and raise their events; nothing is drawn.
+// Stand-in for Unity's UnityEngine.UI graphics: components hold their values and raise their events; nothing is drawn.
 namespace UnityEngine.UI
 {
     public struct ColorBlock
@@ -21,10 +21,29 @@ namespace UnityEngine.UI
     public class Graphic : MonoBehaviour
     {
         public virtual Color color { get; set; } = Color.white;
+
+        public bool raycastTarget { get; set; } = true;
+
+        public RectTransform rectTransform
+        {
+            get { return (RectTransform)transform; }
+        }
     }
 
     public class Text : Graphic
     {
         public virtual string text { get; set; } = "";
+
+        public bool resizeTextForBestFit { get; set; }
+    }
+
+    public class Image : Graphic
+    {
+        public Sprite sprite { get; set; }
+    }
+
+    public class Outline : MonoBehaviour
+    {
+        public Color effectColor { get; set; } = new Color(0f, 0f, 0f, 0.5f);
     }
 }
