@@ -23,6 +23,8 @@ namespace Assets.Scripts.Services
         public Color ErrorHighlight;
         public Color Highlight;
         public Color ContrastTextColor;
+        public Color SidePanel;
+        public Color MenuActiveAlpha;
     }
 
     public class ThemeService : IoView
@@ -134,6 +136,12 @@ namespace Assets.Scripts.Services
 
                 case ThemeValue.ContrastTextColor:
                     return CurrentTheme.ContrastTextColor;
+
+                case ThemeValue.SidePanel:
+                    return CurrentTheme.SidePanel;
+
+                case ThemeValue.MenuActiveAlpha:
+                    return CurrentTheme.MenuActiveAlpha;
             }
 
             throw new ArgumentException(value.ToString());

@@ -14,6 +14,8 @@ namespace Assets.Scripts.Services
         ErrorHighlight,
         TextSecundaryColor,
         Highlight,
-        ContrastTextColor
+        ContrastTextColor,
+        SidePanel,
+        MenuActiveAlpha
     }
 }
