@@ -65,7 +65,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Builds a scene as Unity loads one: scripts added while building wake (Awake, OnEnable) only once all is built.
+        /// Builds a scene as Unity loads one: the serialized fields the build left unset are filled as a scene file would
+        /// fill them, and the scripts added wake (Awake, OnEnable) only once all is built.
         /// </summary>
         public static void LoadScene(Action build)
         {
@@ -73,6 +74,10 @@ namespace UnityEngine
             try
             {
                 build();
+                foreach (var behaviour in Behaviours.Where(b => !b.Awoken).ToList())
+                {
+                    SerializedFields.Fill(behaviour, 0);
+                }
             }
             finally
             {

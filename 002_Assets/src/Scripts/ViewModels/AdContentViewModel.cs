@@ -24,6 +24,7 @@ namespace Assets.Scripts.ViewModels
 
         public void Load()
         {
+            AdUnlockables = _storage.Load() ?? new AdUnlockableContent();
         }
 
         public void CheckForTheme(Theme theme)

@@ -1,0 +1,54 @@
+using System;
+using System.IO;
+using Assets.BrareNia.Ioc;
+using Assets.Scripts.Model;
+using Assets.Scripts.ViewModels;
+using Host;
+using UnityEngine;
+
+namespace Assets.Tests.Game
+{
+    /// <summary>
+    /// Starts the game as the player does: the example's scene on the Unity stand-in, with a data folder of its own.
+    /// </summary>
+    internal static class Play
+    {
+        public static void NewPlayer()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "sudoku-tests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            Application.persistentDataPath = folder;
+        }
+
+        public static void Start()
+        {
+            GameScene.Load();
+            PlayerLoop.Frame();
+        }
+
+        public static T Get<T>()
+        {
+            return SimpleIoc.Default.GetInstance<T>();
+        }
+
+        /// <summary>
+        /// Selects the cell and sets the digit, as a click on the cell and then on a number button do.
+        /// </summary>
+        public static void Set(GameViewModel game, SudokuCell cell, int digit)
+        {
+            game.SelectedCell = cell;
+            game.SetNumber(digit);
+            PlayerLoop.Frame();
+        }
+
+        public static int Answer(GameViewModel game, SudokuCell cell)
+        {
+            return game.CurrentGame.Puzzle.Solution[cell.Row, cell.Column];
+        }
+
+        public static int Wrong(GameViewModel game, SudokuCell cell)
+        {
+            return Answer(game, cell) % 9 + 1;
+        }
+    }
+}
