@@ -1,13 +1,19 @@
 using System;
 using System.Linq;
 using System.Threading;
+using Assets.BrareNia.Resources;
+using Assets.BrareNia.Resources.Data;
+using Assets.Scripts.Ads;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Helpers;
 using Assets.Scripts.Model;
+using Assets.Scripts.Pages;
+using Assets.Scripts.Services;
 using Assets.Scripts.Storage;
 using Assets.Scripts.ViewModels;
 using Assets.Sudoku.Sudoku.Solver.Data;
 using UnityEngine;
+using VoxelBusters.NativePlugins;
 using Xunit;
 
 namespace Assets.Tests.Game
@@ -28,11 +34,6 @@ namespace Assets.Tests.Game
             PlayerLoop.ApplicationQuit();
         }
 
-        private static SudokuCell[] Empty(GameViewModel game)
-        {
-            return game.CurrentGame.Board.Cast<SudokuCell>().Where(c => c.IsEmpty).ToArray();
-        }
-
         [Fact]
         public void StartLoadsNothingAtFirstRunAndASecondStartReadsBackWhatTheFirstSaved()
         {
@@ -41,7 +42,7 @@ namespace Assets.Tests.Game
 
             var game = Play.Get<GameViewModel>();
             Assert.True(game.StartGame(Grading.VeryEasy));
-            Play.Set(game, Empty(game)[0], Play.Answer(game, Empty(game)[0]));
+            Play.Set(game, Play.Empty(game)[0], Play.Answer(game, Play.Empty(game)[0]));
             Play.Get<PlayerController>().PlayerData.Settings.ShowTimer = false;
             Play.Get<SudokuGeneratorController>().GetSudokuPuzzle(Grading.Easy);
             Assert.True(SpinWait.SpinUntil(() => Play.Get<SudokuGeneratedStorage>().Load() != null, 60000));
@@ -69,7 +70,7 @@ namespace Assets.Tests.Game
             var value = given.Value;
             Play.Set(game, given, value % 9 + 1);
             Assert.Equal(value, given.Value);
-            Assert.Equal(Empty(game).Length, game.CurrentGame.NumberOfPlays);
+            Assert.Equal(Play.Empty(game).Length, game.CurrentGame.NumberOfPlays);
         }
 
         [Fact]
@@ -79,7 +80,7 @@ namespace Assets.Tests.Game
             var ended = 0;
             game.GameEnd += (s, e) => ended++;
             game.StartGame(Grading.VeryEasy);
-            var cells = Empty(game);
+            var cells = Play.Empty(game);
 
             Play.Set(game, cells[0], Play.Wrong(game, cells[0]));
             Assert.Equal(1, game.CurrentGame.NumberOfMistakes);
@@ -89,11 +90,7 @@ namespace Assets.Tests.Game
             Assert.False(cells[0].HasError);
             Assert.Equal(0, game.CurrentGame.NumberOfMistakes);
 
-            foreach (var cell in cells)
-            {
-                PlayerLoop.Run(1);
-                Play.Set(game, cell, Play.Answer(game, cell));
-            }
+            Play.Solve(game);
 
             Assert.Equal(1, ended);
             Assert.False(game.GameOngoing);
@@ -108,9 +105,9 @@ namespace Assets.Tests.Game
         {
             var game = Play.Get<GameViewModel>();
             game.StartGame(Grading.Easy);
-            var cell = Empty(game)[0];
+            var cell = Play.Empty(game)[0];
             var digit = Play.Answer(game, cell);
-            var neighbour = Empty(game).First(c => c != cell && (c.Row == cell.Row || c.Column == cell.Column));
+            var neighbour = Play.Empty(game).First(c => c != cell && (c.Row == cell.Row || c.Column == cell.Column));
 
             game.PencilEnabled = true;
             Play.Set(game, cell, 3);
@@ -134,7 +131,7 @@ namespace Assets.Tests.Game
         {
             var game = Play.Get<GameViewModel>();
             game.StartGame(Grading.Easy);
-            var cells = Empty(game);
+            var cells = Play.Empty(game);
             Play.Set(game, cells[0], Play.Answer(game, cells[0]));
             Play.Set(game, cells[1], Play.Answer(game, cells[1]));
             Assert.True(game.CanGoBack);
@@ -151,6 +148,243 @@ namespace Assets.Tests.Game
             Assert.Equal(Play.Answer(game, cells[0]), cells[0].Value);
             Assert.True(game.CanGoBack);
             Assert.True(game.CanGoForward);
+        }
+    
+        [Fact]
+        public void HintsFillTheSelectedCellAndAnAdGivesThreeMoreOnce()
+        {
+            var game = Play.Get<GameViewModel>();
+            game.StartGame(Grading.Easy);
+            var cells = Play.Empty(game);
+            Assert.Equal(3, game.HintCount);
+
+            for (var i = 0; i < 4; i++)
+            {
+                game.SelectedCell = cells[i];
+                game.ShowHint();
+            }
+
+            Assert.All(cells.Take(3), c => Assert.True(c.IsPartOfPuzzle && c.Value == Play.Answer(game, c)));
+            Assert.True(cells[3].IsEmpty);
+            Assert.Equal(0, game.CurrentGame.Hints);
+            Assert.True(game.CanUnlockMoreHints);
+            game.UpdateHintAfterAd();
+            Assert.Equal(3, game.HintCount);
+            Assert.False(game.CanUnlockMoreHints);
+        }
+
+        [Fact]
+        public void LastValidBoardClearAnnotationsRestartPauseAndResumeASavedGame()
+        {
+            var game = Play.Get<GameViewModel>();
+            game.StartGame(Grading.Easy);
+            var cells = Play.Empty(game);
+            Play.Set(game, cells[0], Play.Answer(game, cells[0]));
+            Play.Set(game, cells[1], Play.Wrong(game, cells[1]));
+            Play.Set(game, cells[2], Play.Answer(game, cells[2]));
+
+            game.ProcessToLastValidBoard();
+            Assert.Equal(Play.Answer(game, cells[0]), cells[0].Value);
+            Assert.True(cells[1].IsEmpty && cells[2].IsEmpty);
+            Assert.False(game.CurrentGame.HasMistakes);
+            Assert.Equal(2, game.HintCount);
+
+            game.PencilEnabled = true;
+            Play.Set(game, cells[3], 4);
+            game.PencilEnabled = false;
+            game.ClearAnnotations();
+            Assert.Equal(0, cells[3].Annotations);
+
+            PlayerLoop.Run(2);
+            game.PauseGame();
+            var time = game.CurrentGame.Time;
+            PlayerLoop.Run(2);
+            Assert.True(game.GamePaused);
+            Assert.Equal(time, game.CurrentGame.Time);
+            game.ResumeGame();
+            PlayerLoop.Run(2);
+            Assert.True(game.CurrentGame.Time > time + 1);
+
+            game.RestartGame();
+            Assert.True(Play.Empty(game).Length == cells.Length && game.CurrentGame.Moves.Count == 0);
+            var cell = Play.Empty(game)[0];
+            Play.Set(game, cell, Play.Answer(game, cell));
+            game.SaveGame();
+            PlayerLoop.ApplicationQuit();
+
+            Play.Start();
+            game = Play.Get<GameViewModel>();
+            game.PlaySavedGame();
+            Assert.True(game.GameOngoing);
+            Assert.Equal(Play.Answer(game, cell), game.CurrentGame.Board[cell.Row, cell.Column].Value);
+            Assert.Equal(cells.Length - 1, Play.Empty(game).Length);
+        }
+
+        [Fact]
+        public void TheDailyChallengeIsTheSameForEveryoneAndOnceCompletedIsNotOfferedAgainThatDay()
+        {
+            var game = Play.Get<GameViewModel>();
+            Assert.False(game.PlayerAlreadyPlayChallenge());
+            Assert.True(game.StartDailyChallenge());
+            Assert.True(game.CurrentGame.IsDailyChallenge);
+            var board = game.CurrentGame.Puzzle.PrettyBoardString;
+            Play.Solve(game);
+            Assert.True(game.PlayerAlreadyPlayChallenge());
+            Assert.Equal(1, Play.Get<MetricsController>().Metrics.DailyChallengesCompleted);
+            PlayerLoop.ApplicationQuit();
+
+            Play.Start();
+            Assert.True(Play.Get<GameViewModel>().PlayerAlreadyPlayChallenge());
+            PlayerLoop.ApplicationQuit();
+
+            Play.NewPlayer();
+            Play.Start();
+            game = Play.Get<GameViewModel>();
+            Assert.True(game.StartDailyChallenge());
+            Assert.Equal(board, game.CurrentGame.Puzzle.PrettyBoardString);
+        }
+
+        [Fact]
+        public void CompletingAGameMovesTheStatisticsAndCompletesItsAchievementsOnce()
+        {
+            var game = Play.Get<GameViewModel>();
+            game.StartGame(Grading.VeryEasy);
+            Play.Solve(game);
+
+            var metrics = Play.Get<MetricsController>().Metrics;
+            Assert.Equal(1, metrics.OverallGameMetrics.CompletedPerGrading.Get(Grading.VeryEasy));
+            Assert.Equal(1, metrics.CurrentGameCompletedStreak);
+            var completed = Play.Get<PlayerController>().PlayerData.Achievements;
+            Assert.Single(completed, "CompleteGameCountAchievement1");
+            Assert.Equal(100, NPBinding.GameServices.AchievementProgress["CompleteGameCountAchievement1"]);
+            Assert.DoesNotContain("CompleteGameCountAchievement5", completed);
+        }
+
+        [Fact]
+        public void SettingsChangeThemeEmblemLanguageMusicAndFullscreenAndAreSaved()
+        {
+            var settings = Play.Get<SettingsViewModel>();
+            settings.UpdateTheme(ThemeService.Current.AvailableThemes.First(t => t.Id == "Green"));
+            settings.SetEmblem(SudokuEmblemsType.Roman);
+            settings.NextLanguage();
+            settings.ChangeBgSound(0.25f);
+            settings.SetFullscreen(true);
+
+            Assert.Equal("Green", ThemeService.Current.CurrentTheme.Id);
+            Assert.Equal(Languages.Spanish, ResourceManager.Instance.CurrentLanguage);
+            Assert.Equal(0.25f, AudioService.Instance.BgSource.volume);
+            Assert.True(Screen.fullScreen);
+            PlayerLoop.ApplicationQuit();
+
+            Play.Start();
+            var saved = Play.Get<PlayerController>().PlayerData;
+            Assert.Equal("Green", ThemeService.Current.CurrentTheme.Id);
+            Assert.Equal(SudokuEmblemsType.Roman, saved.Settings.Emblem);
+            Assert.Equal(Languages.Spanish, ResourceManager.Instance.CurrentLanguage);
+            Assert.Equal(0.25f, saved.Settings.BgMusicVolume);
+            Assert.True(saved.Settings.IsFullscreen);
+        }
+
+        [Fact]
+        public void ASharedLinkOpensTheSameGame()
+        {
+            var game = Play.Get<GameViewModel>();
+            game.StartGame(Grading.Moderate);
+            var board = game.CurrentGame.Puzzle.PrettyBoardString;
+            ShareService.ShareSeedFormat(game.CurrentGame);
+            DeepLinkingData opened = null;
+            var link = (SudokuDeepLink)Play.Get<IDeepLinkingService>();
+            link.OnDeepLinking += data => opened = data;
+
+            link.ReceiveDeeplink(GUIUtility.systemCopyBuffer.Split('\n')[1]);
+
+            Assert.Equal(Grading.Moderate, opened.Grading);
+            Assert.False(opened.IsDailyChallenge);
+            Assert.True(game.StartGame(opened.Grading, opened.Seed));
+            Assert.Equal(board, game.CurrentGame.Puzzle.PrettyBoardString);
+        }
+
+        [Fact]
+        public void ARewardedAdRunsItsCallbackAndTheAdOnQuitIsSkippedOnlyWithTheFullVersion()
+        {
+            var played = 0;
+            Action<string, AdFinishedEventArgs> count = (placement, args) => played++;
+            Vungle.onAdFinishedEvent += count;
+            try
+            {
+                var rewarded = false;
+                Play.Get<IAdService>().ShowRewardAd(() => rewarded = true);
+                Assert.True(rewarded);
+                Assert.Equal(1, played);
+
+                var pause = Play.Get<PageNavigationService>().GetPage<PausePage>();
+                pause.Quit();
+                PlayerLoop.Run(1);
+                Assert.Equal(2, played);
+
+                NPBinding.Billing.AnswersPaid = true;
+                Play.Get<Purchaser>().BuyFullVersion();
+                pause.Quit();
+                PlayerLoop.Run(1);
+                Assert.Equal(2, played);
+            }
+            finally
+            {
+                Vungle.onAdFinishedEvent -= count;
+                NPBinding.Billing.AnswersPaid = false;
+            }
+        }
+
+        [Fact]
+        public void RateOpensTheStoreAndABuyAnsweredUnpaidUnlocksNothing()
+        {
+            var player = Play.Get<PlayerController>().PlayerData;
+            RateService.LaunchRate();
+            Assert.Equal(NPSettings.Application.StoreIdentifier, NPBinding.Utility.LastOpenedStoreLink);
+            Assert.True(player.RateClicked);
+
+            Play.Get<Purchaser>().BuyFullVersion();
+            Assert.False(player.SuperZenkaiAcquired);
+            var game = Play.Get<GameViewModel>();
+            game.StartGame(Grading.Easy);
+            Assert.Equal(3, game.HintCount);
+            Assert.True(game.CanUnlockMoreHints);
+
+            NPBinding.Billing.AnswersPaid = true;
+            try
+            {
+                Play.Get<Purchaser>().BuyFullVersion();
+            }
+            finally
+            {
+                NPBinding.Billing.AnswersPaid = false;
+            }
+            PlayerLoop.ApplicationQuit();
+            Play.Start();
+            Assert.True(Play.Get<PlayerController>().PlayerData.SuperZenkaiAcquired);
+        }
+
+        [Fact]
+        public void ScoresReachTheLeaderboardsAndEachStartSchedulesOneDailyReminder()
+        {
+            var game = Play.Get<GameViewModel>();
+            game.StartGame(Grading.VeryEasy);
+            Play.Solve(game);
+            var time = (long)Play.Get<MetricsController>().Metrics.GradingTimes[Grading.VeryEasy].BestTime;
+            Assert.Equal(time, NPBinding.GameServices.Scores["VeryEasy_Time"]);
+            Assert.Equal(1, NPBinding.GameServices.Scores["VeryEasy_Count"]);
+
+            PlayerLoop.ApplicationQuit();
+            var first = Play.Get<NotificationDataStorage>().Load().PendingNotifications.Single();
+            var reminder = NPBinding.NotificationService.ScheduledNotifications.Single(n => n.Id == first);
+            Assert.True(reminder.FireDate > DateTime.Now);
+            Assert.Equal(ResourceManager.GetString("Notification_Desc"), reminder.AlertBody);
+
+            Play.Start();
+            PlayerLoop.ApplicationQuit();
+            var second = Play.Get<NotificationDataStorage>().Load().PendingNotifications.Single();
+            Assert.NotEqual(first, second);
+            Assert.DoesNotContain(NPBinding.NotificationService.ScheduledNotifications, n => n.Id == first);
         }
     }
 }

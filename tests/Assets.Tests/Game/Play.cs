@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Assets.BrareNia.Ioc;
 using Assets.Scripts.Model;
 using Assets.Scripts.ViewModels;
@@ -39,6 +40,23 @@ namespace Assets.Tests.Game
             game.SelectedCell = cell;
             game.SetNumber(digit);
             PlayerLoop.Frame();
+        }
+
+        /// <summary>
+        /// Fills every empty cell with its answer, a second of play apart.
+        /// </summary>
+        public static void Solve(GameViewModel game)
+        {
+            foreach (var cell in Empty(game))
+            {
+                PlayerLoop.Run(1);
+                Set(game, cell, Answer(game, cell));
+            }
+        }
+
+        public static SudokuCell[] Empty(GameViewModel game)
+        {
+            return game.CurrentGame.Board.Cast<SudokuCell>().Where(c => c.IsEmpty).ToArray();
         }
 
         public static int Answer(GameViewModel game, SudokuCell cell)

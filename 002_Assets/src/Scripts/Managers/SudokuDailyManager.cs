@@ -117,6 +117,7 @@ namespace Assets.Scripts.Managers
 
         public void GeneratePuzzleBatch(CancellationTokenSlim cancelToken)
         {
+            var factory = new SudokuFactory();
             if (cancelToken.IsCancellationRequested)
             {
                 return;
@@ -139,7 +140,7 @@ namespace Assets.Scripts.Managers
                 {
                     var number = (int) date.Ticks;
                     var grading = RandomGrading(number);
-                    var puzzle = _factory.GetSudokuByDifficultyAndSeed(grading, number, cancelToken);
+                    var puzzle = factory.GetSudokuByDifficultyAndSeed(grading, number, cancelToken);
                     puzzle.Seed = date.Ticks;
 
                     if (_puzzles.ContainsKey(date))

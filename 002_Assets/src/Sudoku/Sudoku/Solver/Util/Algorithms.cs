@@ -13,10 +13,16 @@ namespace Assets.Sudoku.Sudoku.Solver.Util
 		}
 
 		/// <summary>
-		/// Seeded from the clock once per run. ChangeRandom replaces the generator when results
-		/// must be repeatable.
+		/// One per thread, so that puzzles made in the background don't draw from the one a seeded puzzle is made
+		/// with; seeded from the clock at first use. ChangeRandom replaces the generator when results must be repeatable.
 		/// </summary>
-		private static IoRandom _randomInstance = new IoRandom((int)DateTime.Now.Ticks);
+		[ThreadStatic]
+		private static IoRandom _randomInstance;
+
+		private static IoRandom RandomInstance
+		{
+			get { return _randomInstance ?? (_randomInstance = new IoRandom((int)DateTime.Now.Ticks)); }
+		}
 		private static readonly Pair EmptyPair = new Pair(0, 0);
 
 		public static void ChangeRandom(int seed)
@@ -36,7 +42,7 @@ namespace Assets.Sudoku.Sudoku.Solver.Util
 		/// </summary>
 		public static int GenerateNewSeedAndResetRandom()
         {
-			var seed = _randomInstance.Next();
+			var seed = RandomInstance.Next();
 			ChangeRandom(seed);
 			return seed;
 		}
@@ -48,7 +54,7 @@ namespace Assets.Sudoku.Sudoku.Solver.Util
 		{
 			for (var x = 0; x < array.Length; x++)
 			{
-				var swap = _randomInstance.Next(array.Length);
+				var swap = RandomInstance.Next(array.Length);
 				var temp = array[swap];
 				array[swap] = array[x];
 				array[x] = temp;
