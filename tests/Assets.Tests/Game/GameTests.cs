@@ -21,19 +21,8 @@ namespace Assets.Tests.Game
     /// <summary>
     /// The game's jobs, played through the registered view models and controllers as the screens call them.
     /// </summary>
-    public class GameTests : IDisposable
+    public class GameTests : NewPlayerTest
     {
-        public GameTests()
-        {
-            Play.NewPlayer();
-            Play.Start();
-        }
-
-        public void Dispose()
-        {
-            PlayerLoop.ApplicationQuit();
-        }
-
         [Fact]
         public void StartLoadsNothingAtFirstRunAndASecondStartReadsBackWhatTheFirstSaved()
         {

@@ -69,4 +69,21 @@ namespace Assets.Tests.Game
             return Answer(game, cell) % 9 + 1;
         }
     }
+
+    /// <summary>
+    /// Each test starts the game for a new player and quits it at the end.
+    /// </summary>
+    public abstract class NewPlayerTest : IDisposable
+    {
+        protected NewPlayerTest()
+        {
+            Play.NewPlayer();
+            Play.Start();
+        }
+
+        public void Dispose()
+        {
+            PlayerLoop.ApplicationQuit();
+        }
+    }
 }
