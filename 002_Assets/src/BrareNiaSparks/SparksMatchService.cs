@@ -33,7 +33,7 @@ namespace Assets.BrareNiaSparks
             }, (error => {
                 Debug.Log($"Match Generate Code Error: {error.Errors.JSON}\n");
 
-                errorResponse(new MatchErrorResponse(error));
+                errorResponse(new SparksMatchErrorResponse(error));
             }));
         }
 
@@ -54,7 +54,7 @@ namespace Assets.BrareNiaSparks
                 }, error =>
                 {
                     Debug.Log($"Match Join Error: {error.Errors.JSON} {timeoutSeconds}");
-                    errorResponse(new MatchErrorResponse(error));
+                    errorResponse(new SparksMatchErrorResponse(error));
                     ClearListeners();
                 },
                 timeoutSeconds*1000);
@@ -124,7 +124,7 @@ namespace Assets.BrareNiaSparks
                 sucessResponse(matches.SudokuRooms);
             }, error =>
             {
-                errorResponse(new MatchErrorResponse(error));
+                errorResponse(new SparksMatchErrorResponse(error));
             });
         }
 

@@ -8,7 +8,7 @@ namespace Assets.BrareNiaSparks.Responses.Auth
         public SparksAuthenticationErrorResponse(AuthenticationResponse resp) : base(resp)
         {
             
-            this.ErrorMessage = resp.Errors.GetString("error");
+            this.ErrorMessage = resp.Errors.JSON;
         }
 
         

@@ -13,7 +13,7 @@ namespace Assets.BrareNiaSparks.Responses.Auth
         /// <param name="resp">Resposta com erro do Spark Server</param>
         public SparksRegistrationErrorResponse(GameSparks.Api.Responses.RegistrationResponse resp) : base(resp)
         {
-            this.ErrorMessage = resp.Errors.GetString("error");
+            this.ErrorMessage = resp.Errors.JSON;
         }
     }
 }

@@ -6,7 +6,7 @@ namespace Assets.BrareNiaSparks.Responses.Challenge
     {
         public SparksChallengeErrorResponse(CreateChallengeResponse rawResponse) : base(rawResponse)
         {
-            this.ErrorMessage = rawResponse.Errors.GetString("error");
+            this.ErrorMessage = rawResponse.Errors.JSON;
         }
     }
 }
