@@ -12,7 +12,7 @@ using UnityEngine.EventSystems;
 
 namespace Host
 {
-    public static class GameScene
+    public static partial class GameScene
     {
         /// <summary>
         /// Starts the player afresh and loads the scene: built, then woken in Unity's order.
@@ -56,13 +56,11 @@ namespace Host
             Add<AudioService>("AudioService");
             Add<GameAchievementReporter>("GameAchievementReporter");
 
-            var gamePage = Add<GamePage>("GamePage", canvas);
-            Add<TimerContainerView>("TimerContainerView", gamePage.gameObject);
-            Add<PausePage>("PausePage", canvas);
-            Add<GameEndPage>("GameEndPage", canvas);
+            BuildPlayPages(canvas);
+            BuildOptionPages(canvas);
         }
 
-        private static T Add<T>(string name, GameObject parent = null) where T : Component
+        internal static T Add<T>(string name, GameObject parent = null) where T : Component
         {
             var gameObject = new GameObject(name);
             if (parent != null)

@@ -1,4 +1,6 @@
-// The start: loads the game's scene on the Unity stand-in and runs its player loop.
+// The start: loads the game's scene on the Unity stand-in, then reads the player's commands from standard input and
+// prints the page shown after each. The end of input quits the game as Unity would.
+using System;
 using UnityEngine;
 
 namespace Host
@@ -9,6 +11,16 @@ namespace Host
         {
             GameScene.Load();
             PlayerLoop.Run(1);
+            Console.WriteLine(Terminal.Help);
+            Console.Write(Terminal.Page());
+            string line;
+            while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
+            {
+                if (line.Trim().Length > 0)
+                {
+                    Console.Write(Terminal.Do(line));
+                }
+            }
             PlayerLoop.ApplicationQuit();
         }
     }

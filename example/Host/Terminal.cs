@@ -1,0 +1,111 @@
+// The player's screen and keyboard: plays one command on the running scene (a click on a button or toggle by its
+// object's name, a key, typed text, a shared link handed over as the OS would, time passing) and prints the page
+// then shown: its name, the texts and the buttons on it.
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using Assets.BrareNia.Ioc;
+using Assets.Scripts.Pages;
+using Assets.Scripts.Services;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public static class Terminal
+    {
+        /// <summary>
+        /// Seconds of play after each command, so that page animations end.
+        /// </summary>
+        private const float Settle = 0.7f;
+
+        public const string Help = "click <name> | key <KeyCode> | type <text> | link <url> | wait <seconds> | page | quit";
+
+        public static string Do(string line)
+        {
+            var parts = line.Trim().Split(new[] { ' ' }, 2);
+            var argument = parts.Length > 1 ? parts[1] : string.Empty;
+            switch (parts[0])
+            {
+                case "click":
+                    if (!Click(argument))
+                    {
+                        return "no button " + argument + "\n" + Page();
+                    }
+                    break;
+                case "key":
+                    Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), argument, true));
+                    break;
+                case "type":
+                    foreach (var character in argument)
+                    {
+                        Input.PressKey(KeyFor(character));
+                        PlayerLoop.Frame();
+                    }
+                    break;
+                case "link":
+                    ((SudokuDeepLink)SimpleIoc.Default.GetInstance<IDeepLinkingService>()).ReceiveDeeplink(argument);
+                    break;
+                case "wait":
+                    PlayerLoop.Run(float.Parse(argument, CultureInfo.InvariantCulture));
+                    break;
+                case "page":
+                    return Page();
+                default:
+                    return Help;
+            }
+            PlayerLoop.Run(Settle);
+            return Page();
+        }
+
+        /// <summary>
+        /// The page in front: the last active page among the canvas' children, and the texts and buttons shown on it.
+        /// </summary>
+        public static string Page()
+        {
+            var page = PageNavigationService.Pages.Where(p => p && p.gameObject.activeInHierarchy)
+                .OrderBy(p => p.transform.GetSiblingIndex()).LastOrDefault();
+            if (page == null)
+            {
+                return "(no page)";
+            }
+            var printout = new StringBuilder("== " + page.name + " ==\n");
+            foreach (var text in page.GetComponentsInChildren<Text>().Where(t => t.enabled && !string.IsNullOrEmpty(t.text)))
+            {
+                printout.Append(text.text).Append('\n');
+            }
+            var buttons = page.GetComponentsInChildren<Selectable>().Where(b => b.interactable && (b is Button || b is Toggle));
+            printout.Append("buttons: ").Append(string.Join(" ", buttons.Select(b => "[" + b.name + "]"))).Append('\n');
+            return printout.ToString();
+        }
+
+        private static bool Click(string name)
+        {
+            var target = PlayerLoop.RootObjects.SelectMany(r => r.GetComponentsInChildren<Selectable>())
+                .Where(s => s.name == name && s.interactable)
+                .OrderByDescending(s => s.GetComponentInParent<PageBase>() != null && s.GetComponentInParent<PageBase>().IsVisible)
+                .FirstOrDefault();
+            var button = target as Button;
+            var toggle = target as Toggle;
+            if (button != null)
+            {
+                button.onClick.Invoke();
+            }
+            else if (toggle != null)
+            {
+                toggle.isOn = !toggle.isOn;
+            }
+            return target != null;
+        }
+
+        private static KeyCode KeyFor(char character)
+        {
+            if (char.IsDigit(character))
+            {
+                return KeyCode.Alpha0 + (character - '0');
+            }
+            return (KeyCode)Enum.Parse(typeof(KeyCode), character.ToString(), true);
+        }
+    }
+}
