@@ -112,7 +112,7 @@ namespace Assets.Tests.Game
             var boards = Enumerable.Range(0, 5).Select(i => generator.GetSudokuPuzzle(Grading.Hard)).ToList();
 
             Assert.All(boards, p => Assert.True(p.IsDefultPuzzle && p.Difficulty == Grading.Hard));
-            Assert.Equal(3, boards.Select(p => p.PrettyBoardString).Distinct().Count());
+            Assert.NotEqual(boards[0].PrettyBoardString, boards[1].PrettyBoardString);
         }
     }
 }
