@@ -1,8 +1,9 @@
 // Stand-in for the GameSparks client SDK's messages (pushed by the server): each wraps its JSON, and its static
-// Listener is called when one arrives.
+// Listener is called, on the main thread, when one arrives.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using GameSparks.Core;
 using Newtonsoft.Json.Linq;
 
 namespace GameSparks.Api.Messages
@@ -31,7 +32,25 @@ namespace GameSparks.Api.Messages
         {
         }
 
-        public static Action<MatchFoundMessage> Listener { get; set; }
+        private static Action<MatchFoundMessage> _listener;
+
+        /// <summary>
+        /// Called on the main thread when one arrives; forgotten when the run ends.
+        /// </summary>
+        public static Action<MatchFoundMessage> Listener
+        {
+            get { return _listener; }
+            set
+            {
+                GS.ListenerSetting();
+                _listener = value;
+            }
+        }
+
+        internal static void Forget()
+        {
+            _listener = null;
+        }
 
         public string MatchId
         {
@@ -79,6 +98,24 @@ namespace GameSparks.Api.Messages
         {
         }
 
-        public static Action<MatchNotFoundMessage> Listener { get; set; }
+        private static Action<MatchNotFoundMessage> _listener;
+
+        /// <summary>
+        /// Called on the main thread when one arrives; forgotten when the run ends.
+        /// </summary>
+        public static Action<MatchNotFoundMessage> Listener
+        {
+            get { return _listener; }
+            set
+            {
+                GS.ListenerSetting();
+                _listener = value;
+            }
+        }
+
+        internal static void Forget()
+        {
+            _listener = null;
+        }
     }
 }

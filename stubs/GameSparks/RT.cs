@@ -38,6 +38,14 @@ namespace GameSparks.RT
             string value;
             return _strings.TryGetValue(index, out value) ? value : null;
         }
+
+        /// <summary>
+        /// The values by index, as a realtime connection carries them.
+        /// </summary>
+        internal IEnumerable<KeyValuePair<uint, string>> Strings
+        {
+            get { return _strings; }
+        }
     }
 
     public class RTPacket

@@ -86,6 +86,11 @@ namespace GameSparks.Api.Requests
         {
             return Set("password", password);
         }
+
+        public RegistrationRequest SetDisplayName(string displayName)
+        {
+            return Set("displayName", displayName);
+        }
     }
 
     /// <summary>
