@@ -1,0 +1,190 @@
+using System;
+using System.Linq;
+using Assets.Scripts.Controllers;
+using Assets.Scripts.Model;
+using Assets.Scripts.Model.Multiplayer;
+using Assets.Scripts.Slam;
+using Assets.Scripts.Slam.Data;
+using Assets.Scripts.ViewModels;
+using Assets.Sudoku.Sudoku.Solver.Data;
+using GameSparksServer;
+using UnityEngine;
+using Xunit;
+
+namespace Assets.Tests.Game
+{
+    /// <summary>
+    /// Coop between this copy of the game and a second one in its own process, through the server stand-in. This copy
+    /// creates the matches, as the coop screens do.
+    /// </summary>
+    public class CoopTests : IDisposable
+    {
+        private readonly Server _server = new Server();
+        private RemoteGameState? _state;
+
+        public CoopTests()
+        {
+            _server.Start();
+            Environment.SetEnvironmentVariable("GAMESPARKS_SERVER", "localhost:" + _server.Port);
+            Play.NewPlayer();
+            Play.Start();
+        }
+
+        public void Dispose()
+        {
+            PlayerLoop.ApplicationQuit();
+            Environment.SetEnvironmentVariable("GAMESPARKS_SERVER", null);
+            _server.Dispose();
+        }
+
+        private string Create(Grading grading, bool isPublic, SudokuGame switched = null)
+        {
+            var coop = Play.Get<MultiplayerViewModel>();
+            coop.IsPublic = isPublic;
+            coop.LevelSelected = grading;
+            string code = null;
+            coop.RequestMatchCode(() =>
+            {
+                code = coop.MatchCode;
+                coop.WaitForPlayer(() =>
+                {
+                    if (switched != null)
+                    {
+                        switched.ContinueOffline = true;
+                        coop.SendGame(switched);
+                        switched.ContinueOffline = false;
+                        return;
+                    }
+                    var game = coop.GenerateAndSendSudoku();
+                    game.Hints = 0;
+                    Play.Get<GameViewModel>().InitRemoteGame(game, true, isPublic);
+                    Play.Get<GameViewModel>().RemoteGame.RemoteGameStateChanged += state => _state = state;
+                    Log.Instance.RemoteGameStart(SudokuRemoteGameType.CreatedCoop, grading);
+                }, () => { });
+            }, () => { }, grading);
+            Peer.WaitFor(() => code != null);
+            return code;
+        }
+
+        private Peer Match(Grading grading, bool isPublic = false)
+        {
+            var code = Create(grading, isPublic);
+            var peer = new Peer(_server.Port);
+            var board = peer.Ask("join " + code, "started");
+            Assert.Equal(Board(), board);
+            return peer;
+        }
+
+        private static string Board()
+        {
+            return string.Concat(Play.Get<GameViewModel>().CurrentGame.Board.Cast<SudokuCell>().Select(c => c.Value));
+        }
+
+        private static void Shows(Peer peer, SudokuCell cell, int digit)
+        {
+            Peer.WaitFor(() => peer.Ask("board", "board")[cell.Row * 9 + cell.Column] - '0' == digit);
+        }
+
+        [Fact]
+        public void APrivateMatchCodeLetsTheOtherCopyJoinTheSamePuzzleAndQuittingTellsIt()
+        {
+            using (var peer = Match(Grading.Easy))
+            {
+                var game = Play.Get<GameViewModel>();
+                Assert.NotNull(game.RemoteGame);
+                Assert.True(game.GameOngoing);
+
+                game.EndGame();
+
+                peer.Expect("state OtherPlayerQuit");
+            }
+        }
+
+        [Fact]
+        public void MovesAreKeptInStepUndoIncludedAndAMoveMissedWhileDisconnectedComesAfterReconnection()
+        {
+            using (var peer = Match(Grading.Easy))
+            {
+                var game = Play.Get<GameViewModel>();
+                var cells = Play.Empty(game);
+                Play.Set(game, cells[0], Play.Answer(game, cells[0]));
+                Shows(peer, cells[0], Play.Answer(game, cells[0]));
+
+                peer.Ask($"set {cells[1].Row} {cells[1].Column} {Play.Answer(game, cells[1])}", "ok");
+                Peer.WaitFor(() => cells[1].Value == Play.Answer(game, cells[1]));
+
+                game.ApplyPrevState();
+                Shows(peer, cells[0], 0);
+
+                _server.DropRealtime(Play.Get<PlayerController>().PlayerData.LastMatchId, 2);
+                Peer.WaitFor(() => _state == RemoteGameState.Disconnected);
+                Play.Set(game, cells[2], Play.Answer(game, cells[2]));
+                Peer.WaitFor(() => _state == RemoteGameState.Connected);
+                Shows(peer, cells[2], Play.Answer(game, cells[2]));
+            }
+        }
+
+        [Fact]
+        public void APublicMatchIsJoinedFromTheLobbyAndFinishingItEndsTheGameOnBothSides()
+        {
+            var code = Create(Grading.VeryEasy, true);
+            using (var peer = new Peer(_server.Port))
+            {
+                Peer.WaitFor(() => peer.Ask("lobby", "rooms").Split(' ').Contains(code));
+                peer.Ask("join " + code, "started");
+                var game = Play.Get<GameViewModel>();
+                Peer.WaitFor(() => game.RemoteGame != null);
+
+                Play.Solve(game);
+
+                Assert.False(game.GameOngoing);
+                peer.Expect("ended");
+                Assert.Equal("1 False", peer.Ask("stats", "stats"));
+                Assert.Equal(1, Play.Get<MetricsController>().Metrics.RemoteGamesCompleted);
+                Assert.Contains("CompleteACoopGameForXDifAchievementVeryEasy", Play.Get<PlayerController>().PlayerData.Achievements);
+            }
+        }
+
+        [Fact]
+        public void AGameSentToAnotherDeviceGoesOnOfflineAndALastMatchIsOfferedOnlyWhileActive()
+        {
+            var game = Play.Get<GameViewModel>();
+            game.StartGame(Grading.Easy);
+            Play.Set(game, Play.Empty(game)[0], Play.Answer(game, Play.Empty(game)[0]));
+            var code = Create(Grading.Easy, false, game.CurrentGame);
+            using (var peer = new Peer(_server.Port))
+            {
+                Assert.Equal(Board(), peer.Ask("join " + code, "offline"));
+            }
+
+            string folder;
+            using (var peer = Match(Grading.Moderate))
+            {
+                folder = peer.DataFolder;
+            }
+            Play.Set(game, Play.Empty(game)[0], Play.Answer(game, Play.Empty(game)[0]));
+            using (var peer = new Peer(_server.Port, folder))
+            {
+                peer.Send("continue");
+                Assert.Equal("True", peer.Expect("valid"));
+                Assert.Equal(Board(), peer.Expect("started"));
+            }
+            game.EndGame();
+            using (var peer = new Peer(_server.Port, folder))
+            {
+                peer.Send("continue");
+                Assert.Equal("False", peer.Expect("valid"));
+            }
+        }
+
+        [Fact]
+        public void AWrongCodeAnswersNotFoundWithoutStartingAGame()
+        {
+            using (var peer = new Peer(_server.Port))
+            {
+                peer.Ask("join 000000", "error");
+                Assert.Equal("0 False", peer.Ask("stats", "stats"));
+            }
+        }
+    }
+}
