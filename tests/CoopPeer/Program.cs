@@ -7,6 +7,7 @@ using System.Linq;
 using System.Threading;
 using Assets.BrareNia.Helpers;
 using Assets.BrareNia.Ioc;
+using Assets.BrareNia.Multiplayer;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Model;
 using Assets.Scripts.Slam;
@@ -21,6 +22,7 @@ namespace CoopPeer
     public static class Program
     {
         private static readonly ConcurrentQueue<string> Commands = new ConcurrentQueue<string>();
+        private static P2PSessionService<string> _session;
 
         public static void Main()
         {
@@ -109,6 +111,14 @@ namespace CoopPeer
                     break;
                 case "board":
                     Say("board " + Board(game.CurrentGame));
+                    break;
+                case "p2p":
+                    if (_session == null)
+                    {
+                        _session = new P2PSessionService<string>(Get<IP2PService>(), null);
+                        _session.MessageReceived += message => Say("p2p " + message);
+                    }
+                    _session.Send(command[1]);
                     break;
                 case "stats":
                     Say("stats " + Get<MetricsController>().Metrics.RemoteGamesCompleted + " " + game.GameOngoing);

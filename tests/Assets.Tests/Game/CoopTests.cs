@@ -1,5 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using Assets.BrareNia.Multiplayer;
+using Assets.BrareNiaSparks.Authentication;
+using Assets.BrareNiaSparks.Challenge;
+using Assets.BrareNiaSparks.Responses.Challenge;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Model;
 using Assets.Scripts.Model.Multiplayer;
@@ -185,6 +190,60 @@ namespace Assets.Tests.Game
                 peer.Ask("join 000000", "error");
                 Assert.Equal("0 False", peer.Ask("stats", "stats"));
             }
+        }
+    
+        [Fact]
+        public void TheReliableSessionCarriesMessagesBothWays()
+        {
+            using (var peer = Match(Grading.Easy))
+            {
+                var received = new List<string>();
+                var session = new P2PSessionService<string>(Play.Get<IP2PService>(), null);
+                session.MessageReceived += received.Add;
+                peer.Send("p2p first");
+                peer.Send("p2p second");
+                Peer.WaitFor(() => received.Count >= 2);
+                Assert.Equal(new[] { "first", "second" }, received);
+
+                session.Send("back");
+                Assert.Equal("back", peer.Expect("p2p"));
+                session.Stop();
+            }
+        }
+
+        [Fact]
+        public void ARegisteredPlayerSignsInAndAWrongPasswordIsRefusedWithItsReason()
+        {
+            string registered = null, token = null, refused = null;
+            new SparksRegistrationService().Register("ana", "secret", r => registered = "ok", e => registered = "refused");
+            Peer.WaitFor(() => registered != null);
+            Assert.NotEqual("refused", registered);
+
+            var authentication = new SparksAuthenticationService();
+            authentication.Authenticate("ana", "secret", r => token = r.AuthToken, e => token = string.Empty);
+            authentication.Authenticate("ana", "wrong", r => refused = string.Empty, e => refused = e.ErrorMessage);
+            Peer.WaitFor(() => token != null && refused != null);
+
+            Assert.False(string.IsNullOrEmpty(token));
+            Assert.False(string.IsNullOrEmpty(refused));
+        }
+
+        [Fact]
+        public void AChallengeIsCreatedWithACodeThatCanBeJoined()
+        {
+            var challenges = new SparksChallengeService();
+            SparksChallengeResponse created = null;
+            challenges.CreateCodeChallenge("coop", DateTime.Now.AddDays(1), r => created = (SparksChallengeResponse)r, e => { });
+            Peer.WaitFor(() => created != null);
+            Assert.False(string.IsNullOrEmpty(created.Code));
+
+            bool? joined = null, wrong = null;
+            challenges.JoinChallenge(created.Code, r => joined = true, e => joined = false);
+            challenges.JoinChallenge("nothing", r => wrong = true, e => wrong = false);
+            Peer.WaitFor(() => joined.HasValue && wrong.HasValue);
+
+            Assert.True(joined);
+            Assert.False(wrong);
         }
     }
 }
