@@ -48,6 +48,7 @@ namespace Host
 
             registration.NavigationServiceService = Add<PageNavigationService>("PageNavigationService");
             registration.PopupService = Add<PopupService>("PopupService");
+            BuildPopup(registration.PopupService);
             registration.Purchaser = Add<Purchaser>("Purchaser");
             registration.DeepLinkingService = Add<SudokuDeepLink>("SudokuDeepLink");
             Add<UnityThreadContext>("UnityThreadContext");

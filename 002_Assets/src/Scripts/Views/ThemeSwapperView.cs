@@ -20,7 +20,7 @@ namespace Assets.Scripts.Views {
             var ts = ThemeService.Current;
 
             AddTheme(ts.DefaultTheme);
-            for(int i = 0; i < ts.AvailableThemes.Length; ++i) {
+            for(int i = 1; i < ts.AvailableThemes.Length; ++i) {
                 AddTheme(ts.AvailableThemes[i]);
             }
 
