@@ -41,7 +41,7 @@ namespace Host
         /// </summary>
         private static void BuildPopup(PopupService popup)
         {
-            popup.PopupContent = Child("PopupContent", popup.gameObject);
+            popup.PopupContent = OptionChild("PopupContent", popup.gameObject);
             popup.Description = Add<Text>("Description", popup.PopupContent);
             popup.OptionText = Add<Text>("OptionText", OptionButton("PopupOk", popup.PopupContent, popup.PositiveOption).gameObject);
             OptionText("Label", OptionButton("PopupCancel", popup.PopupContent, popup.Cancel).gameObject, "Popup_Cancel");
@@ -53,7 +53,7 @@ namespace Host
             OptionButton("OpenSettings", page.gameObject, () => Navigate<SettingsPage>());
             page.Headers = new GameObject("Headers");
             page.Headers.transform.SetParent(page.transform, false);
-            page.Content = Child("Content", page.gameObject);
+            page.Content = OptionChild("Content", page.gameObject);
             page.SettingsContent = OptionTab("Options", page, "Tab_Settings");
             page.ThemesContent = OptionTab("Themes", page, "Tab_Themes");
             page.EmblemsContent = OptionTab("Emblems", page, "Tab_Emblems");
@@ -70,7 +70,7 @@ namespace Host
             keys.LastValidBoard = KeyBindingRow("LastValidBoardKey", keys, "Key_LastValidBoard");
             keys.Annotations = KeyBindingRow("PencilKey", keys, "Key_Annotations");
             keys.Eraser = KeyBindingRow("EraserKey", keys, "Key_Eraser");
-            keys.FullScreenPopup = Child("PressAKey", keys.gameObject);
+            keys.FullScreenPopup = OptionChild("PressAKey", keys.gameObject);
             OptionText("PressAKeyText", keys.FullScreenPopup, "Key_Press");
             keys.FullScreenPopup.SetActive(false);
 
@@ -89,10 +89,10 @@ namespace Host
         {
             var page = OptionPage<AboutPage, GameViewModel>("AboutPage", canvas, "Page_About");
             OptionButton("OpenAbout", page.gameObject, () => Navigate<AboutPage>());
-            page.Headers = Child("Headers", page.gameObject);
-            page.Content = Child("Content", page.gameObject);
-            var info = Child("Info", page.Content);
-            OptionText("InfoTab", OptionButton("InfoTab", page.Headers, null).gameObject, "Page_About");
+            page.Headers = OptionChild("Headers", page.gameObject);
+            page.Content = OptionChild("Content", page.gameObject);
+            var info = OptionChild("Info", page.Content);
+            OptionText("Label", OptionButton("InfoTab", page.Headers, null).gameObject, "Tab_Info");
             page.Version = Add<Text>("Version", info);
             OptionText("ShareLabel", OptionButton("Share", info, page.ShareApp).gameObject, "About_Share");
             OptionText("RateLabel", OptionButton("Rate", info, page.Rate).gameObject, "About_Rate");
@@ -103,7 +103,7 @@ namespace Host
         {
             var page = OptionPage<StatisticsPage, MetricsController>("StatisticsPage", canvas, "Page_Statistics");
             OptionButton("OpenStatistics", page.gameObject, () => Navigate<StatisticsPage>());
-            var list = Child("Figures", page.gameObject);
+            var list = OptionChild("Figures", page.gameObject);
             page.Plays = StatRow(list, "Plays");
             page.Completes = StatRow(list, "Completes");
             page.BestTime = StatRow(list, "BestTime");
@@ -134,7 +134,7 @@ namespace Host
         {
             var page = OptionPage<AchievementsPage, AchievementController>("AchievementsPage", canvas, "Page_Achievements");
             OptionButton("OpenAchievements", page.gameObject, () => Navigate<AchievementsPage>());
-            page.Parent = Child("List", page.gameObject);
+            page.Parent = OptionChild("List", page.gameObject);
             page.Layout = page.Parent.AddComponent<VerticalLayoutGroup>();
             var view = Add<AchievementView>("Achievement", prefabs);
             view.Image = Add<Image>("Image", view.gameObject);
@@ -155,7 +155,7 @@ namespace Host
                     Navigate<LeaderboardPage>();
                 }
             });
-            page.Parent = Child("List", page.gameObject);
+            page.Parent = OptionChild("List", page.gameObject);
             page.Layout = page.Parent.AddComponent<VerticalLayoutGroup>();
             var line = OptionButton("Leaderboard", page.Parent, null);
             OptionText("Name", line.gameObject, null).gameObject.AddComponent<StringResourceSetter>();
@@ -188,7 +188,7 @@ namespace Host
             return SimpleIoc.Default.GetInstance<PageNavigationService>().Navigate<T>();
         }
 
-        private static GameObject Child(string name, GameObject parent)
+        private static GameObject OptionChild(string name, GameObject parent)
         {
             var child = new GameObject(name);
             child.transform.SetParent(parent.transform, false);
@@ -227,7 +227,7 @@ namespace Host
             var tab = OptionButton(name + "Tab", page.Headers, null);
             tab.gameObject.AddComponent<ButtonView>();
             OptionText("Label", tab.gameObject, title);
-            return Child(name + "Content", page.Content);
+            return OptionChild(name + "Content", page.Content);
         }
 
         private static Text KeyBindingRow(string name, KeyBindingManagerView keys, string label)
@@ -276,9 +276,9 @@ namespace Host
             view.Name = Add<Text>("Name", view.gameObject);
             view.SelectedBackground = Add<Image>("Selected", view.gameObject);
             view.SelectedCheckmark = Add<Image>("Checkmark", view.SelectedBackground.gameObject);
-            view.InnerLines = Child("InnerLines", view.gameObject);
+            view.InnerLines = OptionChild("InnerLines", view.gameObject);
             Add<Image>("Line", view.InnerLines);
-            view.Numbers = Child("Numbers", view.gameObject);
+            view.Numbers = OptionChild("Numbers", view.gameObject);
             Add<Text>("Number", view.Numbers);
             return view.gameObject;
         }
@@ -292,7 +292,7 @@ namespace Host
             view.gameObject.AddComponent<Button>().onClick.AddListener(view.SelectEmblem);
             view.Name = Add<Text>("Name", view.gameObject);
             view.SelectedBackground = Add<Image>("Selected", view.gameObject).gameObject;
-            view.TextParent = Child("Digits", view.gameObject);
+            view.TextParent = OptionChild("Digits", view.gameObject);
             for (var i = 1; i <= 3; i++)
             {
                 var digit = Add<CellValueView>("Digit" + i, view.TextParent);
