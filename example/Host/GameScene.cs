@@ -56,8 +56,8 @@ namespace Host
             Add<AudioService>("AudioService");
             Add<GameAchievementReporter>("GameAchievementReporter");
 
-            BuildPlayPages(canvas);
             BuildOptionPages(canvas);
+            BuildPlayPages(canvas, registration.PopupService);
         }
 
         internal static T Add<T>(string name, GameObject parent = null) where T : Component
