@@ -1,11 +1,12 @@
 // The player's screen and keyboard: plays one command on the running scene (a click on a button or toggle by its
-// object's name, a key, typed text, a shared link handed over as the OS would, time passing) and prints the page
+// object's name or label, a key, typed text, a shared link handed over as the OS would, time passing) and prints the page
 // then shown: its name, the texts and the buttons on it.
 using System;
 using System.Globalization;
 using System.Linq;
 using System.Text;
 using Assets.BrareNia.Ioc;
+using Assets.Scripts.Game;
 using Assets.Scripts.Pages;
 using Assets.Scripts.Services;
 using UnityEngine;
@@ -60,7 +61,8 @@ namespace Host
         }
 
         /// <summary>
-        /// The page in front: the last active page among the canvas' children, and the texts and buttons shown on it.
+        /// The page in front: the last active page among the canvas' children, and the texts and buttons shown on it
+        /// (a board as its rows of cells), then the popup when one is open.
         /// </summary>
         public static string Page()
         {
@@ -71,20 +73,106 @@ namespace Host
                 return "(no page)";
             }
             var printout = new StringBuilder("== " + page.name + " ==\n");
-            foreach (var text in page.GetComponentsInChildren<Text>().Where(t => t.enabled && !string.IsNullOrEmpty(t.text)))
+            Print(printout, page);
+            var popup = SimpleIoc.Default.GetInstance<IPopupService>() as Component;
+            if (popup && popup.gameObject.activeInHierarchy && Shown(popup.GetComponentInChildren<Button>(), popup))
+            {
+                printout.Append("-- popup --\n");
+                Print(printout, popup);
+            }
+            return printout.ToString();
+        }
+
+        private static void Print(StringBuilder printout, Component page)
+        {
+            var board = page.GetComponentInChildren<BoardView>();
+            foreach (var text in page.GetComponentsInChildren<Text>().Where(t => t.enabled && !string.IsNullOrEmpty(t.text)
+                         && Shown(t, page) && t.GetComponentInParent<BoardView>() == null && t.GetComponentInParent<Selectable>() == null))
             {
                 printout.Append(text.text).Append('\n');
             }
-            var buttons = page.GetComponentsInChildren<Selectable>().Where(b => b.interactable && (b is Button || b is Toggle));
-            printout.Append("buttons: ").Append(string.Join(" ", buttons.Select(b => "[" + b.name + "]"))).Append('\n');
-            return printout.ToString();
+            if (board != null)
+            {
+                PrintBoard(printout, board);
+            }
+            var buttons = page.GetComponentsInChildren<Selectable>().Where(b => (b is Button || b is Toggle)
+                && Shown(b, page) && !b.GetComponent<CellView>());
+            printout.Append("buttons: ").Append(string.Join(" ", buttons.Select(Describe))).Append('\n');
+        }
+
+        /// <summary>
+        /// The board's rows (a dot for an empty cell), the pencil marks, and the selected cell; a cell is clicked by
+        /// its name, "row column".
+        /// </summary>
+        private static void PrintBoard(StringBuilder printout, BoardView board)
+        {
+            var cells = board.GetComponentsInChildren<CellView>().OrderBy(c => c.Row * 9 + c.Column).ToArray();
+            for (var row = 0; row < 9 && cells.Length == 81; row++)
+            {
+                printout.Append("board ").Append(row).Append(": ").Append(string.Join(" ", cells.Skip(row * 9).Take(9)
+                    .Select(c => c.CellValue.Text.enabled && c.CellValue.Text.text != "" ? c.CellValue.Text.text : "."))).Append('\n');
+            }
+            foreach (var cell in cells)
+            {
+                var marks = cell.AnnotationsContainer.GetComponentsInChildren<Text>().Where(t => t.enabled && t.text != "");
+                if (marks.Any())
+                {
+                    printout.Append("pencil ").Append(cell.name).Append(": ").Append(string.Join(" ", marks.Select(t => t.text))).Append('\n');
+                }
+            }
+            var selected = board.GameViewController.SelectedCell;
+            printout.Append("selected: ").Append(selected ? selected.name : "none").Append('\n');
+        }
+
+        /// <summary>
+        /// On screen: neither it nor a parent below the page is moved off to a side, as hidden menus are, or shrunk to nothing.
+        /// </summary>
+        private static bool Shown(Component component, Component page)
+        {
+            for (var t = component ? component.transform : null; t != null && (page == null || t != page.transform); t = t.parent)
+            {
+                if (Math.Abs(t.localPosition.x) >= Screen.width || t.localScale.x == 0)
+                {
+                    return false;
+                }
+            }
+            return component;
+        }
+
+        /// <summary>
+        /// What the player sees a button as: its object's name, or for a copy the scripts made, its text or icon.
+        /// </summary>
+        private static string Label(Selectable selectable)
+        {
+            if (!selectable.name.EndsWith("(Clone)"))
+            {
+                return selectable.name;
+            }
+            var text = selectable.GetComponentsInChildren<Text>().FirstOrDefault(t => t.enabled && !string.IsNullOrEmpty(t.text));
+            var icon = selectable.GetComponentsInChildren<Image>().FirstOrDefault(i => i.enabled && i.sprite != null);
+            return text != null ? text.text : icon != null ? icon.sprite.name : selectable.name;
+        }
+
+        /// <summary>
+        /// A button as [label], or [label: the other texts on it] (a counter, a lock); a toggle that is on as [label (on)];
+        /// one that cannot be clicked in round brackets.
+        /// </summary>
+        private static string Describe(Selectable selectable)
+        {
+            var label = Label(selectable);
+            var texts = selectable.GetComponentsInChildren<Text>().Where(t => t.enabled && !string.IsNullOrEmpty(t.text)).Select(t => t.text)
+                .SkipWhile(t => t == label).ToArray();
+            var toggle = selectable as Toggle;
+            return (selectable.interactable ? "[" : "(") + label + (toggle != null && toggle.isOn ? " (on)" : "")
+                + (texts.Length > 0 ? ": " + string.Join(" ", texts) : "") + (selectable.interactable ? "]" : ")");
         }
 
         private static bool Click(string name)
         {
             var target = PlayerLoop.RootObjects.SelectMany(r => r.GetComponentsInChildren<Selectable>())
-                .Where(s => s.name == name && s.interactable)
+                .Where(s => Label(s) == name && s.interactable)
                 .OrderByDescending(s => s.GetComponentInParent<PageBase>() != null && s.GetComponentInParent<PageBase>().IsVisible)
+                .ThenByDescending(s => Shown(s, null))
                 .FirstOrDefault();
             var button = target as Button;
             var toggle = target as Toggle;
