@@ -220,7 +220,7 @@ namespace Assets.Scripts.Pages
 
         public void StartGame(Grading lvl)
         {
-            if (_menus.CurrentState.Parent.Option == MenuContainer)
+            if ((_menus.CurrentState.Parent ?? _menus.CurrentState).Option == MenuContainer)
             {
                 if (DataContext.StartGame(lvl))
                 {

@@ -70,8 +70,8 @@ namespace Assets.Scripts.Pages
 
         public void Restart()
         {
-            DataContext.RestartGame();
             DataContext.TooglePauseState();
+            DataContext.RestartGame();
         }
 
         public void ResetToLastValidState()

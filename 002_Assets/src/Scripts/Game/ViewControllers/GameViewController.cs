@@ -130,6 +130,7 @@ namespace Assets.Scripts.Game.ViewControllers
             if (SelectedCell != null)
             {
                  UnselectCurrentCellAdjacent();
+                 SelectedCell = null;
             }
 
             CurrentBoard.ProcessBoard((cell, r, c) => 
