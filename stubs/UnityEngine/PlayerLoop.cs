@@ -17,7 +17,7 @@ namespace UnityEngine
         private static readonly HashSet<MonoBehaviour> Registered = new HashSet<MonoBehaviour>();
         private static readonly List<Coroutine> Coroutines = new List<Coroutine>();
         private static readonly List<Object> DestroyQueue = new List<Object>();
-        private static readonly Dictionary<string, MethodInfo> MessageCache = new Dictionary<string, MethodInfo>();
+        private static readonly Dictionary<(Type, string), MethodInfo> MessageCache = new Dictionary<(Type, string), MethodInfo>();
         private static readonly Dictionary<Coroutine, int> SteppedAt = new Dictionary<Coroutine, int>();
 
         /// <summary>
@@ -349,7 +349,7 @@ namespace UnityEngine
         {
             foreach (var behaviour in Live())
             {
-                if (behaviour.Started && behaviour.isActiveAndEnabled && !behaviour.IsDestroyed)
+                if (behaviour.Started && FindMessage(behaviour.GetType(), message) != null && behaviour.isActiveAndEnabled && !behaviour.IsDestroyed)
                 {
                     Send(behaviour, message, null);
                 }
@@ -384,7 +384,7 @@ namespace UnityEngine
 
         private static MethodInfo FindMessage(Type type, string message)
         {
-            var key = type.FullName + ":" + message;
+            var key = (type, message);
             MethodInfo method;
             if (MessageCache.TryGetValue(key, out method))
             {
