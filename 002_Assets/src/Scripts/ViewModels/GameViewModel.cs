@@ -289,7 +289,7 @@ namespace Assets.Scripts.ViewModels
             }
 
             UpdateNumberCounters(cell);
-            OnNewNumber(new SetNumberEventArgs {Value = numberValue, Row = row, Column = col, Local = local});
+            OnNewNumber(new SetNumberEventArgs {Value = numberValue, Row = cell.Row, Column = cell.Column, Local = local});
 
             if (CurrentGame.IsFinished)
             {
