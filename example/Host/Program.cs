@@ -1,5 +1,6 @@
 // The start: loads the game's scene on the Unity stand-in, then reads the player's commands from standard input and
-// prints the page shown after each. The end of input quits the game as Unity would.
+// prints the page shown after each. The end of input quits the game as Unity would. "--auto-start" ticks the debug
+// options' AutoStart box.
 using System;
 using UnityEngine;
 
@@ -9,6 +10,7 @@ namespace Host
     {
         public static void Main(string[] args)
         {
+            GameScene.AutoStart = Array.IndexOf(args, "--auto-start") >= 0;
             GameScene.Load();
             PlayerLoop.Run(1);
             Console.WriteLine(Terminal.Help);
