@@ -25,26 +25,12 @@ namespace Host
             // Prefabs are assets, not scene objects: they wait, asleep, under an inactive holder.
             var prefabs = new GameObject("OptionPrefabs");
             prefabs.SetActive(false);
-            var routed = prefabs.AddComponent<Button>(); // set at run time by AddLockedPrefab
-            Resources.Register("Prefabs/ad", LockOverlay<AdsButtonRouter>("AdLock", prefabs, routed));
-            Resources.Register("Prefabs/SSZ", LockOverlay<SuperZenkaiButtonRouter>("FullVersionLock", prefabs, routed));
 
             BuildSettingsPage(canvas, prefabs);
             BuildAboutPage(canvas);
             BuildStatisticsPage(canvas);
             BuildAchievementsPage(canvas, prefabs);
             BuildLeaderboardPage(canvas);
-        }
-
-        /// <summary>
-        /// The popup's question (locked content, full version) and its two answers.
-        /// </summary>
-        private static void BuildPopup(PopupService popup)
-        {
-            popup.PopupContent = OptionChild("PopupContent", popup.gameObject);
-            popup.Description = Add<Text>("Description", popup.PopupContent);
-            popup.OptionText = Add<Text>("OptionText", OptionButton("PopupOk", popup.PopupContent, popup.PositiveOption).gameObject);
-            OptionText("Label", OptionButton("PopupCancel", popup.PopupContent, popup.Cancel).gameObject, "Popup_Cancel");
         }
 
         private static void BuildSettingsPage(GameObject canvas, GameObject prefabs)
@@ -246,13 +232,6 @@ namespace Host
             row.ThemeBehaviour = Themed<ImageThemeAwareBehaviour>(row.gameObject.AddComponent<Image>(), ThemeValue.SidePanel);
             OptionText("Label", row.gameObject, "Stat_" + figure);
             return Add<Text>(figure, row.gameObject);
-        }
-
-        private static GameObject LockOverlay<T>(string name, GameObject prefabs, Button routed) where T : ButtonRouter
-        {
-            var overlay = Add<Image>(name, prefabs).gameObject;
-            overlay.AddComponent<T>().Button = routed;
-            return overlay;
         }
 
         private static GameObject SettingRowPrefab(GameObject prefabs)

@@ -48,7 +48,6 @@ namespace Host
 
             registration.NavigationServiceService = Add<PageNavigationService>("PageNavigationService");
             registration.PopupService = Add<PopupService>("PopupService");
-            BuildPopup(registration.PopupService);
             registration.Purchaser = Add<Purchaser>("Purchaser");
             registration.DeepLinkingService = Add<SudokuDeepLink>("SudokuDeepLink");
             Add<UnityThreadContext>("UnityThreadContext");
@@ -57,8 +56,8 @@ namespace Host
             Add<AudioService>("AudioService");
             Add<GameAchievementReporter>("GameAchievementReporter");
 
-            BuildPlayPages(canvas);
             BuildOptionPages(canvas);
+            BuildPlayPages(canvas, registration.PopupService);
         }
 
         internal static T Add<T>(string name, GameObject parent = null) where T : Component

@@ -1,11 +1,12 @@
 // The player's screen and keyboard: plays one command on the running scene (a click on a button or toggle by its
-// object's name or the text on it, a slider moved, a key, typed text, a shared link handed over as the OS would, time
+// object's name, label or text, a slider moved, a key, typed text, a shared link handed over as the OS would, time
 // passing) and prints the page then shown: its name, the texts and the buttons on it, and the popup over it if any.
 using System;
 using System.Globalization;
 using System.Linq;
 using System.Text;
 using Assets.BrareNia.Ioc;
+using Assets.Scripts.Game;
 using Assets.Scripts.Pages;
 using Assets.Scripts.Services;
 using UnityEngine;
@@ -68,7 +69,8 @@ namespace Host
         }
 
         /// <summary>
-        /// The page in front: the last active page among the canvas' children, and the texts and buttons shown on it.
+        /// The page in front: the last active page among the canvas' children, and the texts and buttons shown on it
+        /// (a board as its rows of cells), then the popup when one is open.
         /// </summary>
         public static string Page()
         {
@@ -78,47 +80,116 @@ namespace Host
             {
                 return "(no page)";
             }
-            var printout = new StringBuilder();
-            Describe(page, "== " + page.name + " ==", printout);
-            var popup = PlayerLoop.RootObjects.Select(r => r.GetComponent<PopupService>()).FirstOrDefault(p => p && p.gameObject.activeInHierarchy);
-            if (popup)
+            var printout = new StringBuilder("== " + page.name + " ==\n");
+            Print(printout, page);
+            var popup = SimpleIoc.Default.GetInstance<IPopupService>() as Component;
+            if (popup && popup.gameObject.activeInHierarchy && Shown(popup.GetComponentInChildren<Button>(), popup))
             {
-                Describe(popup, "-- popup --", printout);
+                printout.Append("-- popup --\n");
+                Print(printout, popup);
             }
             return printout.ToString();
         }
 
-        /// <summary>
-        /// The texts and the controls shown under a page or popup; a copy made from a prefab goes by its label.
-        /// </summary>
-        private static void Describe(Component shown, string heading, StringBuilder printout)
+        private static void Print(StringBuilder printout, Component page)
         {
-            printout.Append(heading).Append('\n');
-            foreach (var text in shown.GetComponentsInChildren<Text>().Where(t => t.enabled && !string.IsNullOrEmpty(t.text)))
+            var board = page.GetComponentInChildren<BoardView>();
+            foreach (var text in page.GetComponentsInChildren<Text>().Where(t => t.enabled && !string.IsNullOrEmpty(t.text)
+                         && Shown(t, page) && t.GetComponentInParent<BoardView>() == null && t.GetComponentInParent<Selectable>() == null))
             {
                 printout.Append(text.text).Append('\n');
             }
-            var buttons = shown.GetComponentsInChildren<Selectable>().Where(b => b.interactable && (b is Button || b is Toggle || b is Slider));
-            printout.Append("buttons: ").Append(string.Join(" ", buttons.Select(b => "[" + (b is Slider
-                ? b.name + "=" + ((Slider)b).value.ToString("0.##", CultureInfo.InvariantCulture)
-                : b.name.EndsWith("(Clone)") && Label(b) != null ? Label(b) : b.name) + "]"))).Append('\n');
-        }
-
-        private static string Label(Selectable control)
-        {
-            var text = control.GetComponentsInChildren<Text>().FirstOrDefault(t => t.enabled && !string.IsNullOrEmpty(t.text));
-            return text != null ? text.text : null;
+            if (board != null)
+            {
+                PrintBoard(printout, board);
+            }
+            var buttons = page.GetComponentsInChildren<Selectable>().Where(b => (b is Button || b is Toggle || b is Slider)
+                && Shown(b, page) && !b.GetComponent<CellView>());
+            printout.Append("buttons: ").Append(string.Join(" ", buttons.Select(Describe))).Append('\n');
         }
 
         /// <summary>
-        /// The control of that name or label, the one on the page in front first.
+        /// The board's rows (a dot for an empty cell), the pencil marks, and the selected cell; a cell is clicked by
+        /// its name, "row column".
+        /// </summary>
+        private static void PrintBoard(StringBuilder printout, BoardView board)
+        {
+            var cells = board.GetComponentsInChildren<CellView>().OrderBy(c => c.Row * 9 + c.Column).ToArray();
+            for (var row = 0; row < 9 && cells.Length == 81; row++)
+            {
+                printout.Append("board ").Append(row).Append(": ").Append(string.Join(" ", cells.Skip(row * 9).Take(9)
+                    .Select(c => c.CellValue.Text.enabled && c.CellValue.Text.text != "" ? c.CellValue.Text.text : "."))).Append('\n');
+            }
+            foreach (var cell in cells)
+            {
+                var marks = cell.AnnotationsContainer.GetComponentsInChildren<Text>().Where(t => t.enabled && t.text != "");
+                if (marks.Any())
+                {
+                    printout.Append("pencil ").Append(cell.name).Append(": ").Append(string.Join(" ", marks.Select(t => t.text))).Append('\n');
+                }
+            }
+            var selected = board.GameViewController.SelectedCell;
+            printout.Append("selected: ").Append(selected ? selected.name : "none").Append('\n');
+        }
+
+        /// <summary>
+        /// On screen: neither it nor a parent below the page is moved off to a side, as hidden menus are, or shrunk to nothing.
+        /// </summary>
+        private static bool Shown(Component component, Component page)
+        {
+            for (var t = component ? component.transform : null; t != null && (page == null || t != page.transform); t = t.parent)
+            {
+                if (Math.Abs(t.localPosition.x) >= Screen.width || t.localScale.x == 0)
+                {
+                    return false;
+                }
+            }
+            return component;
+        }
+
+        /// <summary>
+        /// What the player sees a button as: its object's name, or for a copy the scripts made, its text or icon.
+        /// </summary>
+        private static string Label(Selectable selectable)
+        {
+            if (!selectable.name.EndsWith("(Clone)"))
+            {
+                return selectable.name;
+            }
+            var text = selectable.GetComponentsInChildren<Text>().FirstOrDefault(t => t.enabled && !string.IsNullOrEmpty(t.text));
+            var icon = selectable.GetComponentsInChildren<Image>().FirstOrDefault(i => i.enabled && i.sprite != null);
+            return text != null ? text.text : icon != null ? icon.sprite.name : selectable.name;
+        }
+
+        /// <summary>
+        /// A button as [label], or [label: the other texts on it] (a counter, a lock); a toggle that is on as [label (on)];
+        /// one that cannot be clicked in round brackets.
+        /// </summary>
+        private static string Describe(Selectable selectable)
+        {
+            var label = Label(selectable);
+            var texts = selectable.GetComponentsInChildren<Text>().Where(t => t.enabled && !string.IsNullOrEmpty(t.text)).Select(t => t.text)
+                .SkipWhile(t => t == label).ToArray();
+            var toggle = selectable as Toggle;
+            var slider = selectable as Slider;
+            if (slider != null)
+            {
+                return "[" + label + "=" + slider.value.ToString("0.##", CultureInfo.InvariantCulture) + "]";
+            }
+            return (selectable.interactable ? "[" : "(") + label + (toggle != null && toggle.isOn ? " (on)" : "")
+                + (texts.Length > 0 ? ": " + string.Join(" ", texts) : "") + (selectable.interactable ? "]" : ")");
+        }
+
+        /// <summary>
+        /// The control of that name, label or text, the one on the page in front first.
         /// </summary>
         private static Selectable Find(string name)
         {
-            return PlayerLoop.RootObjects.SelectMany(r => r.GetComponentsInChildren<Selectable>())
-                .Where(s => (s.name == name || Label(s) == name) && s.interactable)
+            var controls = PlayerLoop.RootObjects.SelectMany(r => r.GetComponentsInChildren<Selectable>()).Where(s => s.interactable)
                 .OrderByDescending(s => s.GetComponentInParent<PageBase>() != null && s.GetComponentInParent<PageBase>().IsVisible)
-                .FirstOrDefault();
+                .ThenByDescending(s => Shown(s, null)).ToList();
+            return controls.FirstOrDefault(s => Label(s) == name || s.name == name)
+                   ?? controls.FirstOrDefault(s => s.GetComponentsInChildren<Text>().Any(t => t.enabled && t.text == name));
         }
 
         private static bool Click(string name)

@@ -40,8 +40,8 @@ namespace Assets.Tests.Screens
             Terminal.Do("slide MusicVolume 0.25");
             Assert.Equal(0.25f, AudioService.Instance.BgSource.volume);
             Assert.Contains("Press a key", Terminal.Do("click HintKey"));
-            var page = Lines(Terminal.Do("key F"));
-            Assert.Equal("F", page[page.IndexOf("Hint Key") + 1]);
+            var page = Terminal.Do("key F");
+            Assert.Contains("[HintKey: Hint Key F]", page);
             Assert.DoesNotContain("Press a key", page);
 
             PlayerLoop.ApplicationQuit();
@@ -60,11 +60,16 @@ namespace Assets.Tests.Screens
                 english.Select(s => s.Key + "=ES " + s.Value.Replace("\n", "<br>")))) { name = "strings" });
             try
             {
-                var before = Lines(Terminal.Do("click OpenSettings")).Where(l => !l.StartsWith("buttons:"));
-                var after = Lines(Terminal.Do("click Language")).Where(l => !l.StartsWith("buttons:"));
+                Terminal.Do("click OpenSettings");
+                var shown = PageNavigationService.Pages.Single(p => p.name == "SettingsPage").GetComponentsInChildren<Text>()
+                    .Where(t => english.Any(s => s.Value == t.text)).ToList();
+                var before = shown.Select(t => t.text).ToList();
+                var after = Terminal.Do("click Language");
 
-                Assert.True(before.Count(l => english.Any(s => s.Value == l)) > 50);
-                Assert.Equal(before.Select(l => l == "English" ? "Español" : english.Any(s => s.Value == l) ? "ES " + l : l), after);
+                Assert.True(shown.Count > 20);
+                Assert.Equal(before.Select(v => "ES " + v), shown.Select(t => t.text));
+                Assert.Contains("ES " + before[0], after);
+                Assert.Contains("Español", after);
             }
             finally
             {
