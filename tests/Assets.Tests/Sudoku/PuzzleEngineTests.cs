@@ -2,6 +2,7 @@ using Assets.BrareNia.Threading;
 using Assets.Sudoku.Sudoku.Classic;
 using Assets.Sudoku.Sudoku.Solver.Data;
 using Assets.Sudoku.Sudoku.Solver.Solver;
+using Assets.Sudoku.Sudoku.Solver.Util;
 using Xunit;
 
 namespace Assets.Tests.Sudoku
@@ -17,6 +18,8 @@ namespace Assets.Tests.Sudoku
         [InlineData(Grading.Diabolic)]
         public void GeneratesAPuzzleOfEachGrading(Grading grading)
         {
+            // The seed a new puzzle draws comes from this thread's generator, which earlier tests on the thread moved.
+            Algorithms.ChangeRandom(20261218);
             var puzzle = new SudokuFactory().GetSudokuByDifficulty(grading, new CancellationTokenSlim());
 
             Assert.Equal(grading, puzzle.Difficulty);
