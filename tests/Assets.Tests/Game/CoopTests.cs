@@ -80,7 +80,7 @@ namespace Assets.Tests.Game
             return peer;
         }
 
-        private static string Board()
+        internal static string Board()
         {
             return string.Concat(Play.Get<GameViewModel>().CurrentGame.Board.Cast<SudokuCell>().Select(c => c.Value));
         }
