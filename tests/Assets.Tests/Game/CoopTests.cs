@@ -197,6 +197,9 @@ namespace Assets.Tests.Game
         {
             using (var peer = Match(Grading.Easy))
             {
+                // The session shares the channel with the game's packages: the last answers to the join go by first.
+                var quiet = DateTime.UtcNow.AddSeconds(2);
+                Peer.WaitFor(() => DateTime.UtcNow > quiet);
                 var received = new List<string>();
                 var session = new P2PSessionService<string>(Play.Get<IP2PService>(), null);
                 session.MessageReceived += received.Add;
@@ -206,7 +209,7 @@ namespace Assets.Tests.Game
                 Assert.Equal(new[] { "first", "second" }, received);
 
                 session.Send("back");
-                Assert.Equal("back", peer.Expect("p2p"));
+                peer.Expect("p2p back");
                 session.Stop();
             }
         }
