@@ -3,8 +3,7 @@
 // GS connects by itself on a background thread as soon as the game subscribes to GameSparksAvailable or sends a
 // request, retrying about once a second while no server answers, and again after a drop (each connection is a new
 // player session on the server). Answers and pushed messages are queued and run on the main thread, during a frame,
-// by a hidden "[GameSparks]" runner. When the run ends (the runner quits or is destroyed, or a player-loop reset
-// leaves it destroyed) GS closes its connection and forgets the run's queued work and listeners; a later use in a new
+// by a hidden "[GameSparks]" runner. When the run ends (the runner quits or is destroyed) GS closes its connection and forgets the run's queued work and listeners; a later use in a new
 // run connects afresh.
 using System;
 using System.Collections.Generic;
@@ -93,24 +92,11 @@ namespace GameSparks.Core
         }
 
         /// <summary>
-        /// Called before a message listener is set: a run a player-loop reset ended is closed first, so that the
-        /// new run's listener is not forgotten with the old run's.
-        /// </summary>
-        internal static void ListenerSetting()
-        {
-            lock (Lock)
-            {
-                EndIfReset();
-            }
-        }
-
-        /// <summary>
         /// The current run (started if there is none), under Lock; null when the calling thread belongs to a run
         /// that has ended, or the player is quitting. The runner is made only from the main thread.
         /// </summary>
         private static Run Current()
         {
-            EndIfReset();
             var onMainThread = Transport.OnMainThread();
             if (_run == null || _run.Ended)
             {
@@ -121,28 +107,12 @@ namespace GameSparks.Core
                 _run = new Run();
                 var run = _run;
                 Transport.StartThread("GameSparks connection", () => Connect(run));
-                Transport.Watch(() =>
-                {
-                    lock (Lock)
-                    {
-                        EndIfReset();
-                        return !run.Ended;
-                    }
-                });
             }
             if (ReferenceEquals(_run.Runner, null) && onMainThread && !Application.Quitting)
             {
                 _run.Runner = new GameObject("[GameSparks]").AddComponent<GSRunner>();
             }
             return _run;
-        }
-
-        private static void EndIfReset()
-        {
-            if (_run != null && !_run.Ended && !ReferenceEquals(_run.Runner, null) && _run.Runner == null)
-            {
-                End(_run);
-            }
         }
 
         private static void End(Run run)

@@ -24,7 +24,6 @@ public class GameSparksRTUnity : MonoBehaviour
     private Action<bool> _onReady;
     private Action<RTPacket> _onPacket;
     private Link _link;
-    private bool _watched;
 
     public void Configure(FindMatchResponse session, Action<int> onPlayerConnect, Action<int> onPlayerDisconnect, Action<bool> onReady, Action<RTPacket> onPacket)
     {
@@ -54,17 +53,6 @@ public class GameSparksRTUnity : MonoBehaviour
         {
             Close();
             _link = link;
-            if (!_watched)
-            {
-                _watched = true;
-                Transport.Watch(() =>
-                {
-                    if (this != null)
-                        return true;
-                    Disconnect();
-                    return false;
-                });
-            }
         }
         Transport.StartThread("GameSparks realtime", () => Keep(link));
     }

@@ -40,11 +40,7 @@ namespace GameSparks.Api.Messages
         public static Action<MatchFoundMessage> Listener
         {
             get { return _listener; }
-            set
-            {
-                GS.ListenerSetting();
-                _listener = value;
-            }
+            set { _listener = value; }
         }
 
         internal static void Forget()
@@ -106,11 +102,7 @@ namespace GameSparks.Api.Messages
         public static Action<MatchNotFoundMessage> Listener
         {
             get { return _listener; }
-            set
-            {
-                GS.ListenerSetting();
-                _listener = value;
-            }
+            set { _listener = value; }
         }
 
         internal static void Forget()

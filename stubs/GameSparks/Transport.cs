@@ -1,7 +1,6 @@
 // Stand-in for the GameSparks client SDK's network plumbing: where the server is (the GAMESPARKS_SERVER setting,
 // "host:port", read at each connect), opening a line-based TCP connection to it, the SDK's own background threads,
-// whether a call comes from the thread that drives the player loop, and a watchdog that notices what a player-loop
-// reset ended (it destroys objects without sending them OnDestroy).
+// and whether a call comes from the thread that drives the player loop.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -25,9 +24,6 @@ namespace GameSparks.Core
 
         [ThreadStatic]
         private static bool _ownThread;
-
-        private static readonly List<Func<bool>> Checks = new List<Func<bool>>();
-        private static Timer _watchdog;
 
         internal static void ServerAddress(out string host, out int port)
         {
@@ -127,49 +123,6 @@ namespace GameSparks.Core
                 }
             }
             return false;
-        }
-
-        /// <summary>
-        /// Runs check about five times a second, on a pool thread, until it answers false.
-        /// </summary>
-        internal static void Watch(Func<bool> check)
-        {
-            lock (Checks)
-            {
-                Checks.Add(check);
-                if (_watchdog == null)
-                {
-                    _watchdog = new Timer(_ => RunChecks(), null, 200, 200);
-                }
-            }
-        }
-
-        private static void RunChecks()
-        {
-            List<Func<bool>> checks;
-            lock (Checks)
-            {
-                checks = new List<Func<bool>>(Checks);
-            }
-            foreach (var check in checks)
-            {
-                bool keep;
-                try
-                {
-                    keep = check();
-                }
-                catch (Exception)
-                {
-                    keep = false;
-                }
-                if (!keep)
-                {
-                    lock (Checks)
-                    {
-                        Checks.Remove(check);
-                    }
-                }
-            }
         }
 
         /// <summary>

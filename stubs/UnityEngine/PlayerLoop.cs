@@ -41,10 +41,15 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Forgets every object, script and coroutine and sets the clock back, as a new run of the player.
+        /// Ends the scene as Unity unloads one (OnDestroy to the scripts that woke), then forgets every object, script
+        /// and coroutine and sets the clock back, as a new run of the player.
         /// </summary>
         public static void Reset()
         {
+            foreach (var behaviour in Live().Where(b => b.Awoken))
+            {
+                Send(behaviour, "OnDestroy", null);
+            }
             foreach (var root in Roots.ToList())
             {
                 MarkDestroyed(root);
