@@ -36,15 +36,15 @@ namespace Host
         private static void BuildSettingsPage(GameObject canvas, GameObject prefabs)
         {
             var page = OptionPage<SettingsPage, PlayerController>("SettingsPage", canvas, "Page_Settings");
-            OptionButton("OpenSettings", page.gameObject, () => Navigate<SettingsPage>());
+            Button("OpenSettings", page.gameObject, () => Navigate<SettingsPage>());
             page.Headers = new GameObject("Headers");
             page.Headers.transform.SetParent(page.transform, false);
-            page.Content = OptionChild("Content", page.gameObject);
+            page.Content = Child("Content", page.gameObject);
             page.SettingsContent = OptionTab("Options", page, "Tab_Settings");
             page.ThemesContent = OptionTab("Themes", page, "Tab_Themes");
             page.EmblemsContent = OptionTab("Emblems", page, "Tab_Emblems");
 
-            var language = OptionButton("Language", page.SettingsContent, page.ChangeLanguage);
+            var language = Button("Language", page.SettingsContent, page.ChangeLanguage);
             OptionText("LanguageLabel", language.gameObject, "Settings_Language");
             page.LanguageText = Add<Text>("LanguageText", language.gameObject);
             OptionText("MusicLabel", page.SettingsContent, "Settings_Music");
@@ -56,7 +56,7 @@ namespace Host
             keys.LastValidBoard = KeyBindingRow("LastValidBoardKey", keys, "Key_LastValidBoard");
             keys.Annotations = KeyBindingRow("PencilKey", keys, "Key_Annotations");
             keys.Eraser = KeyBindingRow("EraserKey", keys, "Key_Eraser");
-            keys.FullScreenPopup = OptionChild("PressAKey", keys.gameObject);
+            keys.FullScreenPopup = Child("PressAKey", keys.gameObject);
             OptionText("PressAKeyText", keys.FullScreenPopup, "Key_Press");
             keys.FullScreenPopup.SetActive(false);
 
@@ -74,22 +74,22 @@ namespace Host
         private static void BuildAboutPage(GameObject canvas)
         {
             var page = OptionPage<AboutPage, GameViewModel>("AboutPage", canvas, "Page_About");
-            OptionButton("OpenAbout", page.gameObject, () => Navigate<AboutPage>());
-            page.Headers = OptionChild("Headers", page.gameObject);
-            page.Content = OptionChild("Content", page.gameObject);
-            var info = OptionChild("Info", page.Content);
-            OptionText("Label", OptionButton("InfoTab", page.Headers, null).gameObject, "Tab_Info");
+            Button("OpenAbout", page.gameObject, () => Navigate<AboutPage>());
+            page.Headers = Child("Headers", page.gameObject);
+            page.Content = Child("Content", page.gameObject);
+            var info = Child("Info", page.Content);
+            OptionText("Label", Button("InfoTab", page.Headers, null).gameObject, "Tab_Info");
             page.Version = Add<Text>("Version", info);
-            OptionText("ShareLabel", OptionButton("Share", info, page.ShareApp).gameObject, "About_Share");
-            OptionText("RateLabel", OptionButton("Rate", info, page.Rate).gameObject, "About_Rate");
-            OptionText("BuyLabel", OptionButton("Buy", info, page.Buy).gameObject, "About_Buy");
+            OptionText("ShareLabel", Button("Share", info, page.ShareApp).gameObject, "About_Share");
+            OptionText("RateLabel", Button("Rate", info, page.Rate).gameObject, "About_Rate");
+            OptionText("BuyLabel", Button("Buy", info, page.Buy).gameObject, "About_Buy");
         }
 
         private static void BuildStatisticsPage(GameObject canvas)
         {
             var page = OptionPage<StatisticsPage, MetricsController>("StatisticsPage", canvas, "Page_Statistics");
-            OptionButton("OpenStatistics", page.gameObject, () => Navigate<StatisticsPage>());
-            var list = OptionChild("Figures", page.gameObject);
+            Button("OpenStatistics", page.gameObject, () => Navigate<StatisticsPage>());
+            var list = Child("Figures", page.gameObject);
             page.Plays = StatRow(list, "Plays");
             page.Completes = StatRow(list, "Completes");
             page.BestTime = StatRow(list, "BestTime");
@@ -119,8 +119,8 @@ namespace Host
         private static void BuildAchievementsPage(GameObject canvas, GameObject prefabs)
         {
             var page = OptionPage<AchievementsPage, AchievementController>("AchievementsPage", canvas, "Page_Achievements");
-            OptionButton("OpenAchievements", page.gameObject, () => Navigate<AchievementsPage>());
-            page.Parent = OptionChild("List", page.gameObject);
+            Button("OpenAchievements", page.gameObject, () => Navigate<AchievementsPage>());
+            page.Parent = Child("List", page.gameObject);
             page.Layout = page.Parent.AddComponent<VerticalLayoutGroup>();
             var view = Add<AchievementView>("Achievement", prefabs);
             view.Image = Add<Image>("Image", view.gameObject);
@@ -134,16 +134,16 @@ namespace Host
         private static void BuildLeaderboardPage(GameObject canvas)
         {
             var page = OptionPage<LeaderboardPage, IGameServices>("LeaderboardPage", canvas, "Page_Leaderboards");
-            OptionButton("OpenLeaderboards", page.gameObject, () =>
+            Button("OpenLeaderboards", page.gameObject, () =>
             {
                 if (SimpleIoc.Default.GetInstance<IGameServices>().IsAvailable)
                 {
                     Navigate<LeaderboardPage>();
                 }
             });
-            page.Parent = OptionChild("List", page.gameObject);
+            page.Parent = Child("List", page.gameObject);
             page.Layout = page.Parent.AddComponent<VerticalLayoutGroup>();
-            var line = OptionButton("Leaderboard", page.Parent, null);
+            var line = Button("Leaderboard", page.Parent, null);
             OptionText("Name", line.gameObject, null).gameObject.AddComponent<StringResourceSetter>();
             page.Prefab = line.gameObject;
         }
@@ -158,7 +158,7 @@ namespace Host
             Themed<ImageThemeAwareBehaviour>(page.gameObject.AddComponent<Image>(), ThemeValue.Background);
             page.Header = Themed<ImageThemeAwareBehaviour>(Add<Image>("Header", page.gameObject), ThemeValue.Accent).gameObject;
             Themed<TextThemeAwareBehaviour>(OptionText("Title", page.Header, title), ThemeValue.ContrastTextColor);
-            page.CloseButton = OptionButton("Close", page.Header, page.Dismiss).gameObject;
+            page.CloseButton = Button("Close", page.Header, page.Dismiss).gameObject;
             page.FrameFooter = Add<Image>("FrameFooter", page.gameObject);
             return page;
         }
@@ -174,13 +174,6 @@ namespace Host
             return SimpleIoc.Default.GetInstance<PageNavigationService>().Navigate<T>();
         }
 
-        private static GameObject OptionChild(string name, GameObject parent)
-        {
-            var child = new GameObject(name);
-            child.transform.SetParent(parent.transform, false);
-            return child;
-        }
-
         /// <summary>
         /// A text showing the string the resource id names, in the current language (none: set by its script).
         /// </summary>
@@ -194,31 +187,20 @@ namespace Host
             return text;
         }
 
-        private static Button OptionButton(string name, GameObject parent, UnityAction onClick)
-        {
-            var button = Add<Button>(name, parent);
-            button.gameObject.AddComponent<Image>();
-            if (onClick != null)
-            {
-                button.onClick.AddListener(onClick);
-            }
-            return button;
-        }
-
         /// <summary>
         /// A tab of a page: its header button (the page moves to it) and its content.
         /// </summary>
         private static GameObject OptionTab(string name, SettingsPage page, string title)
         {
-            var tab = OptionButton(name + "Tab", page.Headers, null);
+            var tab = Button(name + "Tab", page.Headers, null);
             tab.gameObject.AddComponent<ButtonView>();
             OptionText("Label", tab.gameObject, title);
-            return OptionChild(name + "Content", page.Content);
+            return Child(name + "Content", page.Content);
         }
 
         private static Text KeyBindingRow(string name, KeyBindingManagerView keys, string label)
         {
-            var row = OptionButton(name, keys.gameObject, null);
+            var row = Button(name, keys.gameObject, null);
             OptionText("Label", row.gameObject, label);
             return Add<Text>("Key", row.gameObject);
         }
@@ -255,9 +237,9 @@ namespace Host
             view.Name = Add<Text>("Name", view.gameObject);
             view.SelectedBackground = Add<Image>("Selected", view.gameObject);
             view.SelectedCheckmark = Add<Image>("Checkmark", view.SelectedBackground.gameObject);
-            view.InnerLines = OptionChild("InnerLines", view.gameObject);
+            view.InnerLines = Child("InnerLines", view.gameObject);
             Add<Image>("Line", view.InnerLines);
-            view.Numbers = OptionChild("Numbers", view.gameObject);
+            view.Numbers = Child("Numbers", view.gameObject);
             Add<Text>("Number", view.Numbers);
             return view.gameObject;
         }
@@ -271,7 +253,7 @@ namespace Host
             view.gameObject.AddComponent<Button>().onClick.AddListener(view.SelectEmblem);
             view.Name = Add<Text>("Name", view.gameObject);
             view.SelectedBackground = Add<Image>("Selected", view.gameObject).gameObject;
-            view.TextParent = OptionChild("Digits", view.gameObject);
+            view.TextParent = Child("Digits", view.gameObject);
             for (var i = 1; i <= 3; i++)
             {
                 var digit = Add<CellValueView>("Digit" + i, view.TextParent);
