@@ -13,7 +13,6 @@ using Assets.Scripts.Services.GameServices;
 using Assets.Scripts.ViewModels;
 using Assets.Scripts.Views;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 namespace Host
