@@ -5,6 +5,7 @@ using Assets.BrareNia.Resources;
 using Assets.BrareNia.Resources.Data;
 using Assets.Scripts.Ads;
 using Assets.Scripts.Controllers;
+using Assets.Scripts.Game.Components;
 using Assets.Scripts.Helpers;
 using Assets.Scripts.Model;
 using Assets.Scripts.Pages;
@@ -160,6 +161,19 @@ namespace Assets.Tests.Game
             game.UpdateHintAfterAd();
             Assert.Equal(3, game.HintCount);
             Assert.False(game.CanUnlockMoreHints);
+        }
+
+        [Fact]
+        public void WithHintsDisabledTheHintButtonOffersNoAd()
+        {
+            Play.Get<PlayerController>().PlayerData.Settings.DisableHints = true;
+            var game = Play.Get<GameViewModel>();
+            game.StartGame(Grading.Easy);
+
+            var hint = Play.Get<PageNavigationService>().GetPage<GamePage>().GetComponentInChildren<HintButton>();
+            Assert.Equal(0, game.HintCount);
+            Assert.False(hint.Button.interactable);
+            Assert.False(hint.AdsObject.activeSelf);
         }
 
         [Fact]

@@ -526,6 +526,7 @@ namespace Assets.Scripts.ViewModels
             {
                 HintCount = 0;
                 CanUnlockMoreHints = false;
+                RaisePropertyChanged(HintCountPropertyName);
             }
             else
             {
