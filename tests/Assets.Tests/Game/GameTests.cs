@@ -14,6 +14,7 @@ using Assets.Scripts.Storage;
 using Assets.Scripts.ViewModels;
 using Assets.Sudoku.Sudoku.Solver.Data;
 using UnityEngine;
+using UnityEngine.UI;
 using VoxelBusters.NativePlugins;
 using Xunit;
 
@@ -114,6 +115,22 @@ namespace Assets.Tests.Game
             game.CurrentGame.Board.ProcessAdjacent((c, inSquare) => game.CheckIfAnnotationClearIsNeeded(cell, c), cell.Row, cell.Column);
             Assert.Equal(0, cell.Annotations);
             Assert.False(neighbour.HasAnnotation(digit));
+        }
+
+        [Fact]
+        public void ThePencilKeyTurnsThePencilToggleOnSoOneClickTurnsItOff()
+        {
+            var game = Play.Get<GameViewModel>();
+            game.StartGame(Grading.Easy);
+            var pencil = Play.Get<PageNavigationService>().GetPage<GamePage>().GetComponentInChildren<PencilToogle>().GetComponent<Toggle>();
+
+            Input.PressKey(KeyCode.P);
+            PlayerLoop.Frame();
+            Assert.True(game.PencilEnabled);
+            Assert.True(pencil.isOn);
+
+            pencil.isOn = !pencil.isOn;
+            Assert.False(game.PencilEnabled);
         }
 
         [Fact]

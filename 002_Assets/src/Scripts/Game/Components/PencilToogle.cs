@@ -32,6 +32,7 @@ namespace Assets.Scripts.Game.Components
             Binder.Bind<GameViewModel>(DataContext, "PencilEnabled", vm =>
             {
                 OnBackground.gameObject.SetActive(DataContext.PencilEnabled);
+                _toggle.isOn = DataContext.PencilEnabled;
             },false);
         }
 
