@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
@@ -51,16 +52,17 @@ namespace Assets.Tests.Http
                 // The collector records only requests signed over the bytes it received.
                 var cli = new GameAnalyticsClient(false, "gamekey", Secret, "1.0");
                 cli.StartSession(1);
-                Assert.True(SpinWait.SpinUntil(() => proxied.Collector.Events.Count == 1, Timeout));
-                cli.SendEvent("Test:Design", 2);
+                cli.SendEvents(new KeyValuePair<string, float>("Test:Queued", 1));
                 Assert.True(SpinWait.SpinUntil(() => proxied.Collector.Events.Count == 2, Timeout));
+                cli.SendEvent("Test:Design", 2);
+                Assert.True(SpinWait.SpinUntil(() => proxied.Collector.Events.Count == 3, Timeout));
 
                 var events = proxied.Collector.Events;
                 var now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
                 Assert.Equal(1, proxied.Collector.Inits);
-                Assert.Equal("user", events[0].GetProperty("category").GetString());
-                Assert.Equal("design", events[1].GetProperty("category").GetString());
-                Assert.Equal("Test:Design", events[1].GetProperty("event_id").GetString());
+                Assert.Equal(new[] { "design", "user" }, events.Take(2).Select(e => e.GetProperty("category").GetString()).OrderBy(c => c));
+                Assert.Equal("Test:Design", events[2].GetProperty("event_id").GetString());
+                Assert.Single(events.Select(e => e.GetProperty("session_id").GetString()).Distinct());
                 foreach (var ev in events)
                 {
                     Assert.InRange(ev.GetProperty("client_ts").GetInt64(), now - 60, now + 1);

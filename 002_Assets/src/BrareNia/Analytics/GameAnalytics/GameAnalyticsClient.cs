@@ -91,9 +91,6 @@ namespace Assets.BrareNia.Analytics.GameAnalytics
                             // Seconds between the server's Unix time and the local clock.
                             // RefreshProps adds them to local Unix time to form client_ts.
                             _timeOffset = initData.ServerTimestamp - DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-                            // A session started before this answer has no offset yet and has sent nothing.
-                            if (SharedAnotations != null)
-                                SharedAnotations.InitProps(_timeOffset, SharedAnotations.SessionNum, _gameVersion);
                             SendPendingEvents();
                         }
                         else
