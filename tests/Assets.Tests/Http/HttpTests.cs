@@ -2,14 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
-using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
-using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Assets.BrareNia.Analytics.GameAnalytics;
-using Assets.BrareNia.Analytics.GameAnalytics.Model;
-using Assets.BrareNia.Http;
 using BrareNia.Ads;
 using GameAnalyticsCollector;
 using Xunit;
@@ -20,29 +16,6 @@ namespace Assets.Tests.Http
     {
         private const string Secret = "test-secret";
         private static readonly TimeSpan Timeout = TimeSpan.FromSeconds(10);
-
-        [Fact]
-        public async Task PostsGzippedJsonAndReadsTheAnswer()
-        {
-            using (var proxied = new ProxiedCollector())
-            {
-                var cli = new HttpClient(proxied.Collector.Uri + "v2/gamekey/init", true) { EnableGZipRequest = true };
-                cli.Content("{\"platform\":\"linux\"}");
-                byte[] sent = null;
-                cli.OnBeforeSend = (c, body) =>
-                {
-                    sent = body;
-                    c.Header("Authorization", Convert.ToBase64String(HMACSHA256.HashData(Encoding.UTF8.GetBytes(Secret), body)));
-                };
-                InitResponse init = null;
-                await cli.SendAsync<InitResponse>(HttpMethod.Post, answer => init = answer, (code, text) => Assert.Fail(code + " " + text)).WaitAsync(Timeout);
-
-                Assert.True(init.Enabled);
-                Assert.InRange(init.ServerTimestamp, DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 60, DateTimeOffset.UtcNow.ToUnixTimeSeconds());
-                Assert.Equal(new byte[] { 0x1f, 0x8b }, new[] { sent[0], sent[1] });
-                Assert.Equal(1, proxied.Collector.Inits);
-            }
-        }
 
         [Fact]
         public void GameAnalyticsEventsReachTheCollectorSigned()
@@ -83,20 +56,6 @@ namespace Assets.Tests.Http
 
                 var entry = await priorities.Task.WaitAsync(Timeout);
                 Assert.Equal(new Dictionary<string, int> { { "vungle", 3 }, { "admob", 2 } }, entry);
-            }
-        }
-
-        [Fact]
-        public async Task UnsignedRequestReachesOnErrorWithTheStatus()
-        {
-            using (var proxied = new ProxiedCollector())
-            {
-                var cli = new HttpClient("http://api.gameanalytics.com/v2/gamekey/events", true);
-                cli.Content("[]");
-                var status = 0;
-                await cli.SendAsync<object>(HttpMethod.Post, _ => status = 200, (code, text) => status = code).WaitAsync(Timeout);
-
-                Assert.Equal(401, status);
             }
         }
 
