@@ -99,6 +99,7 @@ namespace Assets.Tests.Game
             var cell = Play.Empty(game)[0];
             var digit = Play.Answer(game, cell);
             var neighbour = Play.Empty(game).First(c => c != cell && (c.Row == cell.Row || c.Column == cell.Column));
+            var apart = Play.Empty(game).First(c => c.Row / 3 != cell.Row / 3 && c.Column / 3 != cell.Column / 3);
 
             game.PencilEnabled = true;
             Play.Set(game, cell, 3);
@@ -107,14 +108,15 @@ namespace Assets.Tests.Game
             Assert.Equal(1 << 4, cell.Annotations);
             Assert.True(cell.IsEmpty);
             Play.Set(game, neighbour, digit);
+            Play.Set(game, apart, digit);
             Assert.True(neighbour.HasAnnotation(digit));
 
             game.PencilEnabled = false;
             Play.Set(game, cell, digit);
             Assert.True(game.Settings.AutoDeleteAnnotations);
-            game.CurrentGame.Board.ProcessAdjacent((c, inSquare) => game.CheckIfAnnotationClearIsNeeded(cell, c), cell.Row, cell.Column);
             Assert.Equal(0, cell.Annotations);
             Assert.False(neighbour.HasAnnotation(digit));
+            Assert.True(apart.HasAnnotation(digit));
         }
 
         [Fact]
