@@ -6,7 +6,7 @@ namespace VoxelBusters.NativePlugins
     {
         private static readonly Utility UtilityFeature = new Utility();
         private static readonly GameServices GameServicesFeature = new GameServices();
-        private static readonly Billing BillingFeature = new Billing();
+        private static Billing BillingFeature = new Billing();
         private static readonly NotificationService NotificationFeature = new NotificationService();
 
         public static Utility Utility
@@ -22,6 +22,7 @@ namespace VoxelBusters.NativePlugins
         public static Billing Billing
         {
             get { return BillingFeature; }
+            set { BillingFeature = value; }
         }
 
         public static NotificationService NotificationService

@@ -344,8 +344,7 @@ namespace Assets.Tests.Game
                 PlayerLoop.Run(1);
                 Assert.Equal(2, played);
 
-                NPBinding.Billing.AnswersPaid = true;
-                Play.Get<Purchaser>().BuyFullVersion();
+                Play.Get<PlayerController>().PlayerData.SuperZenkaiAcquired = true;
                 pause.Quit();
                 PlayerLoop.Run(1);
                 Assert.Equal(2, played);
@@ -353,7 +352,6 @@ namespace Assets.Tests.Game
             finally
             {
                 Vungle.onAdFinishedEvent -= count;
-                NPBinding.Billing.AnswersPaid = false;
             }
         }
 
@@ -372,14 +370,9 @@ namespace Assets.Tests.Game
             Assert.Equal(3, game.HintCount);
             Assert.True(game.CanUnlockMoreHints);
 
-            NPBinding.Billing.AnswersPaid = true;
-            try
+            using (new PaidBilling())
             {
                 Play.Get<Purchaser>().BuyFullVersion();
-            }
-            finally
-            {
-                NPBinding.Billing.AnswersPaid = false;
             }
             PlayerLoop.ApplicationQuit();
             Play.Start();

@@ -6,6 +6,7 @@ using Assets.Scripts.Model;
 using Assets.Scripts.ViewModels;
 using Host;
 using UnityEngine;
+using VoxelBusters.NativePlugins;
 
 namespace Assets.Tests.Game
 {
@@ -67,6 +68,30 @@ namespace Assets.Tests.Game
         public static int Wrong(GameViewModel game, SudokuCell cell)
         {
             return Answer(game, cell) % 9 + 1;
+        }
+    }
+
+    /// <summary>
+    /// A store that answers paid, for a test whose job needs the full version bought; the stand-in's store, which
+    /// answers unpaid, is back once this is disposed.
+    /// </summary>
+    internal sealed class PaidBilling : Billing, IDisposable
+    {
+        private readonly Billing _unpaid = NPBinding.Billing;
+
+        public PaidBilling()
+        {
+            NPBinding.Billing = this;
+        }
+
+        public override void BuyProduct(string productIdentifier, Action<bool, string> onCompletion)
+        {
+            onCompletion(true, null);
+        }
+
+        public void Dispose()
+        {
+            NPBinding.Billing = _unpaid;
         }
     }
 

@@ -138,15 +138,10 @@ namespace Assets.Tests.Screens
             Assert.True(Play.Get<PlayerController>().PlayerData.RateClicked);
             Terminal.Do("click Buy");
             Assert.False(Play.Get<PlayerController>().PlayerData.SuperZenkaiAcquired);
-            NPBinding.Billing.AnswersPaid = true;
-            try
+            using (new PaidBilling())
             {
                 Terminal.Do("click Buy");
                 Assert.True(Play.Get<PlayerController>().PlayerData.SuperZenkaiAcquired);
-            }
-            finally
-            {
-                NPBinding.Billing.AnswersPaid = false;
             }
         }
 
