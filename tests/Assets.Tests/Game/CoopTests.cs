@@ -106,6 +106,20 @@ namespace Assets.Tests.Game
         }
 
         [Fact]
+        public void TheOtherPlayerQuittingStaysShownAsQuitWhenItLeavesTheSession()
+        {
+            using (var peer = Match(Grading.Easy))
+            {
+                var dropped = false;
+                Play.Get<IP2PService>().PlayerDisconnectedHandler += message => dropped = true;
+                peer.Ask("quit", "ok");
+
+                Peer.WaitFor(() => dropped);
+                Assert.Equal(RemoteGameState.OtherPlayerQuit, _state);
+            }
+        }
+
+        [Fact]
         public void MovesAreKeptInStepUndoIncludedAndAMoveMissedWhileDisconnectedComesAfterReconnection()
         {
             using (var peer = Match(Grading.Easy))

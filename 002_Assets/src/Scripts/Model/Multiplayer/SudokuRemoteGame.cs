@@ -32,6 +32,7 @@ namespace Assets.Scripts.Model.Multiplayer
         private int _lastReceived = -1;
         private bool _applyingRemoteMove;
         private bool _ended;
+        private bool _otherPlayerQuit;
 
         public SudokuRemoteGame(Action<SudokuMove> onNewRemoteMove, MultiplayerController controller, SudokuGame game, bool created, bool isPublic)
         {
@@ -73,11 +74,15 @@ namespace Assets.Scripts.Model.Multiplayer
 
         public void ConnectionLost()
         {
-            OnRemoteGameStateChanged(RemoteGameState.Disconnected);
+            if (!_otherPlayerQuit)
+            {
+                OnRemoteGameStateChanged(RemoteGameState.Disconnected);
+            }
         }
 
         public void PlayerQuit()
         {
+            _otherPlayerQuit = true;
             OnRemoteGameStateChanged(RemoteGameState.OtherPlayerQuit);
         }
 
