@@ -165,6 +165,27 @@ namespace Assets.Tests.Game
         }
 
         [Fact]
+        public void AFullBoardWithTheOtherPlayersWrongDigitEndsNeitherSideUntilTheDigitIsCorrected()
+        {
+            using (var peer = Match(Grading.VeryEasy))
+            {
+                var game = Play.Get<GameViewModel>();
+                var cell = Play.Empty(game)[0];
+                peer.Ask($"set {cell.Row} {cell.Column} {Play.Wrong(game, cell)}", "ok");
+                Peer.WaitFor(() => cell.Value == Play.Wrong(game, cell));
+
+                var last = Play.Empty(game).Last();
+                Play.Solve(game);
+                Shows(peer, last, Play.Answer(game, last));
+                Assert.True(game.GameOngoing);
+                Assert.Equal("0 True", peer.Ask("stats", "stats"));
+
+                peer.Ask($"set {cell.Row} {cell.Column} {Play.Answer(game, cell)}", "ended");
+                Peer.WaitFor(() => !game.GameOngoing);
+            }
+        }
+
+        [Fact]
         public void AGameSentToAnotherDeviceGoesOnOfflineAndALastMatchIsOfferedOnlyWhileActive()
         {
             var game = Play.Get<GameViewModel>();

@@ -293,7 +293,7 @@ namespace Assets.Scripts.ViewModels
 
             if (CurrentGame.IsFinished)
             {
-                if (!CurrentGame.HasMistakes || CheckIfItsCompleted())
+                if (CheckIfItsCompleted())
                 {
                     TriggerGameCompleted();
                 }
