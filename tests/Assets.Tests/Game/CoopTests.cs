@@ -8,6 +8,8 @@ using Assets.BrareNiaSparks.Responses.Challenge;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Model;
 using Assets.Scripts.Model.Multiplayer;
+using Assets.Scripts.Pages;
+using Assets.Scripts.Services;
 using Assets.Scripts.Slam;
 using Assets.Scripts.Slam.Data;
 using Assets.Scripts.ViewModels;
@@ -214,6 +216,28 @@ namespace Assets.Tests.Game
             {
                 peer.Send("continue");
                 Assert.Equal("False", peer.Expect("valid"));
+            }
+        }
+
+        [Fact]
+        public void AfterASwitchOfDeviceTheNextRoomCreatedStartsAMatch()
+        {
+            var game = Play.Get<GameViewModel>();
+            var coop = Play.Get<MultiplayerViewModel>();
+            var pause = Play.Get<PageNavigationService>().GetPage<PausePage>();
+            game.StartGame(Grading.Easy);
+            pause.SwitchDevice();
+            Peer.WaitFor(() => !string.IsNullOrEmpty(coop.MatchCode));
+            using (var peer = new Peer(_server.Port))
+            {
+                peer.Ask("join " + coop.MatchCode, "offline");
+                PlayerLoop.Run(2);
+
+                pause.CoopCreatorView.LaunchCoopGame(Grading.Moderate);
+                Peer.WaitFor(() => !string.IsNullOrEmpty(coop.MatchCode));
+                var board = peer.Ask("join " + coop.MatchCode, "started");
+                Assert.NotNull(game.RemoteGame);
+                Assert.Equal(board, Board());
             }
         }
 

@@ -139,6 +139,7 @@ namespace Assets.Scripts.Game.Components
             /// To prevent flickering, theres this, because its too damn difícult (or i lack of knoledge) to do it the other way
             /// I have to come back to the pause page to come back with the message and code of the LevelSelectionPage
             _currGame = null;
+            _switchDevice = false;
 
             StartCoroutine(PauseNavigation());
         }
