@@ -231,7 +231,7 @@ namespace Assets.Tests.Game
             using (var peer = new Peer(_server.Port))
             {
                 peer.Ask("join " + coop.MatchCode, "offline");
-                PlayerLoop.Run(2);
+                PlayerLoop.Run(2); // the switch ends a second after it sent the game
 
                 pause.CoopCreatorView.LaunchCoopGame(Grading.Moderate);
                 Peer.WaitFor(() => !string.IsNullOrEmpty(coop.MatchCode));
