@@ -133,18 +133,21 @@ namespace Host
         }
 
         /// <summary>
-        /// On screen: neither it nor a parent below the page is moved off to a side, as hidden menus are, or shrunk to nothing.
+        /// On screen: not moved off to a side, as hidden menus are (its position summed up to the page), nor it or a parent
+        /// below the page shrunk to nothing.
         /// </summary>
         private static bool Shown(Component component, Component page)
         {
+            var x = 0f;
             for (var t = component ? component.transform : null; t != null && (page == null || t != page.transform); t = t.parent)
             {
-                if (Math.Abs(t.localPosition.x) >= Screen.width || t.localScale.x == 0)
+                x += t.localPosition.x;
+                if (t.localScale.x == 0)
                 {
                     return false;
                 }
             }
-            return component;
+            return component && Math.Abs(x) < Screen.width;
         }
 
         /// <summary>
