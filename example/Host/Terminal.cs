@@ -118,7 +118,8 @@ namespace Host
             for (var row = 0; row < 9 && cells.Length == 81; row++)
             {
                 printout.Append("board ").Append(row).Append(": ").Append(string.Join(" ", cells.Skip(row * 9).Take(9)
-                    .Select(c => c.CellValue.Text.enabled && c.CellValue.Text.text != "" ? c.CellValue.Text.text : "."))).Append('\n');
+                    .Select(c => c.CellValue.Text.enabled && c.CellValue.Text.text != "" ? c.CellValue.Text.text
+                        : c.CellValue.Emblem.enabled && c.CellValue.Emblem.sprite != null ? c.CellValue.Emblem.sprite.name : "."))).Append('\n');
             }
             foreach (var cell in cells)
             {
