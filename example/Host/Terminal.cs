@@ -173,7 +173,7 @@ namespace Host
         {
             var label = Label(selectable);
             var texts = selectable.GetComponentsInChildren<Text>().Where(t => t.enabled && !string.IsNullOrEmpty(t.text)).Select(t => t.text)
-                .SkipWhile(t => t == label).ToArray();
+                .Where((t, i) => i > 0 || t != label).ToArray();
             var toggle = selectable as Toggle;
             var slider = selectable as Slider;
             if (slider != null)
