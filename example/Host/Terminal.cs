@@ -6,6 +6,7 @@ using System.Globalization;
 using System.Linq;
 using System.Text;
 using Assets.BrareNia.Ioc;
+using Assets.Scripts;
 using Assets.Scripts.Game;
 using Assets.Scripts.Pages;
 using Assets.Scripts.Services;
@@ -74,21 +75,32 @@ namespace Host
         /// </summary>
         public static string Page()
         {
-            var page = PageNavigationService.Pages.Where(p => p && p.gameObject.activeInHierarchy)
-                .OrderBy(p => p.transform.GetSiblingIndex()).LastOrDefault();
+            var page = FrontPage();
             if (page == null)
             {
                 return "(no page)";
             }
             var printout = new StringBuilder("== " + page.name + " ==\n");
             Print(printout, page);
-            var popup = SimpleIoc.Default.GetInstance<IPopupService>() as Component;
-            if (popup && popup.gameObject.activeInHierarchy && Shown(popup.GetComponentInChildren<Button>(), popup))
+            var popup = OpenPopup();
+            if (popup)
             {
                 printout.Append("-- popup --\n");
                 Print(printout, popup);
             }
             return printout.ToString();
+        }
+
+        private static PageBase FrontPage()
+        {
+            return PageNavigationService.Pages.Where(p => p && p.gameObject.activeInHierarchy)
+                .OrderBy(p => p.transform.GetSiblingIndex()).LastOrDefault();
+        }
+
+        private static Component OpenPopup()
+        {
+            var popup = SimpleIoc.Default.GetInstance<IPopupService>() as Component;
+            return popup && popup.gameObject.activeInHierarchy && Shown(popup.GetComponentInChildren<Button>(), popup) ? popup : null;
         }
 
         private static void Print(StringBuilder printout, Component page)
@@ -185,13 +197,14 @@ namespace Host
         }
 
         /// <summary>
-        /// The control of that name, label or text, the one on the page in front first.
+        /// The control of that name, label or text among those on screen: on the page in front, on the open popup, or on
+        /// the debug options shown over them.
         /// </summary>
         private static Selectable Find(string name)
         {
-            var controls = PlayerLoop.RootObjects.SelectMany(r => r.GetComponentsInChildren<Selectable>()).Where(s => s.interactable)
-                .OrderByDescending(s => s.GetComponentInParent<PageBase>() != null && s.GetComponentInParent<PageBase>().IsVisible)
-                .ThenByDescending(s => Shown(s, null)).ToList();
+            var debug = PlayerLoop.RootObjects.Select(r => r.GetComponentInChildren<DebugOptions>()).FirstOrDefault(d => d);
+            var controls = new Component[] { FrontPage(), OpenPopup(), debug }.Where(c => c)
+                .SelectMany(c => c.GetComponentsInChildren<Selectable>().Where(s => s.interactable && Shown(s, c))).ToList();
             return controls.FirstOrDefault(s => Label(s) == name || s.name == name)
                    ?? controls.FirstOrDefault(s => s.GetComponentsInChildren<Text>().Any(t => t.enabled && t.text == name));
         }

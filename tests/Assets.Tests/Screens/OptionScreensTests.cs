@@ -31,7 +31,7 @@ namespace Assets.Tests.Screens
         [Fact]
         public void EachSettingRowTogglesAndIsSavedTheSliderSetsTheMusicAndAKeyBindingTakesTheNextKey()
         {
-            Terminal.Do("click OpenSettings");
+            Terminal.Do("click Settings");
             var before = Settings.Select(s => Setting(Play.Get<PlayerController>().PlayerData, s)).ToArray();
             foreach (var setting in Settings)
             {
@@ -60,7 +60,7 @@ namespace Assets.Tests.Screens
                 english.Select(s => s.Key + "=ES " + s.Value.Replace("\n", "<br>")))) { name = "strings" });
             try
             {
-                Terminal.Do("click OpenSettings");
+                Terminal.Do("click Settings");
                 var shown = PageNavigationService.Pages.Single(p => p.name == "SettingsPage").GetComponentsInChildren<Text>()
                     .Where(t => english.Any(s => s.Value == t.text)).ToList();
                 var before = shown.Select(t => t.text).ToList();
@@ -85,7 +85,8 @@ namespace Assets.Tests.Screens
             Vungle.onAdStartedEvent += played;
             try
             {
-                Terminal.Do("click OpenSettings");
+                Terminal.Do("click Settings");
+                Terminal.Do("click ThemesTab");
                 Assert.Contains("Watch a short video to unlock this for free.", Terminal.Do("click Pink"));
                 Assert.Equal("Default", ThemeService.Current.CurrentTheme.Id);
                 Terminal.Do("click Watch");
@@ -94,6 +95,7 @@ namespace Assets.Tests.Screens
                 var header = Play.Get<PageNavigationService>().GetPage<SettingsPage>().Header.GetComponent<Image>();
                 Assert.Equal(ThemeService.Current.CurrentTheme.Accent, header.color);
 
+                Terminal.Do("click EmblemsTab");
                 Assert.Contains("This is part of the full version.", Terminal.Do("click Japanese"));
                 Terminal.Do("click Get it");
                 var data = Play.Get<PlayerController>().PlayerData;
@@ -114,24 +116,24 @@ namespace Assets.Tests.Screens
             var game = Play.Get<GameViewModel>();
             game.StartGame(Grading.VeryEasy);
             Play.Solve(game);
+            Terminal.Do("click BackToMenu");
 
-            var statistics = Lines(Terminal.Do("click OpenStatistics"));
+            var statistics = Lines(Terminal.Do("click Statistics"));
             Assert.Equal("1", statistics[statistics.IndexOf("Games Played") + 1]);
             Assert.Equal("1 (" + 1f.ToString("P1") + ")", statistics[statistics.IndexOf("Games Won") + 1]);
             Terminal.Do("click Close");
-            var achievements = Lines(Terminal.Do("click OpenAchievements"));
-            Assert.Equal("Completed", achievements[achievements.IndexOf("Finish 1 game.") + 1]);
-            Terminal.Do("click Close");
-            Terminal.Do("click OpenLeaderboards");
             var native = new StringWriter();
             var console = Console.Out;
             Console.SetOut(native);
+            Terminal.Do("click Achievements");
+            Terminal.Do("click Leaderboards");
             Terminal.Do("click Games Played");
             Console.SetOut(console);
+            Assert.Contains("CompleteGameCountAchievement1: 100%", native.ToString());
             Assert.Contains("Leaderboard TotalPlays (ALL_TIME): 1", native.ToString());
             Terminal.Do("click Close");
 
-            Terminal.Do("click OpenAbout");
+            Terminal.Do("click About");
             Terminal.Do("click Share");
             Assert.StartsWith(ResourceManager.GetString("ShareGame"), GUIUtility.systemCopyBuffer);
             Terminal.Do("click Rate");
