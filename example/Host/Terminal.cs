@@ -48,6 +48,10 @@ namespace Host
                     Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), argument, true));
                     break;
                 case "type":
+                    if (argument.Any(c => KeyFor(c) == KeyCode.None))
+                    {
+                        return "no key for '" + argument.First(c => KeyFor(c) == KeyCode.None) + "'\n" + Page();
+                    }
                     foreach (var character in argument)
                     {
                         Input.PressKey(KeyFor(character));
@@ -231,7 +235,8 @@ namespace Host
             {
                 return KeyCode.Alpha0 + (character - '0');
             }
-            return (KeyCode)Enum.Parse(typeof(KeyCode), character.ToString(), true);
+            KeyCode key;
+            return character == ' ' ? KeyCode.Space : Enum.TryParse(character.ToString(), true, out key) ? key : KeyCode.None;
         }
     }
 }
