@@ -1,6 +1,6 @@
 // Stand-in for Unity's UnityEngine.Application, SystemInfo, GUIUtility's clipboard and WWW's URL unescaping: the
 // player's data folder comes from a setting, the platform is the desktop player of this machine, Debug's messages
-// reach the log handlers, the clipboard is kept in memory.
+// reach the log handlers, the clipboard is kept in memory and what is copied printed.
 using System;
 using System.IO;
 
@@ -184,10 +184,20 @@ namespace UnityEngine
 
     public static class GUIUtility
     {
+        private static string _systemCopyBuffer = "";
+
         /// <summary>
-        /// The clipboard, kept in memory.
+        /// The clipboard, kept in memory; what is copied is printed.
         /// </summary>
-        public static string systemCopyBuffer { get; set; } = "";
+        public static string systemCopyBuffer
+        {
+            get { return _systemCopyBuffer; }
+            set
+            {
+                _systemCopyBuffer = value;
+                Console.Error.WriteLine("Copied: " + value);
+            }
+        }
     }
 
     public static class WWW
