@@ -110,7 +110,7 @@ namespace Host
         private static void Print(StringBuilder printout, Component page)
         {
             var board = page.GetComponentInChildren<BoardView>();
-            foreach (var text in page.GetComponentsInChildren<Text>().Where(t => t.enabled && !string.IsNullOrEmpty(t.text)
+            foreach (var text in page.GetComponentsInChildren<Text>().Where(t => t.enabled && !string.IsNullOrEmpty(t.text) && t.color.a > 0
                          && Shown(t, page) && t.GetComponentInParent<BoardView>() == null && t.GetComponentInParent<Selectable>() == null))
             {
                 printout.Append(text.text).Append('\n');
