@@ -1,6 +1,7 @@
 // The player's screen and keyboard: plays one command on the running scene (a click on a button or toggle by its
 // object's name, label or text, a slider moved, a key, typed text, a shared link handed over as the OS would, time
-// passing) and prints the page then shown: its name, the texts and the buttons on it, and the popup over it if any.
+// passing, the app sent to the background and back) and prints the page then shown: its name, the texts and the
+// buttons on it, and the popup over it if any.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -22,7 +23,7 @@ namespace Host
         /// </summary>
         private const float Settle = 0.7f;
 
-        public const string Help = "click <name or text> | slide <name> <value> | key <KeyCode> | type <text> | link <url> | wait <seconds> | page | quit";
+        public const string Help = "click <name or text> | slide <name> <value> | key <KeyCode> | type <text> | link <url> | background | front | wait <seconds> | page | quit";
 
         public static string Do(string line)
         {
@@ -60,6 +61,10 @@ namespace Host
                     break;
                 case "link":
                     ((SudokuDeepLink)SimpleIoc.Default.GetInstance<IDeepLinkingService>()).ReceiveDeeplink(argument);
+                    break;
+                case "background":
+                case "front":
+                    PlayerLoop.ApplicationPause(parts[0] == "background");
                     break;
                 case "wait":
                     PlayerLoop.Run(float.Parse(argument, CultureInfo.InvariantCulture));

@@ -4,11 +4,13 @@ using Assets.Scripts.Controllers;
 using Assets.Scripts.Helpers;
 using Assets.Scripts.Model;
 using Assets.Scripts.Services;
+using Assets.Scripts.Storage;
 using Assets.Scripts.ViewModels;
 using Assets.Sudoku.Sudoku.Solver.Data;
 using Assets.Tests.Game;
 using Host;
 using UnityEngine;
+using VoxelBusters.NativePlugins;
 using Xunit;
 
 namespace Assets.Tests.Screens
@@ -166,6 +168,26 @@ namespace Assets.Tests.Screens
             Assert.Equal(0, _game.HintCount);
             Terminal.Do("click Hint");
             Assert.Contains("[Hint: 3]", Terminal.Do("click PopupOk"));
+        }
+
+        [Fact]
+        public void SentToTheBackgroundTheGameIsSavedAndBackInFrontItGoesOnWithTheReminderScheduledAgain()
+        {
+            Terminal.Do("click New");
+            Terminal.Do("click Easy");
+            var cell = Play.Empty(_game)[0];
+            Terminal.Do("click " + Name(cell));
+            Terminal.Do("type " + Play.Answer(_game, cell));
+
+            Terminal.Do("background");
+            Assert.Equal(cell.Value, Play.Get<PlayerDataStorage>().Load().CurrentGame.Board[cell.Row, cell.Column].Value);
+            var reminder = Play.Get<NotificationDataStorage>().Load().PendingNotifications.Single();
+            var scheduled = NPBinding.NotificationService.ScheduledNotifications.ToList();
+            var page = Terminal.Do("front");
+            Assert.Contains(Row(cell.Row), page);
+            Assert.False(_game.GamePaused);
+            Assert.DoesNotContain(NPBinding.NotificationService.ScheduledNotifications, n => n.Id == reminder);
+            Assert.True(NPBinding.NotificationService.ScheduledNotifications.Except(scheduled).Single().FireDate > System.DateTime.Now);
         }
 
         /// <summary>
