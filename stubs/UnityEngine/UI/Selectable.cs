@@ -87,13 +87,14 @@ namespace UnityEngine.UI
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
 
         /// <summary>
-        /// Setting a new value raises onValueChanged.
+        /// Kept within Unity's default range, 0 to 1; setting a new value raises onValueChanged.
         /// </summary>
         public float value
         {
             get { return _value; }
             set
             {
+                value = value < 0 ? 0 : value > 1 ? 1 : value;
                 if (_value == value)
                 {
                     return;
