@@ -11,7 +11,6 @@ using Assets.Scripts.Pages;
 using Assets.Scripts.Services;
 using Assets.Scripts.Services.GameServices;
 using Assets.Scripts.ViewModels;
-using Assets.Scripts.Views;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -58,12 +57,6 @@ namespace Host
             keys.FullScreenPopup = Child("PressAKey", keys.gameObject);
             OptionText("PressAKeyText", keys.FullScreenPopup, "Key_Press");
             keys.FullScreenPopup.SetActive(false);
-
-            var swapper = Add<ThemeSwapperView>("ThemeSwapper", page.ThemesContent);
-            swapper.Parent = (RectTransform)page.ThemesContent.transform;
-            swapper.Prefab = Add<Image>("Swatch", prefabs).gameObject;
-            swapper.Prefab.AddComponent<Button>();
-            Add<Image>("Check", swapper.Prefab).gameObject.SetActive(false);
 
             page.SettingsPrefab = SettingRowPrefab(prefabs);
             page.ThemesPrefab = ThemePrefab(prefabs);
