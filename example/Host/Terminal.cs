@@ -1,11 +1,13 @@
 // The player's screen and keyboard: plays one command on the running scene (a click on a button or toggle by its
 // object's name, label or text, a slider moved, a key, typed text, a shared link handed over as the OS would, time
-// passing) and prints the page then shown: its name, the texts and the buttons on it, and the popup over it if any.
+// passing, the app sent to the background and back) and prints the page then shown: its name, the texts and the
+// buttons on it, and the popup over it if any.
 using System;
 using System.Globalization;
 using System.Linq;
 using System.Text;
 using Assets.BrareNia.Ioc;
+using Assets.Scripts;
 using Assets.Scripts.Game;
 using Assets.Scripts.Pages;
 using Assets.Scripts.Services;
@@ -21,7 +23,7 @@ namespace Host
         /// </summary>
         private const float Settle = 0.7f;
 
-        public const string Help = "click <name or text> | slide <name> <value> | key <KeyCode> | type <text> | link <url> | wait <seconds> | page | quit";
+        public const string Help = "click <name or text> | slide <name> <value> | key <KeyCode> | type <text> | link <url> | background | front | wait <seconds> | page | quit";
 
         public static string Do(string line)
         {
@@ -47,6 +49,10 @@ namespace Host
                     Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), argument, true));
                     break;
                 case "type":
+                    if (argument.Any(c => KeyFor(c) == KeyCode.None))
+                    {
+                        return "no key for '" + argument.First(c => KeyFor(c) == KeyCode.None) + "'\n" + Page();
+                    }
                     foreach (var character in argument)
                     {
                         Input.PressKey(KeyFor(character));
@@ -55,6 +61,10 @@ namespace Host
                     break;
                 case "link":
                     ((SudokuDeepLink)SimpleIoc.Default.GetInstance<IDeepLinkingService>()).ReceiveDeeplink(argument);
+                    break;
+                case "background":
+                case "front":
+                    PlayerLoop.ApplicationPause(parts[0] == "background");
                     break;
                 case "wait":
                     PlayerLoop.Run(float.Parse(argument, CultureInfo.InvariantCulture));
@@ -74,16 +84,15 @@ namespace Host
         /// </summary>
         public static string Page()
         {
-            var page = PageNavigationService.Pages.Where(p => p && p.gameObject.activeInHierarchy)
-                .OrderBy(p => p.transform.GetSiblingIndex()).LastOrDefault();
+            var page = FrontPage();
             if (page == null)
             {
                 return "(no page)";
             }
             var printout = new StringBuilder("== " + page.name + " ==\n");
             Print(printout, page);
-            var popup = SimpleIoc.Default.GetInstance<IPopupService>() as Component;
-            if (popup && popup.gameObject.activeInHierarchy && Shown(popup.GetComponentInChildren<Button>(), popup))
+            var popup = OpenPopup();
+            if (popup)
             {
                 printout.Append("-- popup --\n");
                 Print(printout, popup);
@@ -91,10 +100,22 @@ namespace Host
             return printout.ToString();
         }
 
+        private static PageBase FrontPage()
+        {
+            return PageNavigationService.Pages.Where(p => p && p.gameObject.activeInHierarchy)
+                .OrderBy(p => p.transform.GetSiblingIndex()).LastOrDefault();
+        }
+
+        private static Component OpenPopup()
+        {
+            var popup = SimpleIoc.Default.GetInstance<IPopupService>() as Component;
+            return popup && popup.gameObject.activeInHierarchy && Shown(popup.GetComponentInChildren<Button>(), popup) ? popup : null;
+        }
+
         private static void Print(StringBuilder printout, Component page)
         {
             var board = page.GetComponentInChildren<BoardView>();
-            foreach (var text in page.GetComponentsInChildren<Text>().Where(t => t.enabled && !string.IsNullOrEmpty(t.text)
+            foreach (var text in page.GetComponentsInChildren<Text>().Where(t => t.enabled && !string.IsNullOrEmpty(t.text) && t.color.a > 0
                          && Shown(t, page) && t.GetComponentInParent<BoardView>() == null && t.GetComponentInParent<Selectable>() == null))
             {
                 printout.Append(text.text).Append('\n');
@@ -118,7 +139,8 @@ namespace Host
             for (var row = 0; row < 9 && cells.Length == 81; row++)
             {
                 printout.Append("board ").Append(row).Append(": ").Append(string.Join(" ", cells.Skip(row * 9).Take(9)
-                    .Select(c => c.CellValue.Text.enabled && c.CellValue.Text.text != "" ? c.CellValue.Text.text : "."))).Append('\n');
+                    .Select(c => c.CellValue.Text.enabled && c.CellValue.Text.text != "" ? c.CellValue.Text.text
+                        : c.CellValue.Emblem.enabled && c.CellValue.Emblem.sprite != null ? c.CellValue.Emblem.sprite.name : "."))).Append('\n');
             }
             foreach (var cell in cells)
             {
@@ -133,18 +155,21 @@ namespace Host
         }
 
         /// <summary>
-        /// On screen: neither it nor a parent below the page is moved off to a side, as hidden menus are, or shrunk to nothing.
+        /// On screen: not moved off to a side, as hidden menus are (its position summed up to the page), nor it or a parent
+        /// below the page shrunk to nothing.
         /// </summary>
         private static bool Shown(Component component, Component page)
         {
+            var x = 0f;
             for (var t = component ? component.transform : null; t != null && (page == null || t != page.transform); t = t.parent)
             {
-                if (Math.Abs(t.localPosition.x) >= Screen.width || t.localScale.x == 0)
+                x += t.localPosition.x;
+                if (t.localScale.x == 0)
                 {
                     return false;
                 }
             }
-            return component;
+            return component && Math.Abs(x) < Screen.width;
         }
 
         /// <summary>
@@ -169,7 +194,7 @@ namespace Host
         {
             var label = Label(selectable);
             var texts = selectable.GetComponentsInChildren<Text>().Where(t => t.enabled && !string.IsNullOrEmpty(t.text)).Select(t => t.text)
-                .SkipWhile(t => t == label).ToArray();
+                .Where((t, i) => i > 0 || t != label).ToArray();
             var toggle = selectable as Toggle;
             var slider = selectable as Slider;
             if (slider != null)
@@ -181,13 +206,14 @@ namespace Host
         }
 
         /// <summary>
-        /// The control of that name, label or text, the one on the page in front first.
+        /// The control of that name, label or text among those on screen: on the page in front, on the open popup, or on
+        /// the debug options shown over them.
         /// </summary>
         private static Selectable Find(string name)
         {
-            var controls = PlayerLoop.RootObjects.SelectMany(r => r.GetComponentsInChildren<Selectable>()).Where(s => s.interactable)
-                .OrderByDescending(s => s.GetComponentInParent<PageBase>() != null && s.GetComponentInParent<PageBase>().IsVisible)
-                .ThenByDescending(s => Shown(s, null)).ToList();
+            var debug = PlayerLoop.RootObjects.Select(r => r.GetComponentInChildren<DebugOptions>()).FirstOrDefault(d => d);
+            var controls = new Component[] { FrontPage(), OpenPopup(), debug }.Where(c => c)
+                .SelectMany(c => c.GetComponentsInChildren<Selectable>().Where(s => s.interactable && Shown(s, c))).ToList();
             return controls.FirstOrDefault(s => Label(s) == name || s.name == name)
                    ?? controls.FirstOrDefault(s => s.GetComponentsInChildren<Text>().Any(t => t.enabled && t.text == name));
         }
@@ -214,7 +240,8 @@ namespace Host
             {
                 return KeyCode.Alpha0 + (character - '0');
             }
-            return (KeyCode)Enum.Parse(typeof(KeyCode), character.ToString(), true);
+            KeyCode key;
+            return character == ' ' ? KeyCode.Space : Enum.TryParse(character.ToString(), true, out key) ? key : KeyCode.None;
         }
     }
 }
