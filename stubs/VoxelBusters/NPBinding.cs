@@ -6,7 +6,7 @@ namespace VoxelBusters.NativePlugins
     {
         private static readonly Utility UtilityFeature = new Utility();
         private static readonly GameServices GameServicesFeature = new GameServices();
-        private static Billing BillingFeature = new Billing();
+        private static Billing _billingFeature = new Billing();
         private static readonly NotificationService NotificationFeature = new NotificationService();
 
         public static Utility Utility
@@ -21,8 +21,8 @@ namespace VoxelBusters.NativePlugins
 
         public static Billing Billing
         {
-            get { return BillingFeature; }
-            set { BillingFeature = value; }
+            get { return _billingFeature; }
+            set { _billingFeature = value; }
         }
 
         public static NotificationService NotificationService

@@ -74,6 +74,11 @@ namespace UnityEngine.UI
                 onValueChanged.Invoke(value);
             }
         }
+
+        public void SetIsOnWithoutNotify(bool value)
+        {
+            _isOn = value;
+        }
     }
 
     public class Slider : Selectable

@@ -15,7 +15,6 @@ using Assets.Tests.Game;
 using Host;
 using UnityEngine;
 using UnityEngine.UI;
-using VoxelBusters.NativePlugins;
 using Xunit;
 
 namespace Assets.Tests.Screens

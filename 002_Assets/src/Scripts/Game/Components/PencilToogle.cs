@@ -32,7 +32,7 @@ namespace Assets.Scripts.Game.Components
             Binder.Bind<GameViewModel>(DataContext, "PencilEnabled", vm =>
             {
                 OnBackground.gameObject.SetActive(DataContext.PencilEnabled);
-                _toggle.isOn = DataContext.PencilEnabled;
+                _toggle.SetIsOnWithoutNotify(DataContext.PencilEnabled);
             },false);
         }
 
