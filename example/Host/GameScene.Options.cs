@@ -1,9 +1,6 @@
 // The game's scene, continued: the settings, about, statistics, achievements and leaderboard pages, the prefabs they
-// fill their lists from and the lock overlays (ad and full version) that cover locked themes and emblems. Each page
-// carries a button that opens it (Open<Page>), as the main menu's buttons do.
-using System;
+// fill their lists from and the lock overlays (ad and full version) that cover locked themes and emblems.
 using Assets.BrareNia.Behaviours;
-using Assets.BrareNia.Ioc;
 using Assets.Scripts.Behaviours;
 using Assets.Scripts.Components;
 using Assets.Scripts.Controllers;
@@ -34,7 +31,6 @@ namespace Host
         private static void BuildSettingsPage(GameObject canvas, GameObject prefabs)
         {
             var page = OptionPage<SettingsPage, PlayerController>("SettingsPage", canvas, "Page_Settings");
-            Button("OpenSettings", page.gameObject, () => Navigate<SettingsPage>());
             page.Headers = new GameObject("Headers");
             page.Headers.transform.SetParent(page.transform, false);
             page.Content = Child("Content", page.gameObject);
@@ -66,7 +62,6 @@ namespace Host
         private static void BuildAboutPage(GameObject canvas)
         {
             var page = OptionPage<AboutPage, GameViewModel>("AboutPage", canvas, "Page_About");
-            Button("OpenAbout", page.gameObject, () => Navigate<AboutPage>());
             page.Headers = Child("Headers", page.gameObject);
             page.Content = Child("Content", page.gameObject);
             var info = Child("Info", page.Content);
@@ -80,7 +75,6 @@ namespace Host
         private static void BuildStatisticsPage(GameObject canvas)
         {
             var page = OptionPage<StatisticsPage, MetricsController>("StatisticsPage", canvas, "Page_Statistics");
-            Button("OpenStatistics", page.gameObject, () => Navigate<StatisticsPage>());
             var list = Child("Figures", page.gameObject);
             page.Plays = StatRow(list, "Plays");
             page.Completes = StatRow(list, "Completes");
@@ -111,7 +105,6 @@ namespace Host
         private static void BuildAchievementsPage(GameObject canvas, GameObject prefabs)
         {
             var page = OptionPage<AchievementsPage, AchievementController>("AchievementsPage", canvas, "Page_Achievements");
-            Button("OpenAchievements", page.gameObject, () => Navigate<AchievementsPage>());
             page.Parent = Child("List", page.gameObject);
             page.Layout = page.Parent.AddComponent<VerticalLayoutGroup>();
             var view = Add<AchievementView>("Achievement", prefabs);
@@ -126,13 +119,6 @@ namespace Host
         private static void BuildLeaderboardPage(GameObject canvas)
         {
             var page = OptionPage<LeaderboardPage, IGameServices>("LeaderboardPage", canvas, "Page_Leaderboards");
-            Button("OpenLeaderboards", page.gameObject, () =>
-            {
-                if (SimpleIoc.Default.GetInstance<IGameServices>().IsAvailable)
-                {
-                    Navigate<LeaderboardPage>();
-                }
-            });
             page.Parent = Child("List", page.gameObject);
             page.Layout = page.Parent.AddComponent<VerticalLayoutGroup>();
             var line = Button("Leaderboard", page.Parent, null);
@@ -159,11 +145,6 @@ namespace Host
         {
             graphic.gameObject.AddComponent<T>().Value = value;
             return graphic.GetComponent<T>();
-        }
-
-        private static YieldInstruction Navigate<T>() where T : PageBase
-        {
-            return SimpleIoc.Default.GetInstance<PageNavigationService>().Navigate<T>();
         }
 
         /// <summary>

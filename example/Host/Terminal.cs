@@ -49,13 +49,14 @@ namespace Host
                     Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), argument, true));
                     break;
                 case "type":
-                    if (argument.Any(c => KeyFor(c) == KeyCode.None))
+                    var keys = argument.Select(KeyFor).ToArray();
+                    if (keys.Contains(KeyCode.None))
                     {
-                        return "no key for '" + argument.First(c => KeyFor(c) == KeyCode.None) + "'\n" + Page();
+                        return "no key for '" + argument[Array.IndexOf(keys, KeyCode.None)] + "'\n" + Page();
                     }
-                    foreach (var character in argument)
+                    foreach (var key in keys)
                     {
-                        Input.PressKey(KeyFor(character));
+                        Input.PressKey(key);
                         PlayerLoop.Frame();
                     }
                     break;
@@ -161,7 +162,7 @@ namespace Host
         private static bool Shown(Component component, Component page)
         {
             var x = 0f;
-            for (var t = component ? component.transform : null; t != null && (page == null || t != page.transform); t = t.parent)
+            for (var t = component ? component.transform : null; t != null && t != page.transform; t = t.parent)
             {
                 x += t.localPosition.x;
                 if (t.localScale.x == 0)
