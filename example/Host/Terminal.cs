@@ -8,6 +8,7 @@ using System.Linq;
 using System.Text;
 using Assets.BrareNia.Ioc;
 using Assets.Scripts;
+using Assets.Scripts.Components;
 using Assets.Scripts.Game;
 using Assets.Scripts.Pages;
 using Assets.Scripts.Services;
@@ -140,8 +141,7 @@ namespace Host
             for (var row = 0; row < 9 && cells.Length == 81; row++)
             {
                 printout.Append("board ").Append(row).Append(": ").Append(string.Join(" ", cells.Skip(row * 9).Take(9)
-                    .Select(c => c.CellValue.Text.enabled && c.CellValue.Text.text != "" ? c.CellValue.Text.text
-                        : c.CellValue.Emblem.enabled && c.CellValue.Emblem.sprite != null ? c.CellValue.Emblem.sprite.name : "."))).Append('\n');
+                    .Select(c => ValueName(c.CellValue) ?? "."))).Append('\n');
             }
             foreach (var cell in cells)
             {
@@ -174,13 +174,28 @@ namespace Host
         }
 
         /// <summary>
-        /// What the player sees a button as: its object's name, or for a copy the scripts made, its text or icon.
+        /// What shows a cell's or number button's value: its digit's text, or under an icon emblem its icon's sprite name.
+        /// </summary>
+        private static string ValueName(CellValueView value)
+        {
+            return value.Text.enabled && value.Text.text != "" ? value.Text.text
+                : value.Emblem.enabled && value.Emblem.sprite != null ? value.Emblem.sprite.name : null;
+        }
+
+        /// <summary>
+        /// What the player sees a button as: its object's name, or for a copy the scripts made, the value it shows
+        /// (a number button), its text or icon.
         /// </summary>
         private static string Label(Selectable selectable)
         {
             if (!selectable.name.EndsWith("(Clone)"))
             {
                 return selectable.name;
+            }
+            var value = selectable.GetComponentInChildren<CellValueView>();
+            if (value != null && ValueName(value) != null)
+            {
+                return ValueName(value);
             }
             var text = selectable.GetComponentsInChildren<Text>().FirstOrDefault(t => t.enabled && !string.IsNullOrEmpty(t.text));
             var icon = selectable.GetComponentsInChildren<Image>().FirstOrDefault(i => i.enabled && i.sprite != null);
@@ -194,8 +209,9 @@ namespace Host
         private static string Describe(Selectable selectable)
         {
             var label = Label(selectable);
-            var texts = selectable.GetComponentsInChildren<Text>().Where(t => t.enabled && !string.IsNullOrEmpty(t.text)).Select(t => t.text)
-                .Where((t, i) => i > 0 || t != label).ToArray();
+            var value = selectable.GetComponentInChildren<CellValueView>();
+            var texts = selectable.GetComponentsInChildren<Text>().Where(t => t.enabled && !string.IsNullOrEmpty(t.text))
+                .Where((t, i) => value != null ? t != value.Text : i > 0 || t.text != label).Select(t => t.text).ToArray();
             var toggle = selectable as Toggle;
             var slider = selectable as Slider;
             if (slider != null)

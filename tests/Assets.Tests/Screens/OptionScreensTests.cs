@@ -102,6 +102,16 @@ namespace Assets.Tests.Screens
                 Assert.Equal(SudokuEmblemsType.Numbers, data.Settings.Emblem);
                 Terminal.Do("click Letters");
                 Assert.Equal(SudokuEmblemsType.Letters, data.Settings.Emblem);
+
+                Terminal.Do("click Elements");
+                Terminal.Do("click Close");
+                Terminal.Do("click New");
+                var page = Terminal.Do("click Very Easy");
+                var game = Play.Get<GameViewModel>();
+                var cell = Play.Empty(game).First(c => !page.Contains("[" + Play.Answer(game, c) + ": " + Play.Answer(game, c) + "]"));
+                Terminal.Do("click " + cell.Row + " " + cell.Column);
+                Terminal.Do("click " + Play.Answer(game, cell));
+                Assert.Equal(Play.Answer(game, cell), cell.Value);
             }
             finally
             {
