@@ -193,9 +193,10 @@ namespace Host
                 return selectable.name;
             }
             var value = selectable.GetComponentInChildren<CellValueView>();
-            if (value != null && ValueName(value) != null)
+            var shown = value != null ? ValueName(value) : null;
+            if (shown != null)
             {
-                return ValueName(value);
+                return shown;
             }
             var text = selectable.GetComponentsInChildren<Text>().FirstOrDefault(t => t.enabled && !string.IsNullOrEmpty(t.text));
             var icon = selectable.GetComponentsInChildren<Image>().FirstOrDefault(i => i.enabled && i.sprite != null);
