@@ -78,7 +78,7 @@ namespace Assets.Sudoku.Sudoku.Classic {
         /// </summary>
         /// <param name="difficulty">Difficulty</param>
         /// <param name="seed">seed to use for generating the puzzle</param>
-        /// <returns>new puzzle or null if generation fails with an error</returns>
+        /// <returns>new puzzle, made from the next seed (which it keeps) when a seed gives none; null if generation fails with an error</returns>
         public Puzzle GetSudokuByDifficultyAndSeed(Grading difficulty, int seed) {
             Puzzle puzzle = null;
 
@@ -87,6 +87,8 @@ namespace Assets.Sudoku.Sudoku.Classic {
                     var sudoku = _generator.CreateNew(difficulty, Symmetry.None, seed, null);
                     if (sudoku != null) {
                         puzzle = new Puzzle(sudoku.GeneratedPuzzle, sudoku.PuzzleSolution, sudoku.Difficulty, seed);
+                    } else {
+                        seed++;
                     }
                 }catch(Exception e) {
                     UnityEngine.Debug.Log(e);
@@ -102,7 +104,7 @@ namespace Assets.Sudoku.Sudoku.Classic {
         /// <param name="difficulty">Difficulty</param>
         /// <param name="seed">seed to use for generating the puzzle</param>
         /// <param name="cancelToken"></param>
-        /// <returns>new puzzle or null if cancelled or generation fails with an error</returns>
+        /// <returns>new puzzle, made from the next seed (which it keeps) when a seed gives none; null if cancelled or generation fails with an error</returns>
         public Puzzle GetSudokuByDifficultyAndSeed(Grading difficulty, int seed, CancellationTokenSlim cancelToken) {
             Puzzle puzzle = null;
 
@@ -114,6 +116,8 @@ namespace Assets.Sudoku.Sudoku.Classic {
                     var sudoku = _generator.CreateNew(difficulty, Symmetry.None, seed, cancelToken);
                     if (sudoku != null) {
                         puzzle = new Puzzle(sudoku.GeneratedPuzzle, sudoku.PuzzleSolution, sudoku.Difficulty, seed);
+                    } else {
+                        seed++;
                     }
                 }
                 catch (Exception e) {
