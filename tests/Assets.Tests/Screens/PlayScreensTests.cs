@@ -78,6 +78,22 @@ namespace Assets.Tests.Screens
         }
 
         [Fact]
+        public void WhilePausedTheDigitAndBackspaceKeysLeaveTheSelectedCell()
+        {
+            Terminal.Do("click New");
+            Terminal.Do("click Easy");
+            var cell = Play.Empty(_game)[0];
+            Terminal.Do("click " + Name(cell));
+            Terminal.Do("type " + Play.Answer(_game, cell));
+
+            Assert.Contains("== PausePage ==", Terminal.Do("key Escape"));
+            Terminal.Do("type " + Play.Wrong(_game, cell));
+            Assert.Equal(Play.Answer(_game, cell), cell.Value);
+            Terminal.Do("key Backspace");
+            Assert.Equal(Play.Answer(_game, cell), cell.Value);
+        }
+
+        [Fact]
         public void ThePausePageMendsAndRestartsTheGameAndTheEndPageShowsItsFigures()
         {
             Terminal.Do("click New");

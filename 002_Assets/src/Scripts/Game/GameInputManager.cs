@@ -40,7 +40,7 @@ namespace Assets.Scripts.Game
             if (!DataContext.GameOngoing)
                 return;
 
-            if (Input.GetKeyDown(KeyCode.Backspace))
+            if (Input.GetKeyDown(KeyCode.Backspace) && !DataContext.GamePaused)
             {
                 DataContext.SetNumber(0,-1,-1,true, false, true);
                 return;
@@ -84,7 +84,7 @@ namespace Assets.Scripts.Game
                 return;
 
             char value = Input.inputString[Input.inputString.Length - 1];
-            if(char.IsNumber(value) && value != '0')
+            if(value >= '1' && value <= '9' && !DataContext.GamePaused)
             {
                 int number = value - '0';
                 if (number != 0 && DataContext.Settings.DisableNumberButtonOnComplete &&
