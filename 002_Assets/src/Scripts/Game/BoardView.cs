@@ -29,6 +29,13 @@ namespace Assets.Scripts.Game
             _screenService.ScreenSizeChanged += BoardView_ScreenSizeChanged;
         }
 
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            if (_screenService != null)
+                _screenService.ScreenSizeChanged -= BoardView_ScreenSizeChanged;
+        }
+
         public CellView[,] DrawBoard()
         {
             var board = new CellView[9, 9];

@@ -145,6 +145,8 @@ namespace Assets.Scripts.Game
             if(!_canDisableButtonOnComplete)
             {
                 _button.interactable = true;
+                StrikeThrough.enabled = false;
+                ApplyTextColor(true);
                 return;
             }
             _button.interactable = isActive;

@@ -18,7 +18,6 @@ namespace Assets.Scripts.Pages
         {
             base.Start();
 
-            base.Start();
             GameObject line = null;
             foreach (var leaderboard in DataContext.Leaderboards)
             {

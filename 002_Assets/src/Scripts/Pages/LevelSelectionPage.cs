@@ -104,8 +104,9 @@ namespace Assets.Scripts.Pages
                     StartCoroutine(LaunchGame(ld));
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                Debug.LogError(e);
             }
         }
 
@@ -137,8 +138,9 @@ namespace Assets.Scripts.Pages
                     Disappear();
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                Debug.LogError(e);
             }
         }
 

@@ -80,12 +80,12 @@ namespace Assets.Scripts.Pages
             {
                 return false;
             }
-            PageAnimations.Disappear(CurrentState.Option);
+            PageAnimations.Disappear(CurrentState.Option, false);
             if (CurrentState.View != null)
             {
                 CurrentState.View.OnMenuBack();
             }
-            PageAnimations.Appear(parent.Option);
+            PageAnimations.Appear(parent.Option, false);
             CurrentState = parent;
             if (CurrentState.Parent == null)
             {

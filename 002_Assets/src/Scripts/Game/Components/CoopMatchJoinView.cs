@@ -70,6 +70,7 @@ namespace Assets.Scripts.Game.Components
                 return;
 
             MatchCode.text = MatchCode.text.Substring(0, MatchCode.text.Length - 1);
+            UpdateButtons();
         }
 
         public void Prepare()
@@ -152,9 +153,9 @@ namespace Assets.Scripts.Game.Components
                 return;
 
             char key;
-            if (InputHelper.TryGetCharFromKeyboard(out key) && Char.IsNumber(key))
+            if (InputHelper.TryGetCharFromKeyboard(out key) && key >= '0' && key <= '9')
             {
-                NumberPicked(key - '0', playSound: true);
+                NumberPicked(key - '0', playSound: false);
                 AudioService.Instance.Number();
             }
             else if (Input.GetButtonUp("Submit"))
