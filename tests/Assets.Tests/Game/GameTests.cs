@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using Assets.BrareNia.Resources;
@@ -13,6 +14,7 @@ using Assets.Scripts.Services;
 using Assets.Scripts.Storage;
 using Assets.Scripts.ViewModels;
 using Assets.Sudoku.Sudoku.Solver.Data;
+using BrareNia.Ads;
 using UnityEngine;
 using UnityEngine.UI;
 using VoxelBusters.NativePlugins;
@@ -352,6 +354,64 @@ namespace Assets.Tests.Game
             finally
             {
                 Vungle.onAdFinishedEvent -= count;
+            }
+        }
+
+        [Fact]
+        public void ARewardedOrSkippableAdGoesToTheFirstProviderByPriorityWithThatAdLoaded()
+        {
+            var skippable = new OneAdProvider(1, PlacementType.SkippableInterstitial);
+            var rewarded = new OneAdProvider(2, PlacementType.RewardedInterstitial);
+            var priorities = new AdPriorityService();
+            var ads = new AdServiceContainer(new Dictionary<string, AdServiceBase> { { "skippable", skippable }, { "rewarded", rewarded } }, priorities);
+
+            ads.ShowRewardAd(() => { });
+            Assert.Equal(1, rewarded.Played);
+
+            priorities.AdPriorityDidChanged(new Dictionary<string, int> { { "rewarded", 0 } });
+            ads.ShowSkippabledAd(() => { });
+            Assert.Equal(1, skippable.Played);
+            Assert.Equal(1, rewarded.Played);
+        }
+
+        /// <summary>
+        /// An ad provider with one ad loaded, of the type given, which it plays whatever ad it is asked for.
+        /// </summary>
+        private sealed class OneAdProvider : AdServiceBase
+        {
+            private readonly PlacementType _loaded;
+
+            public OneAdProvider(int priority, PlacementType loaded) : base(priority)
+            {
+                _loaded = loaded;
+            }
+
+            public int Played { get; private set; }
+
+            public override void RequestAd() { }
+
+            public override void RequestAd(PlacementType type) { }
+
+            public override bool IsAdAvailable()
+            {
+                return true;
+            }
+
+            public override bool IsAdAvailable(PlacementType type)
+            {
+                return type == _loaded;
+            }
+
+            public override void ShowRewardAd(Action callback)
+            {
+                Played++;
+                callback();
+            }
+
+            public override void ShowSkippabledAd(Action callback)
+            {
+                Played++;
+                callback();
             }
         }
 

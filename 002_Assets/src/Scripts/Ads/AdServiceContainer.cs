@@ -74,7 +74,7 @@ namespace Assets.Scripts.Ads
             for (var i = 0; i < providers.Count; i++)
             {
                 var provider = providers.ElementAt(i);
-                if (provider.Value.IsAdAvailable())
+                if (provider.Value.IsAdAvailable(PlacementType.RewardedInterstitial))
                 {
                     provider.Value.ShowRewardAd(callback);
                     return;
@@ -89,7 +89,7 @@ namespace Assets.Scripts.Ads
             for (var i = 0; i < providers.Count; i++)
             {
                 var provider = providers.ElementAt(i);
-                if (provider.Value.IsAdAvailable())
+                if (provider.Value.IsAdAvailable(PlacementType.SkippableInterstitial))
                 {
                     provider.Value.ShowSkippabledAd(callback);
                     return;
