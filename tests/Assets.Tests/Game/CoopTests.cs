@@ -2,9 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.BrareNia.Multiplayer;
+using Assets.BrareNia.Multiplayer.Player;
+using Assets.BrareNia.Multiplayer.Requests;
+using Assets.BrareNia.Multiplayer.Responses;
+using Assets.BrareNia.Threading;
 using Assets.BrareNiaSparks.Authentication;
 using Assets.BrareNiaSparks.Challenge;
 using Assets.BrareNiaSparks.Responses.Challenge;
+using Assets.BrareNiaSparks.Responses.Match;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Model;
 using Assets.Scripts.Model.Multiplayer;
@@ -15,6 +20,7 @@ using Assets.Scripts.Slam.Data;
 using Assets.Scripts.ViewModels;
 using Assets.Sudoku.Sudoku.Solver.Data;
 using GameSparksServer;
+using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
 
@@ -249,6 +255,78 @@ namespace Assets.Tests.Game
                 peer.Ask("join 000000", "error");
                 Assert.Equal("0 False", peer.Ask("stats", "stats"));
             }
+        }
+
+        [Fact]
+        public void AJoinSendingHeartbeatsThatKeepsFailingEndsInAnErrorAfterItsRetries()
+        {
+            var failed = false;
+            Play.Get<MultiplayerController>().Join("000000", () => { }, () => failed = true, new CancellationTokenSlim(), 30, 3, true);
+            Peer.WaitFor(() => failed, 30);
+        }
+
+        [Fact]
+        public void AWaitRestartedWhenTheOtherPlayerBacksOutStartsOnceAndStopsWithItsFirstToken()
+        {
+            var match = new InstantMatch();
+            var coop = new MultiplayerViewModel(new MultiplayerController(Play.Get<IAuthenticationService>(), match, match, Play.Get<PlayerController>()), Play.Get<SudokuController>());
+            var started = 0;
+            coop.WaitForPlayer(() => started++, () => { });
+            match.Receive(MultiplayerPackage.PackageType.Cancel);
+            match.Receive(MultiplayerPackage.PackageType.Pong);
+            Assert.Equal(1, started);
+
+            var token = coop.WaitForPlayer(() => started++, () => { });
+            match.Receive(MultiplayerPackage.PackageType.Cancel);
+            token.Cancel();
+            match.Receive(MultiplayerPackage.PackageType.Pong);
+            Assert.Equal(1, started);
+        }
+
+        /// <summary>
+        /// A match found as soon as it is joined, over a session ready at once; the other player's packages are the
+        /// ones the test hands in.
+        /// </summary>
+        private sealed class InstantMatch : IMatchService, IP2PService
+        {
+            public event MessageReceiveEventHandler ReceiveMessageHandler;
+            public event PlayerDisconnectedEventHandler PlayerDisconnectedHandler { add { } remove { } }
+            public event PlayerConnectedEventHandler PlayerConnectedHandler { add { } remove { } }
+
+            public void Receive(MultiplayerPackage.PackageType type)
+            {
+                ReceiveMessageHandler(JsonConvert.SerializeObject(new MultiplayerPackage { MessageType = type }));
+            }
+
+            public void JoinMatchByInvitationCode(MatchJoinRequest request, Action<P2PSession> sucessResponse, Action<MatchErrorResponse> errorResponse, int timeoutSeconds = 30)
+            {
+                sucessResponse(new P2PSession());
+            }
+
+            public bool Initialize(P2PSession session, Action onReady)
+            {
+                onReady();
+                return true;
+            }
+
+            public void Broadcast(string data) { }
+
+            public void SendData(string data, int peerId) { }
+
+            public bool Disconnect()
+            {
+                return true;
+            }
+
+            public void CreateMatchCode(MatchRequest request, Action<MatchResponse> sucessResponse, Action<MatchErrorResponse> errorResponse) { }
+
+            public void IsMatchStillProgressing(string id, string code, Action<bool> sucessResponse, Action<MatchErrorResponse> errorResponse, int timeoutSeconds = 30) { }
+
+            public void RemoveMatch(string matchId, string code) { }
+
+            public void GetMatches(Action<SudokuRoom[]> sucessResponse, Action<MatchErrorResponse> errorResponse, int timeoutSeconds = 30) { }
+
+            public void ServerHeartBeat(string code) { }
         }
     
         [Fact]

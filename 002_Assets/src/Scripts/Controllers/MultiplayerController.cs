@@ -88,12 +88,12 @@ namespace Assets.Scripts.Controllers
         }
 
         public void Join(string code, Action onJoined, Action onError, CancellationTokenSlim token,
-            int timeoutSeconds = 30, int retryCount = 3, bool heartBeepUntilConnection = false)
+            int timeoutSeconds = 30, int retryCount = 3, bool heartBeepUntilConnection = false, bool retrying = false)
         {
             var initialized = false;
             var connected = false;
             _currentToken = token;
-            if (heartBeepUntilConnection)
+            if (heartBeepUntilConnection && !retrying)
                 retryCount = 6;
 
             _matchService.JoinMatchByInvitationCode(new MatchJoinRequest
@@ -130,7 +130,7 @@ namespace Assets.Scripts.Controllers
                         UnityThreadContext.Instance.QueueOnMainThread(() =>
                         {
                             Debug.Log("Retrying");
-                            Join(code, onJoined, onError, token, timeoutSeconds, retryCount, heartBeepUntilConnection);
+                            Join(code, onJoined, onError, token, timeoutSeconds, retryCount, heartBeepUntilConnection, true);
                         });
                     });
                 else
@@ -186,10 +186,11 @@ namespace Assets.Scripts.Controllers
 
             handler = p =>
             {
-                if (p.MessageType != type || token.IsCancellationRequested)
+                if (p.MessageType != type)
                     return;
 
-                onResponse();
+                if (!token.IsCancellationRequested)
+                    onResponse();
                 NewPackage -= handler;
             };
 
@@ -331,7 +332,10 @@ namespace Assets.Scripts.Controllers
                 ThreadPoolExtensions.Sleep(100);
                 remoteGame.Stop();
                 ThreadPoolExtensions.Sleep(100);
-                RemoveMatch(lastId, lastKey);
+                if (_currGame == remoteGame)
+                    RemoveMatch(lastId, lastKey);
+                else
+                    _matchService.RemoveMatch(lastId, lastKey);
             });
         }
 

@@ -46,16 +46,18 @@ namespace Assets.Scripts.ViewModels
             }, onError, IsPublic, g);
         }
 
-        public CancellationTokenSlim WaitForPlayer(Action onComplete, Action onError)
+        public CancellationTokenSlim WaitForPlayer(Action onComplete, Action onError, CancellationTokenSlim token = null)
         {
             var onPublic = IsPublic;
-            var token = new CancellationTokenSlim();
+            token = token ?? new CancellationTokenSlim();
             _multiplayerController.Join(MatchCode, () =>
             {
                 var matchUnderWay = false;
-                _multiplayerController.CallOnReceivedPackageType(() =>
+                CancellationTokenSlim cancel = null;
+                var pong = _multiplayerController.CallOnReceivedPackageType(() =>
                     {
                         matchUnderWay = true;
+                        cancel.Cancel();
                         if (token.IsCancellationRequested)
                         {
                             return;
@@ -65,9 +67,11 @@ namespace Assets.Scripts.ViewModels
                     MultiplayerPackage.PackageType.Pong);
 
                 //cancel
-                _multiplayerController.CallOnReceivedPackageType(() =>
+                cancel = _multiplayerController.CallOnReceivedPackageType(() =>
                     {
-                        WaitForPlayer(onComplete, onError);
+                        pong.Cancel();
+                        matchUnderWay = true;
+                        WaitForPlayer(onComplete, onError, token);
                     },
                     MultiplayerPackage.PackageType.Cancel);
 
@@ -132,6 +136,7 @@ namespace Assets.Scripts.ViewModels
                 });
             }, () =>
             {
+                _multiplayerController.NewRemoteGame -= handler;
                 if (cancellationToken.IsCancellationRequested)
                 {
                     return;
