@@ -63,6 +63,8 @@ namespace Assets.Scripts
                 }
             }
 
+            if (firstEmptyRow == -1)
+                return;
             var missingValue = game.Puzzle.Solution[firstEmptyRow, firstEmptyColumn];
         }
 

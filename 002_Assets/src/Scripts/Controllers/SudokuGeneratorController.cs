@@ -4,6 +4,7 @@ using Assets.Scripts.Managers;
 using Assets.Sudoku.Sudoku.Classic.Data;
 using Assets.Sudoku.Sudoku.Solver.Data;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 
 namespace Assets.Scripts.Controllers
 {
@@ -103,6 +104,7 @@ namespace Assets.Scripts.Controllers
         /// <summary>
         /// checks if theres a task generating puzzles for the given difficulty. if not, a new task will be launched
         /// </summary>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         private void LaunchBackgroundTaskToGeneratePuzzles(Grading difficulty)
         {
             TaskStatus task;
@@ -120,8 +122,8 @@ namespace Assets.Scripts.Controllers
                 _backgroundTasksStatus.Add(difficulty, task);
             }
 
+            task.Running();
             ThreadPoolExtensions.QueueSaveUserWorkItem(() => { 
-                task.Running();
                 _sudokuManager.GeneratePuzzleBatch(difficulty, _cancellationToken);
                 task.Finish();
             });

@@ -103,6 +103,7 @@ namespace Assets.Scripts.Slam
             _metrics.CurrentGameCompletedStreak = 0;
 
             _metrics.CurrentGameMetrics.TotalTimeInPuzzles = (long)_currentGame.Time;
+            _metrics.OverallGameMetrics.TotalTimeInPuzzles += (long)_currentGame.Time;
 
             _metrics.GradingTimes[_currentGame.Puzzle.Difficulty].TotalTime += _currentGame.Time;
         }
