@@ -139,6 +139,26 @@ namespace Assets.Tests.Framework
         }
 
         [Fact]
+        public void AStateMachineRunsTwoWaitsInARow()
+        {
+            var machine = new FiniteStateMachine();
+            var last = new SingleActionState(d => { });
+            machine.GetConfiguration().Wait(0.2f).Wait(0.3f).Then(last);
+            machine.Start();
+
+            var frames = 0;
+            while (machine.CurrentState != last && frames++ < 100)
+            {
+                machine.Step();
+                PlayerLoop.Frame();
+            }
+
+            Assert.Same(last, machine.CurrentState);
+            Assert.True(Time.time >= 0.5f);
+            Assert.Equal(typeof(WaitState).FullName, machine.GetConfiguration().InitialState.ToString());
+        }
+
+        [Fact]
         public void QueuedWorkRunsOnTheLoopAndACompletionSourceEndsAWait()
         {
             var context = new GameObject("context").AddComponent<UnityThreadContext>();

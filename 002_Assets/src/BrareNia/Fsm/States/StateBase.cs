@@ -50,7 +50,8 @@ namespace Assets.BrareNia.Fsm.States
 
         protected bool Equals(StateBase other)
         {
-            return Equals(_obj, other._obj);
+            // Without a key, a state equals only itself, as its hash follows its identity.
+            return _obj != null ? Equals(_obj, other._obj) : ReferenceEquals(this, other);
         }
 
         public override bool Equals(object obj)
@@ -79,7 +80,7 @@ namespace Assets.BrareNia.Fsm.States
 
         public override string ToString()
         {
-             return _obj.ToString();
+             return _obj != null ? _obj.ToString() : base.ToString();
         }
     }
 }
