@@ -53,9 +53,13 @@ namespace Assets.BrareNia.Multiplayer
 
         private void SetNextMessage()
         {
-            Message msg;
-            _outbox.TryDequeue(out msg);
-            _nextMessageToSend = msg;
+            // Under the lock Send takes, so a message Send queues meanwhile is not left behind.
+            lock (_sendLock)
+            {
+                Message msg;
+                _outbox.TryDequeue(out msg);
+                _nextMessageToSend = msg;
+            }
         }
 
         #region Sender
@@ -63,6 +67,7 @@ namespace Assets.BrareNia.Multiplayer
         private volatile Message _nextMessageToSend;
         private readonly ConcurrentQueue<Message> _outbox = new ConcurrentQueue<Message>();
         private readonly ConcurrentQueue<Message> _acks = new ConcurrentQueue<Message>();
+        private readonly object _sendLock = new object();
 
         private void PushThread()
         {
@@ -101,13 +106,16 @@ namespace Assets.BrareNia.Multiplayer
 
         private void SendInternal(Message msg)
         {
-            if (_nextMessageToSend == null)
+            lock (_sendLock)
             {
-                _nextMessageToSend = msg;
-            }
-            else
-            {
-                _outbox.Enqueue(msg);
+                if (_nextMessageToSend == null)
+                {
+                    _nextMessageToSend = msg;
+                }
+                else
+                {
+                    _outbox.Enqueue(msg);
+                }
             }
         }
 
