@@ -63,6 +63,19 @@ namespace Assets.Tests.Framework
         }
 
         [Fact]
+        public void SetConfiguration_InTheCurrentLanguage_LoadsTheNewStrings()
+        {
+            ResourceManager.SetConfiguration(new ResourceManagerConfiguration
+            {
+                StringLoader = new Assets.BrareNia.Resources.Loader.PropertyStringLoader(new Assets.BrareNia.Storage.TextAssetFileSystemService()),
+                SupportedLanguages = Languages.KnownLanguages,
+                ResourcesPath = "Data"
+            });
+
+            Assert.Equal("Very Easy", ResourceManager.GetString("Grading_VeryEasy"));
+        }
+
+        [Fact]
         public void GetString_MissingKey_GivesTheKey()
         {
             Assert.Equal("No_Such_Key", ResourceManager.GetString("No_Such_Key"));

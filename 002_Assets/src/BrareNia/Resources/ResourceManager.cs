@@ -47,6 +47,8 @@ namespace Assets.BrareNia.Resources
             Instance.DefaultLanguage = config.DefaultLanguage;
             Instance.SupportedLanguages = config.SupportedLanguages;
             Instance.StringResources = new ResourceController<string>(config.ResourcesPath, config.StringLoader);
+            // The new controller has nothing loaded yet, even when the language stays the same.
+            Instance.CurrentLanguage = null;
             Instance.SetCurrentLanguage(Instance.DefaultLanguage);
         }
         #region CULTURES & RESOURCEMANAGERS
