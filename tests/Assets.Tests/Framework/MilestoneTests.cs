@@ -57,5 +57,28 @@ namespace Assets.Tests.Framework
             Assert.Equal(3f, milestone.Progress);
             Assert.True(milestone.IsCompleted);
         }
+
+        private class CountHardGames : GenericGameMilestoneBase<Metrics>
+        {
+            public int Calls;
+
+            public override void SetupMilestone()
+            {
+                ConfigureForProgress(Metrics.Plays, (a, o) => Metrics.Plays.Get("Hard"));
+                Configure(Metrics.Plays, (a, o) => Calls++);
+            }
+        }
+
+        [Fact]
+        public void Milestone_WithTwoBindingsOnOneObject_CallsEachOnceAndKeepsProgress()
+        {
+            var metrics = new Metrics();
+            var milestone = new CountHardGames();
+            milestone.Attach(metrics);
+
+            metrics.Plays.Increment("Hard");
+            Assert.Equal(1, milestone.Calls);
+            Assert.Equal(1f, milestone.Progress);
+        }
     }
 }

@@ -107,12 +107,15 @@ namespace Assets.BrareNia.Slam.Milestones
                                   Callback = ((s, a) =>
                                   {
                                       callback(s, a);
-                                      return 0;
+                                      // Leaves the progress a progress binding keeps as it is.
+                                      return Progress;
                                   }),
                                   PropertyName = propName
                               });
 
 
+            // One handler an object: it runs every binding of that object.
+            obj.PropertyChanged -= obj_PropertyChanged;
             obj.PropertyChanged += obj_PropertyChanged;
 
         }
@@ -127,6 +130,7 @@ namespace Assets.BrareNia.Slam.Milestones
                 PropertyName = propName
             });
 
+            obj.PropertyChanged -= obj_PropertyChanged;
             obj.PropertyChanged += obj_PropertyChanged;
             obj_PropertyChanged(obj, new PropertyChangedEventArgs(propName));
         }
