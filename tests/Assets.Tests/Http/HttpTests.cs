@@ -39,6 +39,9 @@ namespace Assets.Tests.Http
                 foreach (var ev in events)
                 {
                     Assert.InRange(ev.GetProperty("client_ts").GetInt64(), now - 60, now + 1);
+                    // The Unity stand-in runs as the Linux player.
+                    Assert.Equal("linux", ev.GetProperty("platform").GetString());
+                    Assert.Matches(@"^linux \d+(\.\d+){0,2}$", ev.GetProperty("os_version").GetString());
                 }
             }
         }

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using HttpMethod = Assets.BrareNia.Http.HttpMethod;
 
@@ -74,8 +75,8 @@ namespace Assets.BrareNia.Analytics.GameAnalytics
             var request = new InitRequest()
             {
                 SdkVersion = "rest api v2",
-                OsVersion = Application.platform.ToString(),
-                Platform = SystemInfo.operatingSystem,
+                OsVersion = GameAnalyticsData.GetOsVersion(),
+                Platform = GameAnalyticsData.GetPlatform(),
             };
 
             // ignoreEnable lets this request go out before the service has reported the client as
@@ -91,7 +92,13 @@ namespace Assets.BrareNia.Analytics.GameAnalytics
                             // Seconds between the server's Unix time and the local clock.
                             // RefreshProps adds them to local Unix time to form client_ts.
                             _timeOffset = initData.ServerTimestamp - DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+                            // A session started before this answer takes the offset now, keeping its id.
+                            if (SharedAnotations != null)
+                                SharedAnotations.SetTimestampOffset(_timeOffset);
                             SendPendingEvents();
+                            // A disabled client sends nothing: later requests are dropped, not queued.
+                            if (!_clientEnabled)
+                                _pendingEvents = null;
                         }
                         else
                         {
@@ -374,12 +381,43 @@ namespace Assets.BrareNia.Analytics.GameAnalytics.Model
             Build = version;
             Device = SystemInfo.deviceName;
             Manufacturer = SystemInfo.graphicsDeviceVendor;
-            Platform = "mac_osx";
-            OsVersion = "mac_osx ";
+            Platform = GetPlatform();
+            OsVersion = GetOsVersion();
             SdkVersion = "rest api v2";
             UserId = SystemInfo.deviceUniqueIdentifier;
             Version = 2;
             SessionId = Guid.NewGuid().ToString();
+        }
+
+        public void SetTimestampOffset(long timestampOffset)
+        {
+            _timestampOffset = timestampOffset;
+        }
+
+        /// <summary>
+        /// The REST API's name of the platform the game runs on; mac_osx for any other.
+        /// </summary>
+        public static string GetPlatform()
+        {
+            switch (Application.platform)
+            {
+                case RuntimePlatform.IPhonePlayer: return "ios";
+                case RuntimePlatform.Android: return "android";
+                case RuntimePlatform.WindowsPlayer:
+                case RuntimePlatform.WindowsEditor: return "windows";
+                case RuntimePlatform.LinuxPlayer:
+                case RuntimePlatform.LinuxEditor: return "linux";
+                case RuntimePlatform.WebGLPlayer: return "webgl";
+                default: return "mac_osx";
+            }
+        }
+
+        /// <summary>
+        /// The platform and the first version number the OS reports: "Mac OS X 10.13.6" gives "mac_osx 10.13.6".
+        /// </summary>
+        public static string GetOsVersion()
+        {
+            return GetPlatform() + " " + Regex.Match(SystemInfo.operatingSystem, @"\d+(\.\d+){0,2}").Value;
         }
 
         public void RefreshProps()
@@ -392,17 +430,17 @@ namespace Assets.BrareNia.Analytics.GameAnalytics.Model
         private void SetEngine()
         {
             var ver = Application.unityVersion;
-            // Takes the character before the first dot: "5.6.3f1" gives '5'. A version with no dot
-            // defaults to '5'.
+            // Takes the number before the first dot: "5.6.3f1" gives "5", "2019.4.0f1" gives "2019". A
+            // version with no dot defaults to "5".
             int firstDot = ver.IndexOf(".");
-            char majVersion = '0';
+            string majVersion = "0";
             if(firstDot == -1)
             {
-                majVersion = '5';
+                majVersion = "5";
             }
             else
             {
-                majVersion = ver[firstDot - 1];
+                majVersion = ver.Substring(0, firstDot);
             }
 
             EngineVersion = "unity "+majVersion;
