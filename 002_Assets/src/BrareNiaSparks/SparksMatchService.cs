@@ -75,15 +75,16 @@ namespace Assets.BrareNiaSparks
                 request.SetRealtimeEnabled(true);
                 request.Send(sucess =>
                     {
+                        bool result;
                         try
                         {
-                            var result = sucess.Opponents.First().Online.Value;
-                            sucessResponse(result);
+                            result = sucess.Opponents.First().Online.Value;
                         }
                         catch (Exception)
                         {
-                            sucessResponse(false);
+                            result = false;
                         }
+                        sucessResponse(result);
                     }, error =>
                     {
                         Debug.Log($"Match Join Error: {error.Errors.JSON}\n");
@@ -125,7 +126,7 @@ namespace Assets.BrareNiaSparks
             }, error =>
             {
                 errorResponse(new SparksMatchErrorResponse(error));
-            });
+            }, timeoutSeconds * 1000);
         }
 
         public void ServerHeartBeat(string code)

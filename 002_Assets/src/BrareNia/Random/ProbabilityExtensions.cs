@@ -14,7 +14,8 @@ namespace Assets.BrareNia.Random
             for (int i = 0; i < probabilities.Length; i++)
             {
                 prob += probabilities[i].Value;
-                if (rnd < prob)
+                // The draw includes 1, and a float sum may fall short of it: the last entry takes the rest.
+                if (rnd < prob || i == probabilities.Length - 1)
                 {
                     return probabilities[i].Key;
                 }

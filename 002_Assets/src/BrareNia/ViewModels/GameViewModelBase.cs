@@ -50,7 +50,7 @@ namespace Assets.BrareNia.ViewModels
                     e = ex;
                 }
             }
-            while (nrOfTries-- > 0);
+            while (--nrOfTries > 0);
             return default(T);
         }
     }

@@ -24,10 +24,11 @@ namespace Assets.BrareNia.Slam.PlayerPlayAnalyser
 
         public void ReportGame(DateTime start, DateTime end)
         {
-            Plays[start.DayOfWeek].ReportPlay(start, end);
+            // A game over midnight counts the start day's hours to its end and the end day's from its start.
+            Plays[start.DayOfWeek].ReportPlay(start, start.DayOfWeek != end.DayOfWeek ? start.Date.AddHours(23) : end);
             if (start.DayOfWeek != end.DayOfWeek)
             {
-                Plays[end.DayOfWeek].ReportPlay(start, end);
+                Plays[end.DayOfWeek].ReportPlay(end.Date, end);
             }
         }
 
