@@ -80,11 +80,7 @@ namespace Assets.Tests.Screens
         [Fact]
         public void WhilePausedTheDigitAndBackspaceKeysLeaveTheSelectedCell()
         {
-            Terminal.Do("click New");
-            Terminal.Do("click Easy");
-            var cell = Play.Empty(_game)[0];
-            Terminal.Do("click " + Name(cell));
-            Terminal.Do("type " + Play.Answer(_game, cell));
+            var cell = AnswerTheFirstEmptyCellOfAnEasyGame();
 
             Assert.Contains("== PausePage ==", Terminal.Do("key Escape"));
             Terminal.Do("type " + Play.Wrong(_game, cell));
@@ -189,11 +185,7 @@ namespace Assets.Tests.Screens
         [Fact]
         public void SentToTheBackgroundTheGameIsSavedAndBackInFrontItGoesOnWithTheReminderScheduledAgain()
         {
-            Terminal.Do("click New");
-            Terminal.Do("click Easy");
-            var cell = Play.Empty(_game)[0];
-            Terminal.Do("click " + Name(cell));
-            Terminal.Do("type " + Play.Answer(_game, cell));
+            var cell = AnswerTheFirstEmptyCellOfAnEasyGame();
 
             Terminal.Do("background");
             Assert.Equal(cell.Value, Play.Get<PlayerDataStorage>().Load().CurrentGame.Board[cell.Row, cell.Column].Value);
@@ -204,6 +196,19 @@ namespace Assets.Tests.Screens
             Assert.False(_game.GamePaused);
             Assert.DoesNotContain(NPBinding.NotificationService.ScheduledNotifications, n => n.Id == reminder);
             Assert.True(NPBinding.NotificationService.ScheduledNotifications.Except(scheduled).Single().FireDate > System.DateTime.Now);
+        }
+
+        /// <summary>
+        /// Starts an Easy game and enters the answer of its first empty cell, which stays selected.
+        /// </summary>
+        private SudokuCell AnswerTheFirstEmptyCellOfAnEasyGame()
+        {
+            Terminal.Do("click New");
+            Terminal.Do("click Easy");
+            var cell = Play.Empty(_game)[0];
+            Terminal.Do("click " + Name(cell));
+            Terminal.Do("type " + Play.Answer(_game, cell));
+            return cell;
         }
 
         /// <summary>
