@@ -17,7 +17,7 @@ namespace Assets.Scripts.Components
         PlayerKeyBindings _bindings;
 
         Action<KeyCode> _setter;
-        Text _currObj;
+        Text _currLabel;
 
         protected override void Start()
         {
@@ -29,13 +29,13 @@ namespace Assets.Scripts.Components
             Configure(Eraser, () => _bindings.Eraser, k => _bindings.Eraser = k);
         }
 
-        void Configure(Text obj, Func<KeyCode> get, Action<KeyCode> set)
+        void Configure(Text label, Func<KeyCode> get, Action<KeyCode> set)
         {
-            obj.text = get().ToString();
-            obj.GetComponentInParent<Button>()
+            label.text = get().ToString();
+            label.GetComponentInParent<Button>()
                 .onClick.AddListener(() =>
                 {
-                    _currObj = obj;
+                    _currLabel = label;
                     _setter = set;
                     FullScreenPopup.SetActive(true);
                 });
@@ -63,7 +63,7 @@ namespace Assets.Scripts.Components
         {
             FullScreenPopup.SetActive(false);
             _setter(keyCode);
-            _currObj.text = keyCode.ToString();
+            _currLabel.text = keyCode.ToString();
         }
 
         public void Refresh()

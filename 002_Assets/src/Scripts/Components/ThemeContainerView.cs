@@ -43,25 +43,25 @@ namespace Assets.Scripts.Components
             UsesLocalizedResources = true;
         }
 
-        public void Init(Theme t)
+        public void Init(Theme theme)
         {
-            _theme = t;
+            _theme = theme;
 
-            Outline.effectColor = t.BorderLine;
-            Background.color = t.Background;
+            Outline.effectColor = theme.BorderLine;
+            Background.color = theme.Background;
             foreach (var l in InnerLines.GetComponentsInChildren<Image>(true))
             {
-                l.color = t.InnerLine;
+                l.color = theme.InnerLine;
             }
             foreach (var n in Numbers.GetComponentsInChildren<Text>(true))
             {
-                n.color = t.TextColor;
+                n.color = theme.TextColor;
             }
             OnLanguageChanged();
-            Name.color = t.Accent;
+            Name.color = theme.Accent;
 
-            this.SelectedBackground.color = t.Background.WithAlpha(SelectedBackground.color.a);
-            this.SelectedCheckmark.color = t.Accent;
+            this.SelectedBackground.color = theme.Background.WithAlpha(SelectedBackground.color.a);
+            this.SelectedCheckmark.color = theme.Accent;
             this.ThemeChanged();
         }
 

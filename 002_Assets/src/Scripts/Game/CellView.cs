@@ -70,9 +70,8 @@ namespace Assets.Scripts.Game
 
         private void SetupButton(Theme obj)
         {
-            var button = Button;
             var puzzleBackground = _locked && _canShowPuzzleBg ? obj.ButtonInactiveBackground : obj.Background;
-            button.ApplyHighlightColorToButton(Assets.Scripts.Services.ThemeService.Current.CurrentTheme.Accent, puzzleBackground, obj.ButtonInactiveBackground,
+            Button.ApplyHighlightColorToButton(Assets.Scripts.Services.ThemeService.Current.CurrentTheme.Accent, puzzleBackground, obj.ButtonInactiveBackground,
                 obj.Accent);
         }
         #endregion

@@ -32,11 +32,10 @@ namespace Assets.Scripts.Game
             _numbers = new NumberView[9];
 			for(var i = 0; i < 10; i++)
 			{
-				var nr = i;
 				var obj = Instantiate<GameObject>(NumberButtonPrefab, NumberButtonContainer.transform);
 			    var row = i - 1 >= 0 ? i - 1 : 0;
 				_numbers[row] = obj.GetComponentInChildren<NumberView>();
-			    _numbers[row].Initialize(nr);
+			    _numbers[row].Initialize(i);
 			}
 
 		    NumberButtonContainer.transform.GetChild(0).SetAsLastSibling();

@@ -36,8 +36,8 @@ namespace Assets.Scripts.Pages
 
         public void ShareApp()
         {
-            var uri = ResourceManager.GetString("ShareGame");
-            ShareService.Share(uri, "https://sudokuzenkai.fenririo.com/");
+            var shareText = ResourceManager.GetString("ShareGame");
+            ShareService.Share(shareText, "https://sudokuzenkai.fenririo.com/");
         }
 
         public void Rate()
@@ -65,7 +65,7 @@ namespace Assets.Scripts.Pages
         private void AnimateTo(int idx)
         {
             _currIdx = idx;
-            Content.transform.DOLocalMoveX(-ScreenService.ScreenWidth * idx, 0.5f);
+            Content.transform.DOLocalMoveX(-ScreenService.ScreenWidth * idx, PageAnimations.AnimationTime);
         }
 
         protected override void OnDisappeared()

@@ -23,9 +23,9 @@ namespace Assets.Scripts.Pages
         }
 
         #region Callbacks
-        public void ReceiveMessage(object n)
+        public void ReceiveMessage(object message)
         {
-            LogText.text += string.Format("\n Message : {0}\n", n.ToString());
+            LogText.text += string.Format("\n Message : {0}\n", message.ToString());
         }
         #endregion
     }

@@ -93,16 +93,16 @@ namespace Assets.Scripts.Pages
             CopiedToclipboard.gameObject.SetActive(true);
             CopiedToclipboard.DOFade(1, 0);
             CopiedToclipboard.DOFade(0, 3);
-            var t = DataContext.CurrentGame;
-            if (t.IsDailyChallenge)
+            var game = DataContext.CurrentGame;
+            if (game.IsDailyChallenge)
             {
-                ShareService.ShareDaily(t);
+                ShareService.ShareDaily(game);
             }
             else
             {
-                ShareService.ShareSeedFormat(t);
+                ShareService.ShareSeedFormat(game);
             }
-            Slam.Log.Instance.Share(t);
+            Slam.Log.Instance.Share(game);
         }
 
         void LateUpdate()
@@ -112,15 +112,15 @@ namespace Assets.Scripts.Pages
 
             _share = false;
             var tex = TakeScreenshot(Stats);
-            var t = DataContext.CurrentGame;
-            Slam.Log.Instance.Share(t);
-            if (t.IsDailyChallenge)
+            var game = DataContext.CurrentGame;
+            Slam.Log.Instance.Share(game);
+            if (game.IsDailyChallenge)
             {
-                ShareService.ShareDaily(t, tex);
+                ShareService.ShareDaily(game, tex);
             }
             else
             {
-                ShareService.ShareSeedFormat(t, tex);
+                ShareService.ShareSeedFormat(game, tex);
             }
             LogoForScreenshots.SetActive(false);
         }

@@ -110,11 +110,11 @@ namespace Assets.Scripts.Pages
             }
         }
 
-        public void JoinGame(string data)
+        public void JoinGame(string matchCode)
         {
             {
                 CoopJoinPressedInternal(true);
-                CoopJoinOptions.GetComponent<CoopMatchJoinView>().JoinMatch(data);
+                CoopJoinOptions.GetComponent<CoopMatchJoinView>().JoinMatch(matchCode);
             }
         }
 

@@ -44,8 +44,7 @@ namespace Assets.Scripts.Pages
         public void SetBehindCurrentView()
         {
             IsHidden = true;
-            var transformParent = transform.parent;
-            gameObject.transform.SetSiblingIndex(transformParent.transform.childCount - 2);
+            gameObject.transform.SetSiblingIndex(transform.parent.transform.childCount - 2);
 
             gameObject.Appear(true, 0);
         }

@@ -34,39 +34,39 @@ namespace Assets.Scripts.Pages
 
 			var m = DataContext.Metrics;
 
-			var p = m.OverallGameMetrics.PlaysPerGrading.Total;
-			Plays.text = p.ToString();
-			Completes.text = GetCompletes(m.OverallGameMetrics.CompletedPerGrading.Total, p);
+			var plays = m.OverallGameMetrics.PlaysPerGrading.Total;
+			Plays.text = plays.ToString();
+			Completes.text = GetCompletes(m.OverallGameMetrics.CompletedPerGrading.Total, plays);
 			BestTime.text = GetBestTime();
 			WorstTime.text = GetWorstTime();
-			var x = m.GradingTimes.Sum(g => g.Value.TotalTime);
-			AvgTime.text = GetAvgTime(x, p);
-			TotalTime.text = ProcessTime(x);
+			var totalTime = m.GradingTimes.Sum(g => g.Value.TotalTime);
+			AvgTime.text = GetAvgTime(totalTime, plays);
+			TotalTime.text = ProcessTime(totalTime);
 			LongestStreak.text = m.LongestStreak.ToString();
 			HintsUsed.text = m.OverallGameMetrics.Hints.ToString();
 			LastValidBoard.text = m.OverallGameMetrics.LastValidBoard.ToString();
 			DailyChallenges.text = m.DailyChallengesCompleted.ToString();
 
-			var plays = m.OverallGameMetrics.RemotePlaysPerGrading.Total;
-			RemotePlays.text = plays.ToString();
-			RemoteCompleted.text = GetCompletes(m.OverallGameMetrics.RemoteCompletedPerGrading.Total, plays);
+			var remotePlays = m.OverallGameMetrics.RemotePlaysPerGrading.Total;
+			RemotePlays.text = remotePlays.ToString();
+			RemoteCompleted.text = GetCompletes(m.OverallGameMetrics.RemoteCompletedPerGrading.Total, remotePlays);
 
 			EnsureGradings();
 
 			foreach (var g in _gradings)
 			{
-				p = m.OverallGameMetrics.PlaysPerGrading.Get(g.Grading);
-				g.Plays.text = p.ToString();
-				g.Completes.text = GetCompletes(m.OverallGameMetrics.CompletedPerGrading.Get(g.Grading), p);
+				plays = m.OverallGameMetrics.PlaysPerGrading.Get(g.Grading);
+				g.Plays.text = plays.ToString();
+				g.Completes.text = GetCompletes(m.OverallGameMetrics.CompletedPerGrading.Get(g.Grading), plays);
 				var gradingTimeMetrics = m.GradingTimes[g.Grading];
 				g.BestTime.text = ProcessTime(gradingTimeMetrics.BestTime);
 				g.WorstTime.text = ProcessTime(gradingTimeMetrics.WorstTime);
-				g.AvgTime.text = GetAvgTime(gradingTimeMetrics.TotalTime, p);
+				g.AvgTime.text = GetAvgTime(gradingTimeMetrics.TotalTime, plays);
 				g.TotalTime.text = ProcessTime(gradingTimeMetrics.TotalTime);
 
-				plays = m.OverallGameMetrics.RemotePlaysPerGrading.Get(g.Grading);
-				g.RemotePlays.text = plays.ToString();
-				g.RemoteCompleted.text = GetCompletes(m.OverallGameMetrics.RemoteCompletedPerGrading.Get(g.Grading), plays);
+				remotePlays = m.OverallGameMetrics.RemotePlaysPerGrading.Get(g.Grading);
+				g.RemotePlays.text = remotePlays.ToString();
+				g.RemoteCompleted.text = GetCompletes(m.OverallGameMetrics.RemoteCompletedPerGrading.Get(g.Grading), remotePlays);
 			}
 		}
 

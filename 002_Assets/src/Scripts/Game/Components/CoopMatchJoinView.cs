@@ -147,9 +147,9 @@ namespace Assets.Scripts.Game.Components
 
         private void Update()
         {
-            bool isFinished = LoadingPopup.activeSelf;
+            bool isLoading = LoadingPopup.activeSelf;
             EventSystem.current.SetSelectedGameObject(null);
-            if (!IsActive || isFinished)
+            if (!IsActive || isLoading)
                 return;
 
             char key;

@@ -36,7 +36,7 @@ namespace Assets.Scripts.Game.Components
             },false);
         }
 
-        private void OnToggleChanged(bool arg0)
+        private void OnToggleChanged(bool isOn)
         {
             DataContext.PencilEnabled = _toggle.isOn;
 

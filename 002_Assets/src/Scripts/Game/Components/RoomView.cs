@@ -15,12 +15,12 @@ namespace Assets.Scripts.Game.Components
     {
         public Text GradingText;
 
-        public void Init(SudokuRoom r, LobbyView lobby)
+        public void Init(SudokuRoom room, LobbyView lobby)
         {
             _lobby = lobby;
-            _room = r;
+            _room = room;
 
-            GradingText.text = StringResources.GetLocalisedString((Grading)Enum.Parse(typeof(Grading), r.Grading));
+            GradingText.text = StringResources.GetLocalisedString((Grading)Enum.Parse(typeof(Grading), room.Grading));
         }
 
 

@@ -38,10 +38,10 @@ namespace Assets.Scripts.Game.ViewControllers
 
         private void UpdateScreenTimeout(bool gameRunning)
         {
-            var to = (int)SleepTimeout.SystemSetting;
+            var to = SleepTimeout.SystemSetting;
             if (DataContext.Settings.BlockScreenLock && gameRunning)
             {
-                to = (int) SleepTimeout.NeverSleep;
+                to = SleepTimeout.NeverSleep;
             }
             Screen.sleepTimeout = to;
         }
@@ -144,9 +144,9 @@ namespace Assets.Scripts.Game.ViewControllers
 
         private void DestroyBoard()
         {
-              foreach (var cellTransform in CurrentBoard)
+              foreach (var cell in CurrentBoard)
             {
-                Destroy(cellTransform.gameObject);
+                Destroy(cell.gameObject);
             }
             CurrentBoard = null;
             SelectedCell = null;
