@@ -124,8 +124,8 @@ namespace Assets.Scripts.Controllers
             Achievements.Add(new CompleteAGameWithoutAnnotationsAchievement());
 
             // games completed
-            var ncs = new[] { 1, 5, 10, 20, 50 };
-            foreach (var n in ncs)
+            var completedGameCounts = new[] { 1, 5, 10, 20, 50 };
+            foreach (var n in completedGameCounts)
             {
                 Achievements.Add(new CompleteGameCountAchievement(n));
             }

@@ -228,12 +228,12 @@ namespace Assets.Scripts.Controllers
             if (_session == null)
                 return;
 
-            var d = new MultiplayerPackage
+            var package = new MultiplayerPackage
             {
                 Data = JsonConvert.SerializeObject(data),
                 MessageType = type
             };
-            _p2PService.Broadcast(JsonConvert.SerializeObject(d));
+            _p2PService.Broadcast(JsonConvert.SerializeObject(package));
         }
 
         public void Disconnect()
@@ -244,14 +244,14 @@ namespace Assets.Scripts.Controllers
 
         private void _p2PService_ReceiveMessageHandler(object message)
         {
-            var d = JsonConvert.DeserializeObject<MultiplayerPackage>(message.ToString());
-            switch (d.MessageType)
+            var package = JsonConvert.DeserializeObject<MultiplayerPackage>(message.ToString());
+            switch (package.MessageType)
             {
                 case MultiplayerPackage.PackageType.Move:
-                    OnNewRemoveMove(JsonConvert.DeserializeObject<SudokuMove>(d.Data));
+                    OnNewRemoveMove(JsonConvert.DeserializeObject<SudokuMove>(package.Data));
                     break;
                 case MultiplayerPackage.PackageType.Sudoku:
-                    OnNewRemoteGame(JsonConvert.DeserializeObject<SudokuGame>(d.Data));
+                    OnNewRemoteGame(JsonConvert.DeserializeObject<SudokuGame>(package.Data));
                     break;
                 case MultiplayerPackage.PackageType.Ping:
                     if (_currentToken != null && _currentToken.IsCancellationRequested)
@@ -261,7 +261,7 @@ namespace Assets.Scripts.Controllers
                     break;
                 case MultiplayerPackage.PackageType.LastReceivedMove:
                     if (_currGame != null)
-                        _currGame.SendMovesAfter(JsonConvert.DeserializeObject<SudokuRemoteGame.MoveRequestData>(d.Data));
+                        _currGame.SendMovesAfter(JsonConvert.DeserializeObject<SudokuRemoteGame.MoveRequestData>(package.Data));
                     break;
                 case MultiplayerPackage.PackageType.Quit:
                     if (_currGame != null)
@@ -276,7 +276,7 @@ namespace Assets.Scripts.Controllers
                         _currGame.SudokuRequested();
                     break;
                 default:
-                    OnOnNewPackage(d);
+                    OnOnNewPackage(package);
                     break;
             }
         }

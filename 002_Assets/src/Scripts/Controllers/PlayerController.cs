@@ -62,8 +62,7 @@ namespace Assets.Scripts.Controllers
             {
                 if (PlayerData.LastDailyChallengeDate.HasValue)
                 {
-                    var date = DateTime.Today;
-                    if (PlayerData.LastDailyChallengeDate.Equals(date.ToUniversalTime()))
+                    if (PlayerData.LastDailyChallengeDate.Equals(DateTime.Today.ToUniversalTime()))
                         return true;
                 }
             }

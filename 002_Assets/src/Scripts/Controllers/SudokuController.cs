@@ -21,14 +21,14 @@ namespace Assets.Scripts.Controllers
         public SudokuGame CreateGame(Grading difficulty, string seed = null)
         {
             Assets.Sudoku.Sudoku.Classic.Data.Puzzle puzzle;
-            int s;
-            if (string.IsNullOrEmpty(seed) || !int.TryParse(seed, out s))
+            int parsedSeed;
+            if (string.IsNullOrEmpty(seed) || !int.TryParse(seed, out parsedSeed))
             {
                 puzzle = _sudokuGeneratorController.GetSudokuPuzzle(difficulty);
             }
             else
             {
-                puzzle = _sudokuGeneratorController.GetSudokuPuzzle(difficulty, s);
+                puzzle = _sudokuGeneratorController.GetSudokuPuzzle(difficulty, parsedSeed);
             }
             return CachedSudoku = CreateGameFromPuzzle(puzzle);
         }
@@ -152,8 +152,7 @@ namespace Assets.Scripts.Controllers
         {
             var index = currentGame.Moves.Count - 1 - currentGame.PopCount;
             currentGame.PopCount++;
-            var move = currentGame.Moves.ElementAt(index);
-            return move;
+            return currentGame.Moves.ElementAt(index);
         }
 
         public SudokuMove PeekFromBacklog(SudokuGame g)
@@ -163,8 +162,7 @@ namespace Assets.Scripts.Controllers
             if (g.Moves.Count <= index || index < 0)
                 return null;
 
-            var move = g.Moves.ElementAt(index);
-            return move;
+            return g.Moves.ElementAt(index);
         }
 
         public SudokuMove NextFromBacklog(SudokuGame g)

@@ -56,14 +56,12 @@ namespace Assets.Scripts.Controllers
         /// <param name="difficulty">The desired difficulty</param>
         public Puzzle GetSudokuPuzzle(Grading difficulty)
         {
-            var puzzle = GetPuzzle(difficulty);
-            return puzzle;
+            return GetPuzzle(difficulty);
         }
 
         public Puzzle GetSudokuPuzzle(Grading difficulty, int seed)
         {
-            var puzzle = GetPuzzle(difficulty, seed);
-            return puzzle;
+            return GetPuzzle(difficulty, seed);
         }
         
         private Puzzle GetPuzzle(Grading difficulty)
@@ -155,9 +153,7 @@ namespace Assets.Scripts.Controllers
 
         public Puzzle GetDailyPuzzle(string seedStr)
         {
-            var puzzle = _dailyManager.GetPuzzle(seedStr);
-
-            return puzzle;
+            return _dailyManager.GetPuzzle(seedStr);
         }
     }
 }

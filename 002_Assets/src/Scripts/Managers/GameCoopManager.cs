@@ -32,13 +32,11 @@ namespace Assets.Scripts.Managers
             _authenticationService.Authenticate(userName, password,
                 (response) =>
                 {
-                    var player = new Player
+                    _player = new Player
                     {
                         AuthToken = response.AuthToken,
                         Name = response.Name
                     };
-
-                    _player = player;
                     authenticationSucess(_player);
                 }, (errorResponse) =>
                 {
@@ -51,7 +49,7 @@ namespace Assets.Scripts.Managers
             _challengeService.CreateMatchCode(new MatchRequest {Name = "SudokuCoopMatch"},
                 sucessResponse =>
                 {
-                    var code = ((SparksMatchResponse) (object) sucessResponse).MatchInviteCode;
+                    var code = ((SparksMatchResponse) sucessResponse).MatchInviteCode;
                     sucess(code);
                 }, errorResponse => { fail(errorResponse.ErrorMessage); });
         }

@@ -29,8 +29,7 @@ namespace Assets.Scripts.Managers
             var dictionarys = new[] { _dailystorage.Load() }.Where(d => d != null);
             if (dictionarys != null && dictionarys.Any())
             {
-                var diary = dictionarys.FirstOrDefault();
-                _puzzles = diary;
+                _puzzles = dictionarys.FirstOrDefault();
             }
 
             _puzzles = _puzzles ?? new Dictionary<DateTime, Puzzle>();
@@ -45,8 +44,7 @@ namespace Assets.Scripts.Managers
         public long GetDailySeed()
         {
             var date = DateTime.Today.Date;
-            var dateTicks = date.Ticks;
-            return dateTicks;
+            return date.Ticks;
         }
 
         public Puzzle GetPuzzle(string seedStr)
@@ -138,9 +136,9 @@ namespace Assets.Scripts.Managers
                 var date = DateTime.Today.AddDays(j);
                 if (!_puzzles.ContainsKey(date) || (_puzzles.ContainsKey(date) && _puzzles[date] == null))
                 {
-                    var number = (int) date.Ticks;
-                    var grading = RandomGrading(number);
-                    var puzzle = factory.GetSudokuByDifficultyAndSeed(grading, number, cancelToken);
+                    var seed = (int) date.Ticks;
+                    var grading = RandomGrading(seed);
+                    var puzzle = factory.GetSudokuByDifficultyAndSeed(grading, seed, cancelToken);
                     puzzle.Seed = date.Ticks;
 
                     if (_puzzles.ContainsKey(date))
@@ -159,8 +157,7 @@ namespace Assets.Scripts.Managers
         {
             var random = new IoRandom(seed);
             var values = Enum.GetValues(typeof(Grading));
-            var grading = (Grading) values.GetValue(random.Next(values.Length));
-            return grading;
+            return (Grading) values.GetValue(random.Next(values.Length));
         }
     }
 }

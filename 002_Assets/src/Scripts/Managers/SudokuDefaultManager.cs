@@ -32,8 +32,7 @@ namespace Assets.Scripts.Managers
                 return;
             }
 
-            var defaulPuzzles = dictionarys.FirstOrDefault();
-            _defaulPuzzles = defaulPuzzles;
+            _defaulPuzzles = dictionarys.FirstOrDefault();
 
             if (_defaulPuzzles != null)
             {
@@ -43,8 +42,7 @@ namespace Assets.Scripts.Managers
                 for (int i = 0; i < size; i++)
                 {
                     Grading grading = (Grading) Enum.ToObject(typeof(Grading), i);
-                    var randomIndexs = RandomIndexs();
-                    _defaultRandomIndexs.Add(grading, randomIndexs);
+                    _defaultRandomIndexs.Add(grading, RandomIndexs());
                 }
             }
         }
@@ -108,8 +106,7 @@ namespace Assets.Scripts.Managers
                 && _defaultRandomIndexs[difficulty] != null
                 && _defaultRandomIndexs[difficulty].Count <= 1)
             {
-                var randomIndexs = RandomIndexs();
-                _defaultRandomIndexs[difficulty] = randomIndexs;
+                _defaultRandomIndexs[difficulty] = RandomIndexs();
             }
         }
 

@@ -32,8 +32,7 @@ namespace Assets.Scripts.Managers
             var dictionarys = new[] { _generateStorage.Load() }.Where(d => d != null);
             if (dictionarys != null && dictionarys.Any())
             {
-                var generatePuzzles = dictionarys.FirstOrDefault();
-                _puzzles = generatePuzzles;
+                _puzzles = dictionarys.FirstOrDefault();
             }
 
             _defaultManager.InicializeManager();
@@ -46,14 +45,12 @@ namespace Assets.Scripts.Managers
 
         public Puzzle GetPuzzle(Grading difficulty)
         {
-            var puzzle = GetPuzzleGeneratedOrDefault(difficulty);
-            return puzzle;
+            return GetPuzzleGeneratedOrDefault(difficulty);
         }
 
         public Puzzle GetPuzzle(Grading difficulty, int seed)
         {
-            var puzzle = GetPuzzleGeneratedOrDefault(difficulty, seed);
-            return puzzle;
+            return GetPuzzleGeneratedOrDefault(difficulty, seed);
         }
 
         public bool AreEnoughPuzzles(Grading difficulty)
@@ -183,19 +180,19 @@ namespace Assets.Scripts.Managers
 
         private bool AlreadyContainsPuzzle(Puzzle newPuzzle)
         {
-            var prettyString = newPuzzle.Difficulty;
-            if (_puzzles != null && _puzzles.ContainsKey(prettyString))
+            var difficulty = newPuzzle.Difficulty;
+            if (_puzzles != null && _puzzles.ContainsKey(difficulty))
             {
-                var puzzles = _puzzles[prettyString].Where(p => p.PrettyBoardString == newPuzzle.PrettyBoardString);
+                var puzzles = _puzzles[difficulty].Where(p => p.PrettyBoardString == newPuzzle.PrettyBoardString);
                 if (puzzles.Any())
                 {
                     return true;
                 }
             }
 
-            if (_seedPuzzles != null && _seedPuzzles.ContainsKey(prettyString))
+            if (_seedPuzzles != null && _seedPuzzles.ContainsKey(difficulty))
             {
-                var puzzles = _seedPuzzles[prettyString].Where(p => p.PrettyBoardString == newPuzzle.PrettyBoardString);
+                var puzzles = _seedPuzzles[difficulty].Where(p => p.PrettyBoardString == newPuzzle.PrettyBoardString);
                 if (puzzles.Any())
                 {
                     return true;

@@ -114,29 +114,29 @@ namespace Assets.Scripts.ViewModels
 
         public bool StartGame(Grading difficulty, string seed = null)
         {
-            var data = SafeRun(() => _sudokuController.CreateGame(difficulty, seed));
-            if (data == null)
+            var game = SafeRun(() => _sudokuController.CreateGame(difficulty, seed));
+            if (game == null)
             {
                 return false;
             }
 
             _navigationService.ShowGamePage();
-            InitGame(data);
-            ResetHints(data);
+            InitGame(game);
+            ResetHints(game);
             return true;
         }
 
         public bool StartDailyChallenge(string seed = null)
         {
-            var data = SafeRun(() => _sudokuController.CreateDailyChallengeGame(seed));
-            if (data == null)
+            var game = SafeRun(() => _sudokuController.CreateDailyChallengeGame(seed));
+            if (game == null)
             {
                 return false;
             }
 
             _navigationService.ShowGamePage();
-            InitGame(data);
-            ResetHints(data);
+            InitGame(game);
+            ResetHints(game);
             return true;
         }
 
@@ -306,9 +306,9 @@ namespace Assets.Scripts.ViewModels
             Action<IEnumerable<SudokuCell>> action = col =>
             {
                 var set = col.ToList();
-                var b = set.Count == set.Select(c => c.Value).Distinct().Count()
+                var isValidGroup = set.Count == set.Select(c => c.Value).Distinct().Count()
                         && set.All(c => c.Value > 0);
-                allDifferent &= b;
+                allDifferent &= isValidGroup;
             };
 
             BoardHelper.ProcessColumns(CurrentGame.Board, action);

@@ -48,7 +48,7 @@ namespace Assets.Scripts.ViewModels
 
         public CancellationTokenSlim WaitForPlayer(Action onComplete, Action onError, CancellationTokenSlim token = null)
         {
-            var onPublic = IsPublic;
+            var isPublic = IsPublic;
             token = token ?? new CancellationTokenSlim();
             _multiplayerController.Join(MatchCode, () =>
             {
@@ -86,7 +86,7 @@ namespace Assets.Scripts.ViewModels
                 }
                 );
                 Log.Instance.PublicRemoteGameStart(LevelSelected);
-            }, onError, token, 300, 3, onPublic);
+            }, onError, token, 300, 3, isPublic);
 
             if (IsPublic)
             {
