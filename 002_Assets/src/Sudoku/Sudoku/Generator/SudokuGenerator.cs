@@ -21,8 +21,7 @@ namespace Assets.Sudoku.Sudoku.Generator {
         }
 
         public override SudokuResult CreateNew(Grading grading, Symmetry symmetry, CancellationTokenSlim cancelToken = null) {
-            int seed = Algorithms.GenerateNewSeedAndResetRandom();
-            Seed = seed;
+            Seed = Algorithms.GenerateNewSeedAndResetRandom();
             return GenerateSudoku(grading, symmetry,cancelToken);
         }
 
@@ -80,16 +79,16 @@ namespace Assets.Sudoku.Sudoku.Generator {
             var rng = new IoRandom(puzzle.Seed);
             var rows = Enumerable.Range(0, 9).ToList();
             for(var i = 0; i < numberOfRows; ++i) {
-                var chosenCellX = rows.ElementAt(rng.Next(0, rows.Count));
-                rows.Remove(chosenCellX);
-                var startPosition = chosenCellX * 9;
+                var chosenRow = rows.ElementAt(rng.Next(0, rows.Count));
+                rows.Remove(chosenRow);
+                var startPosition = chosenRow * 9;
                 var list = Enumerable.Range(startPosition, 9).ToList();
                 while(list.Count > 0) {
-                    var chosenCellY = rng.Next(0, list.Count);
-                    var r = list.ElementAt(chosenCellY);
-                    list.Remove(r);
-                    if(puzzle.GeneratedPuzzle[r] == 0) {
-                        puzzle.GeneratedPuzzle[r] = puzzle.PuzzleSolution[r];
+                    var chosenIndex = rng.Next(0, list.Count);
+                    var position = list.ElementAt(chosenIndex);
+                    list.Remove(position);
+                    if(puzzle.GeneratedPuzzle[position] == 0) {
+                        puzzle.GeneratedPuzzle[position] = puzzle.PuzzleSolution[position];
                         break;
                     }
                 }
@@ -131,7 +130,7 @@ namespace Assets.Sudoku.Sudoku.Generator {
                     Array.Copy(board, 0, _solverInput, 0, board.Length);                    
                     int solverResult = BruteForceSolver.Solve(_solverInput);
 
-                    if (solverResult == 2) {
+                    if (solverResult == SudokuSolverConstants.MultipleSolutions) {
                         /*
                          * Board has multiple solutions :(
                          * We need to remove the candidate and clear its slot
@@ -140,7 +139,7 @@ namespace Assets.Sudoku.Sudoku.Generator {
                         candidates.Clear(currentRow, currentColumn);
                         readySlots++;
                         break;
-                    } else if (solverResult == 1) {
+                    } else if (solverResult == SudokuSolverConstants.UniqueSolution) {
                         /*
                          * Candidate works, we can use this to generate the puzzle
                          */
@@ -186,15 +185,15 @@ namespace Assets.Sudoku.Sudoku.Generator {
                 Array.Copy(minimalBoard, 0, _solverInput, 0, minimalBoard.Length);
                 int solverResult = BruteForceSolver.Solve(_solverInput);
 
-                if (solverResult == 2) {
+                if (solverResult == SudokuSolverConstants.MultipleSolutions) {
                     EditClues(symmetry, minimalBoard, _boardPositions[clueIndex], false);
                 }
             }
 
-            int[][] board1 = Algorithms.FromIntArrayBoard(minimalBoard, Unit);
+            int[][] logicBoard = Algorithms.FromIntArrayBoard(minimalBoard, Unit);
             LogicSolver.SetMaxGradingLevel(grading);
-            int solverResult1 = LogicSolver.Solve(board1);
-            if (solverResult1 == 1) {
+            int logicSolverResult = LogicSolver.Solve(logicBoard);
+            if (logicSolverResult == 1) {
                 if (LogicSolver.GetGrading() == grading) {
                     return minimalBoard;
                 } else if (LogicSolver.GetGrading().CompareTo(grading) < 0) {
@@ -211,9 +210,9 @@ namespace Assets.Sudoku.Sudoku.Generator {
                     for (int j = 0; j < positions.Length; j++) {
                         isProcessedPosition[positions[j]] = true;
                     }
-                    board1 = Algorithms.FromIntArrayBoard(minimalBoard, Unit);
+                    logicBoard = Algorithms.FromIntArrayBoard(minimalBoard, Unit);
 
-                    int gradingResult = LogicSolver.Solve(board1);
+                    int gradingResult = LogicSolver.Solve(logicBoard);
                     if (gradingResult == 1 && LogicSolver.GetGrading() == grading) {
                         return minimalBoard;
                     }

@@ -228,11 +228,9 @@ namespace Assets.Sudoku.Sudoku.Solver.Solver
             if (nextStep == null)
                 return null;
 
-            var hint = new Hint(nextStep.GetLocationPoints(), 
-                                nextStep.AsHint(),
-                                nextStep.GetName());
-
-            return hint;
+            return new Hint(nextStep.GetLocationPoints(), 
+                            nextStep.AsHint(),
+                            nextStep.GetName());
         }
         /// <summary>
         /// Figures out the 'grading' of the puzzle given its difficulty score
@@ -242,27 +240,27 @@ namespace Assets.Sudoku.Sudoku.Solver.Solver
         /// <returns>grading</returns>
         private Grading CalculateGrading(int difficultyScore)
         {
-            if (difficultyScore < 30d)
+            if (difficultyScore < SudokuSolverConstants.EasyThreshold)
             {
                 return Grading.VeryEasy;
             }
 
-            if (difficultyScore < 70d)
+            if (difficultyScore < SudokuSolverConstants.ModerateThreshold)
             {
                 return Grading.Easy;
             }
 
-            if (difficultyScore < 5000d)
+            if (difficultyScore < SudokuSolverConstants.HardThreshold)
             {
                 return Grading.Moderate;
             }
 
-            if (difficultyScore < 10000d)
+            if (difficultyScore < SudokuSolverConstants.ExpertThreshold)
             {
                 return Grading.Hard;
             }
 
-            if (difficultyScore < 30000d)
+            if (difficultyScore < SudokuSolverConstants.DiabolicThreshold)
             {
                 return Grading.Expert;
             }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Sudoku.Sudoku.Solver.Data;
+using Assets.Sudoku.Sudoku.Solver.Util;
 
 namespace Assets.Sudoku.Sudoku.Solver.Strategy
 {
@@ -25,7 +26,7 @@ namespace Assets.Sudoku.Sudoku.Solver.Strategy
         protected override bool Iterate(int[][] puzzle)
         {
             var rowCandidates   = GetCandidates(puzzle, true);
-            var nakedSubset     = GetSubset(0);
+            var nakedSubset     = GetSubset(Algorithms.NakedSubsetStrategy);
 
             var found = GoFishing(nakedSubset, rowCandidates, true);
             if (found) return true;
@@ -35,7 +36,7 @@ namespace Assets.Sudoku.Sudoku.Solver.Strategy
             found = GoFishing(nakedSubset, colCandidates, false);
             if (found) return true;
 
-            var hiddenSubset = GetSubset(1);
+            var hiddenSubset = GetSubset(Algorithms.HiddenSubsetStrategy);
 
             found = GoFishing(hiddenSubset, rowCandidates, true);
             if(found) return true;

@@ -30,9 +30,9 @@ namespace Assets.Sudoku.Sudoku.Solver.Strategy
         {
             switch (SubsetSize)
             {
-                case 2:
+                case SudokuSolverConstants.HiddenPairs:
                     return "Hidden Pair";
-                case 3:
+                case SudokuSolverConstants.HiddenTriples:
                     return "Hidden Triples";
                 default:
                     return "Hidden Quads";
@@ -43,12 +43,12 @@ namespace Assets.Sudoku.Sudoku.Solver.Strategy
         {
             switch (SubsetSize)
             {
-                case 2:
-                    return 2800;
-                case 3:
-                    return 20000;
+                case SudokuSolverConstants.HiddenPairs:
+                    return SudokuSolverConstants.HiddenPairsScore;
+                case SudokuSolverConstants.HiddenTriples:
+                    return SudokuSolverConstants.HiddenTriplesScore;
                 default:
-                    return 20000;
+                    return SudokuSolverConstants.HiddenQuadsScore;
             }
         }
 

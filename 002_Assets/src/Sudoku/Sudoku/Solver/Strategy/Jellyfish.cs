@@ -1,4 +1,5 @@
 using Assets.Sudoku.Sudoku.Solver.Data;
+using Assets.Sudoku.Sudoku.Solver.Util;
 
 namespace Assets.Sudoku.Sudoku.Solver.Strategy
 {
@@ -26,7 +27,7 @@ namespace Assets.Sudoku.Sudoku.Solver.Strategy
         {
             Subset subset;
             // ReSharper disable once ConvertIfStatementToConditionalTernaryExpression
-            if (strategy == 0)
+            if (strategy == Algorithms.NakedSubsetStrategy)
             {
                 subset = new NakedSubset(Dimension, 4);
             }

@@ -18,8 +18,8 @@ namespace Assets.Sudoku.Sudoku.Solver.Strategy
         {
 			switch(SubsetSize)
 			{
-				case 2: return "Naked Pair";
-				case 3: return "Naked Triples";
+				case SudokuSolverConstants.NakedPairs: return "Naked Pair";
+				case SudokuSolverConstants.NakedTriples: return "Naked Triples";
 				default: return "Naked Quads";
 			}
 		}
@@ -31,9 +31,9 @@ namespace Assets.Sudoku.Sudoku.Solver.Strategy
 		{
 			switch(SubsetSize)
 			{
-				case 2: return 580;
-				case 3: return 20000;
-				default: return 20000;
+				case SudokuSolverConstants.NakedPairs: return SudokuSolverConstants.NakedPairsScore;
+				case SudokuSolverConstants.NakedTriples: return SudokuSolverConstants.NakedTriplesScore;
+				default: return SudokuSolverConstants.NakedQuadsScore;
 			}
 		}
 

@@ -105,11 +105,11 @@ namespace Assets.Sudoku.Sudoku.Solver.Strategy
 
 		private void ResetCoveredCells(bool[][] coveredCells)
 		{
-			for (int column = 0; column < coveredCells.Length; column++)
+			for (int row = 0; row < coveredCells.Length; row++)
 			{
-				for (int line = 0; line < coveredCells[column].Length; line++)
+				for (int column = 0; column < coveredCells[row].Length; column++)
 				{
-					coveredCells[line][column] = false;
+					coveredCells[column][row] = false;
 				}
 			}
 		}

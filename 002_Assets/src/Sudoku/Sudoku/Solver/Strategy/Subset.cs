@@ -36,17 +36,15 @@ namespace Assets.Sudoku.Sudoku.Solver.Strategy
 		{
 			List<Pair> emptyCells = new List<Pair>();
 			int pairIndex = 0;
-			// puzzle is [column][row], so rowIndex here walks the box's X range and is stored as
-			// Pair.Column.
-			for (int columnIndex = boxY; columnIndex < boxY+Dimension; columnIndex++)
+			for (int rowIndex = boxY; rowIndex < boxY+Dimension; rowIndex++)
 			{
-				for (int rowIndex = boxX; rowIndex < boxX+Dimension; rowIndex++)
+				for (int columnIndex = boxX; columnIndex < boxX+Dimension; columnIndex++)
 				{
 					// In boxes a cell counts as empty when its puzzle value is 0. Rows and columns
 					// instead use a cell's remaining candidates.
-					if (puzzle[rowIndex][columnIndex] == 0)
+					if (puzzle[columnIndex][rowIndex] == 0)
 					{
-						AddEmptyCell(emptyCells, rowIndex, columnIndex, pairIndex++);
+						AddEmptyCell(emptyCells, columnIndex, rowIndex, pairIndex++);
 					}
 				}
 			}

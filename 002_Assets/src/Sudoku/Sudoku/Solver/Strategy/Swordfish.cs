@@ -21,8 +21,7 @@ namespace Assets.Sudoku.Sudoku.Solver.Strategy
 		/// </summary>
 		protected override Subset GetSubset(int strategy)
 		{
-			var ret = strategy == Algorithms.NakedSubsetStrategy ? (Subset) new NakedSubset(Dimension, 3) : new HiddenSubset(Dimension, 3);
-			return ret;
+			return strategy == Algorithms.NakedSubsetStrategy ? (Subset) new NakedSubset(Dimension, 3) : new HiddenSubset(Dimension, 3);
 		}
 
 		public override string GetName()

@@ -16,8 +16,7 @@ namespace Assets.Sudoku.Sudoku.Solver.Strategy
 		/// </summary>
 		protected override Subset GetSubset(int strategy)
 		{
-			var ret = strategy == Algorithms.NakedSubsetStrategy ? (Subset) new NakedSubset(Dimension, 2) : new HiddenSubset(Dimension, 2);
-			return ret;
+			return strategy == Algorithms.NakedSubsetStrategy ? (Subset) new NakedSubset(Dimension, 2) : new HiddenSubset(Dimension, 2);
 		}
 
 		public override string GetName()

@@ -100,8 +100,8 @@ namespace Assets.Sudoku.Sudoku.Solver.Util
 			
 			// Scratch buffer of placeholder entries, overwritten slot by slot during the
 			// recursion.
-			var t = EmptyPairs(pairs.Count);
-			FindSubsets(subsets, pairs, t, subsetSize, 0, 0);
+			var buffer = EmptyPairs(pairs.Count);
+			FindSubsets(subsets, pairs, buffer, subsetSize, 0, 0);
 
 			return subsets;
 		}
@@ -118,28 +118,28 @@ namespace Assets.Sudoku.Sudoku.Solver.Util
 		}
 		
 		/// <summary>
-		/// q counts the slots filled so far and r is the next index allowed. Passing j + 1 keeps
+		/// filledCount counts the slots filled so far and startIndex is the next index allowed. Passing j + 1 keeps
 		/// indices increasing, so no combination repeats in another order.
 		/// </summary>
-		private static void FindSubsets(List<List<Pair>> subsets, List<Pair> pairs, List<Pair> t, int subsetSize, 
-			int q, int r)
+		private static void FindSubsets(List<List<Pair>> subsets, List<Pair> pairs, List<Pair> buffer, int subsetSize, 
+			int filledCount, int startIndex)
 		{
-			if (q == subsetSize)
+			if (filledCount == subsetSize)
 			{
-				// The buffer is copied because later branches overwrite t.
+				// The buffer is copied because later branches overwrite it.
 				var subset = EmptyPairs(subsetSize);
 				for (var i = 0; i < subsetSize; i++)
 				{
-					subset[i] = t.ElementAt(i);
+					subset[i] = buffer.ElementAt(i);
 				}
 				subsets.Add(subset);
 			}
 			else
 			{
-				for (var j = r; j < pairs.Count; j++)
+				for (var j = startIndex; j < pairs.Count; j++)
 				{
-					t[q] = pairs.ElementAt(j);
-					FindSubsets(subsets, pairs, t, subsetSize, q + 1, j + 1);
+					buffer[filledCount] = pairs.ElementAt(j);
+					FindSubsets(subsets, pairs, buffer, subsetSize, filledCount + 1, j + 1);
 				}
 			}
 		}
