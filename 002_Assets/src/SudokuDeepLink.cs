@@ -75,8 +75,8 @@ public class SudokuDeepLink : IoView, IDeepLinkingService
         try
         {
 
-            var cmdName = Marshal.PtrToStringAuto(commandData);
-            if (string.IsNullOrEmpty(cmdName))
+            var cmdData = Marshal.PtrToStringAuto(commandData);
+            if (string.IsNullOrEmpty(cmdData))
             {
                 return;
             }

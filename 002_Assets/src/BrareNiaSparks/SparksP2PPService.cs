@@ -14,7 +14,7 @@ namespace Assets.BrareNiaSparks
 
 
         /// <summary>
-        /// Instancia o servio de comunicao de dados no estilo P2P atravs do SparksServer.
+        /// Instancia o serviço de comunicação de dados no estilo P2P através do SparksServer.
         /// </summary>
         public SparksP2PPService(GameSparksRTUnity gameSparksRealTime)
         {
@@ -22,13 +22,13 @@ namespace Assets.BrareNiaSparks
         }
 
         /// <summary>
-        /// Incializa o servio de comunicao de dados no estilo P2P. Use o evento ReceiveMessageHandler ou SendData para acessar os dados recebidos.
+        /// Incializa o serviço de comunicação de dados no estilo P2P. Use o evento ReceiveMessageHandler ou SendData para acessar os dados recebidos.
         /// </summary>
-        /// <param name="session">Sao146 dados da parida. Contm informacoes sobre a porta e o host que devem ser conectados.</param>
+        /// <param name="session">São os dados da parida. Contém informacoes sobre a porta e o host que devem ser conectados.</param>
         public bool Initialize(P2PSession session, Action onReady)
         {
-            var logEvent = new GSRequestData().AddNumber("port", int.Parse(session.Port)).AddString("host", session.Host).AddString("accessToken", session.Player.AuthToken);
-            var message = new FindMatchResponse(logEvent);
+            var matchData = new GSRequestData().AddNumber("port", int.Parse(session.Port)).AddString("host", session.Host).AddString("accessToken", session.Player.AuthToken);
+            var message = new FindMatchResponse(matchData);
             _gameSparksRealTime.Configure(message, OnPlayerConnectedToGame, OnPlayerDisconnected, (r) =>
             {
                 OnRTReady(r);
@@ -47,9 +47,9 @@ namespace Assets.BrareNiaSparks
         /// <param name="data">Mensagem em formato JSON.</param>
         public void Broadcast(string data)
         {
-            RTData data1 = RTData.Get();
-            data1.SetString(1, data);
-            _gameSparksRealTime.SendData(1, GameSparksRT.DeliveryIntent.RELIABLE, data1);
+            RTData rtData = RTData.Get();
+            rtData.SetString(1, data);
+            _gameSparksRealTime.SendData(1, GameSparksRT.DeliveryIntent.RELIABLE, rtData);
         }
 
         /// <summary>
@@ -57,16 +57,16 @@ namespace Assets.BrareNiaSparks
         /// A mensagem e enviada no formato JSON.
         /// </summary>
         /// <param name="data">Mensagem em formato JSON.</param>
-        /// <param name="peer">Id do peer que dever receber a mensagem.</param>
+        /// <param name="peer">Id do peer que deverá receber a mensagem.</param>
         public void SendData(string data, int peer)
         {
-            RTData data1 = RTData.Get();
-            data1.SetString(1, data);
-            _gameSparksRealTime.SendData(1, GameSparksRT.DeliveryIntent.RELIABLE, data1, peer);
+            RTData rtData = RTData.Get();
+            rtData.SetString(1, data);
+            _gameSparksRealTime.SendData(1, GameSparksRT.DeliveryIntent.RELIABLE, rtData, peer);
         }
 
         /// <summary>
-        /// Finaliza o servio de comunicao
+        /// Finaliza o serviço de comunicação
         /// </summary>
         public bool Disconnect()
         {

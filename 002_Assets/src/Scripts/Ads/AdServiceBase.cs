@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace Assets.Scripts.Ads
 {
     /// <summary>
-    /// Base para um servio de ads de um provider especfico.
+    /// Base para um serviço de ads de um provider específico.
     /// </summary>
     public abstract class AdServiceBase: IAdService
     {
@@ -32,12 +32,12 @@ namespace Assets.Scripts.Ads
         }
 
         /// <summary>
-        /// Seta ou retorna se o servio esta inicilizado.
+        /// Seta ou retorna se o serviço esta inicilizado.
         /// </summary>
         protected bool IsInicialized { get; set; }
 
         /// <summary>
-        ///     Prioridade do servio de ad. Se um servio tiver menor prioridade que outro o ad sempre sera pedido para esse servio primeiro
+        ///     Prioridade do serviço de ad. Se um serviço tiver menor prioridade que outro o ad sempre sera pedido para esse serviço primeiro
         /// </summary>
         public int Priority
         {
@@ -46,14 +46,14 @@ namespace Assets.Scripts.Ads
         }
 
         /// <summary>
-        ///     Nome do servio de Ad(provider)
+        ///     Nome do serviço de Ad(provider)
         /// </summary>
         public string Name
         {
             get { return ProviderName; }
         }
         /// <summary>
-        ///     Inicializa um anuncio para exibi-la ao usurio.
+        ///     Inicializa um anuncio para exibi-la ao usuário.
         /// </summary>
         public virtual void InicializeAdService()
         {

@@ -125,11 +125,11 @@ namespace Assets.Scripts.Controllers
             SafeCall(() =>  _analyticsService.ReportRemoteGameEnd(Metrics.CurrentGameMetrics.TotalTimeInPuzzles, puzzleDifficulty, isDaily));
         }
 
-        public void RemoteGameStart(SudokuRemoteGameType goCoop, Assets.Sudoku.Sudoku.Solver.Data.Grading puzzleDifficulty)
+        public void RemoteGameStart(SudokuRemoteGameType remoteGameType, Assets.Sudoku.Sudoku.Solver.Data.Grading puzzleDifficulty)
         {
-            SafeCall(() => _logger.RemoteGameStart(goCoop, puzzleDifficulty));
+            SafeCall(() => _logger.RemoteGameStart(remoteGameType, puzzleDifficulty));
             SafeCall(() => _gameServices.ReportPlays(Metrics.OverallGameMetrics.RemotePlaysPerGrading.Total, true));
-            SafeCall(() => _analyticsService.ReportRemoteGameStart(goCoop, puzzleDifficulty, Metrics.CurrentGameMetrics.IsDailyChallenge));
+            SafeCall(() => _analyticsService.ReportRemoteGameStart(remoteGameType, puzzleDifficulty, Metrics.CurrentGameMetrics.IsDailyChallenge));
         }
 
         public void SetTheme(string theme)

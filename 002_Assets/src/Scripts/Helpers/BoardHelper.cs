@@ -97,25 +97,25 @@ namespace Assets.Scripts.Helpers
             }
         }
 
-        public static void ProcessSquares<T>(this T[,] board, Action<IEnumerable<T>> colAction)
+        public static void ProcessSquares<T>(this T[,] board, Action<IEnumerable<T>> squareAction)
         {
             for (var i = 0; i < SudokuMaxCollumns; i++)
             {
-                colAction.Invoke(GetSquare(board, i));
+                squareAction.Invoke(GetSquare(board, i));
             }
         }
 
         private static IEnumerable<T> GetSquare<T>(T[,] board, int square)
         {
-            var rowStart = square*BoardHelper.SudokuSquareSide%BoardHelper.SudokuMaxCollumns;
-            var colStart = square/BoardHelper.SudokuSquareSide;
-            colStart = colStart*BoardHelper.SudokuSquareSide;
+            var colStart = square*BoardHelper.SudokuSquareSide%BoardHelper.SudokuMaxCollumns;
+            var rowStart = square/BoardHelper.SudokuSquareSide;
+            rowStart = rowStart*BoardHelper.SudokuSquareSide;
 
-            for (var col = 0; col < BoardHelper.SudokuSquareSide; col++)
+            for (var row = 0; row < BoardHelper.SudokuSquareSide; row++)
             {
-                for (var row = 0; row < BoardHelper.SudokuSquareSide; row++)
+                for (var col = 0; col < BoardHelper.SudokuSquareSide; col++)
                 {
-                    yield return board[colStart + col, rowStart + row];
+                    yield return board[rowStart + row, colStart + col];
                 }
             }
 

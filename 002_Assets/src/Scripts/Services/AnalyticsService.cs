@@ -125,12 +125,12 @@ namespace Assets.Scripts.Services
 			_cli.SendEvents(events);
 		}
 
-		public void ReportRemoteGameStart(SudokuRemoteGameType goCoop, Grading grading, bool isDailyChallenge)
+		public void ReportRemoteGameStart(SudokuRemoteGameType remoteGameType, Grading grading, bool isDailyChallenge)
 		{
 			var events = new List<KeyValuePair<string, float>>
 			{
 				new KeyValuePair<string, float>(BuildId(GameCategory, "PlaysRemote", grading.ToString()), 1),
-				new KeyValuePair<string, float>(BuildId(GameCategory, "RemoteTypes", goCoop.ToString()), 1)
+				new KeyValuePair<string, float>(BuildId(GameCategory, "RemoteTypes", remoteGameType.ToString()), 1)
 			};
 
 			if (isDailyChallenge)

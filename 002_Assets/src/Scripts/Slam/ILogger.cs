@@ -20,10 +20,7 @@ namespace Assets.Scripts.Slam
         void ReportHelpUse(SudokuHelpType help);
         void Share(SudokuGame game);
         void RemoteGameComplete(Grading puzzleDifficulty, bool isDaily);
-        /// <summary>
-        /// The goCoop parameter accepts any SudokuRemoteGameType value, not only GoCoop.
-        /// </summary>
-        void RemoteGameStart(SudokuRemoteGameType goCoop, Grading puzzleDifficulty);
+        void RemoteGameStart(SudokuRemoteGameType remoteGameType, Grading puzzleDifficulty);
         void SetTheme(string theme);
         void SetEmblem(SudokuEmblemsType emblem);
         void PublicRemoteGameStart(Grading levelSelected);

@@ -24,9 +24,9 @@ namespace Assets.Scripts.Slam.Achievements
 
 	    public override string ToString()
 	    {
-            var array = new object[_ids.Length];
+            var formatArgs = new object[_ids.Length];
 
-	        for (var i = 0; i < array.Length; i++)
+	        for (var i = 0; i < formatArgs.Length; i++)
 	        {
                 var current = _ids[i];
 	            if (current is Grading)
@@ -34,12 +34,12 @@ namespace Assets.Scripts.Slam.Achievements
 	                current = StringResources.GetLocalisedString((Grading) current);
 	            }
 
-	            array[i] = current;
+	            formatArgs[i] = current;
 	        }
 
 	        var format = ResourceManager.GetString(GetType().Name + "_Format");
 
-            return String.Format(format, array);
+            return String.Format(format, formatArgs);
 	    }
 	}
 }

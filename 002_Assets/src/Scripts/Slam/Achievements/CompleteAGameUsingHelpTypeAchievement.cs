@@ -15,7 +15,7 @@ namespace Assets.Scripts.Slam.Achievements
         protected override void GameCompleted()
         {
             var game = Metrics.CurrentGameMetrics;
-            var value = (int)(_type == SudokuHelpType.Hint ? game.Hints : game.LastValidBoard);
+            var value = _type == SudokuHelpType.Hint ? game.Hints : game.LastValidBoard;
 
             if (value > 0)
                 IsCompleted = true;

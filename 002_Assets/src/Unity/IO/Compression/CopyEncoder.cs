@@ -32,8 +32,8 @@ namespace Unity.IO.Compression
                 len = Math.Min(input.Count, output.FreeBytes - PaddingSize - output.BitsInBuffer);
 
                 // Keeps the block below the 16-bit LEN limit: 65536 - 5 = 65531.
-                if (len > MaxUncompressedBlockSize - 5) {
-                    len = MaxUncompressedBlockSize - 5; // 65531
+                if (len > MaxUncompressedBlockSize - PaddingSize) {
+                    len = MaxUncompressedBlockSize - PaddingSize; // 65531
                 }
             }
 
