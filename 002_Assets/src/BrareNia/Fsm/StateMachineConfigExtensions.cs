@@ -6,11 +6,11 @@ namespace Assets.BrareNia.Fsm
     public static class StateMachineConfigExtensions
     {
         /// <summary>
-        /// Appends a wait of f seconds of scaled game time.
+        /// Appends a wait of the given seconds of scaled game time.
         /// </summary>
-        public static StateMachineConfiguration Wait(this StateMachineConfiguration config, float f)
+        public static StateMachineConfiguration Wait(this StateMachineConfiguration config, float seconds)
         {
-            return config.Then(new WaitState(f));
+            return config.Then(new WaitState(seconds));
         }
         
         public static StateMachineConfiguration ThenDisableCollider2D(this StateMachineConfiguration config, GameObject parent)

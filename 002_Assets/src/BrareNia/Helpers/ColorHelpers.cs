@@ -28,7 +28,7 @@ namespace Assets.BrareNia.Helpers
         /// </summary>
         public static ColorBlock Copy(this ColorBlock b)
         {
-            var newBlock = new ColorBlock
+            return new ColorBlock
             {
                 normalColor = b.normalColor,
                 colorMultiplier = b.colorMultiplier,
@@ -37,7 +37,6 @@ namespace Assets.BrareNia.Helpers
                 highlightedColor = b.highlightedColor,
                 pressedColor = b.pressedColor
             };
-            return newBlock;
         }
     }
 }

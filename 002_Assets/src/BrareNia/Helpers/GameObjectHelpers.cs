@@ -65,12 +65,12 @@ namespace Assets.BrareNia.Helpers
         }
 
 
-        public static void SetFreezeRotation(this GameObject obj, bool flag)
+        public static void SetFreezeRotation(this GameObject obj, bool freeze)
         {
             var rb = obj.GetComponent<Rigidbody2D>();
             if (rb != null)
             {
-                rb.freezeRotation = flag;
+                rb.freezeRotation = freeze;
             }
         }
 

@@ -16,8 +16,7 @@ namespace Assets.BrareNia.Storage
         public override T Load<T>(string path)
         {
             string json = _filesystemService.ReadFile(path);
-            T reInflated = JsonConvert.DeserializeObject<T>(json);
-            return reInflated;
+            return JsonConvert.DeserializeObject<T>(json);
         }
 
         public override IEnumerable<T> LoadAll<T>(string path)

@@ -42,8 +42,7 @@ namespace Assets.BrareNia.ViewModels
             {
                 try
                 {
-                    var returnT = f();
-                    return returnT;
+                    return f();
                 }
                 catch (Exception ex)
                 {

@@ -11,10 +11,9 @@ namespace Assets.BrareNia.Game.Background.Parallax
 
         protected void PositionAfter(BgLayerCompWrapper toPosition, Vector3 position, float size)
         {
-            var worldSize = size;
             // Stacks upward: the new position is the previous layer's position plus its height. A
             // previous layer at y=0 with height 10 places this one at y=10.
-            var pos = position + new Vector3(0, worldSize);
+            var pos = position + new Vector3(0, size);
             toPosition.Instance.gameObject.transform.position = pos;
         }
 
