@@ -43,8 +43,7 @@ namespace Assets.Scripts.Managers
 
         public long GetDailySeed()
         {
-            var date = DateTime.Today.Date;
-            return date.Ticks;
+            return DateTime.Today.Date.Ticks;
         }
 
         public Puzzle GetPuzzle(string seedStr)
